@@ -101,6 +101,26 @@ namespace Xamarin.Forms
     [TypeConverter(typeof(ColumnDefinitionCollectionTypeConverter))]
     public sealed class ColumnDefinitionCollection : List<ColumnDefinition> { }
 
+    // A layout's children seen through its own Add overloads.
+    public abstract class ChildList : IList<View>
+    {
+        protected readonly IList<View> inner;
+        protected ChildList(IList<View> inner) { this.inner = inner; }
+        public View this[int index] { get => inner[index]; set => inner[index] = value; }
+        public int Count => inner.Count;
+        public bool IsReadOnly => false;
+        public void Add(View item) => inner.Add(item);
+        public void Clear() => inner.Clear();
+        public bool Contains(View item) => inner.Contains(item);
+        public void CopyTo(View[] array, int arrayIndex) => inner.CopyTo(array, arrayIndex);
+        public IEnumerator<View> GetEnumerator() => inner.GetEnumerator();
+        public int IndexOf(View item) => inner.IndexOf(item);
+        public void Insert(int index, View item) => inner.Insert(index, item);
+        public bool Remove(View item) => inner.Remove(item);
+        public void RemoveAt(int index) => inner.RemoveAt(index);
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     public class Grid : Layout<View>
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
@@ -131,10 +151,9 @@ namespace Xamarin.Forms
         public static void SetRowSpan(BindableObject b, int value) => b.SetValue(RowSpanProperty, value);
         public static void SetColumnSpan(BindableObject b, int value) => b.SetValue(ColumnSpanProperty, value);
 
-        public sealed class GridChildren : IList<View>
+        public sealed class GridChildren : ChildList
         {
-            readonly IList<View> inner;
-            internal GridChildren(IList<View> inner) { this.inner = inner; }
+            internal GridChildren(IList<View> inner) : base(inner) { }
             public void Add(View view, int left, int top) { SetColumn(view, left); SetRow(view, top); inner.Add(view); }
             public void Add(View view, int left, int right, int top, int bottom)
             {
@@ -142,19 +161,6 @@ namespace Xamarin.Forms
             }
             public void AddHorizontal(View view) { SetColumn(view, inner.Count); inner.Add(view); }
             public void AddVertical(View view) { SetRow(view, inner.Count); inner.Add(view); }
-            public View this[int index] { get => inner[index]; set => inner[index] = value; }
-            public int Count => inner.Count;
-            public bool IsReadOnly => false;
-            public void Add(View item) => inner.Add(item);
-            public void Clear() => inner.Clear();
-            public bool Contains(View item) => inner.Contains(item);
-            public void CopyTo(View[] array, int arrayIndex) => inner.CopyTo(array, arrayIndex);
-            public IEnumerator<View> GetEnumerator() => inner.GetEnumerator();
-            public int IndexOf(View item) => inner.IndexOf(item);
-            public void Insert(int index, View item) => inner.Insert(index, item);
-            public bool Remove(View item) => inner.Remove(item);
-            public void RemoveAt(int index) => inner.RemoveAt(index);
-            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
     }
 
@@ -202,28 +208,14 @@ namespace Xamarin.Forms
         public static void SetWidthConstraint(BindableObject b, Constraint c) => b.SetValue(WidthConstraintProperty, c);
         public static void SetHeightConstraint(BindableObject b, Constraint c) => b.SetValue(HeightConstraintProperty, c);
 
-        public sealed class RelativeChildren : IList<View>
+        public sealed class RelativeChildren : ChildList
         {
-            readonly IList<View> inner;
-            internal RelativeChildren(IList<View> inner) { this.inner = inner; }
+            internal RelativeChildren(IList<View> inner) : base(inner) { }
             public void Add(View view, Constraint xConstraint = null, Constraint yConstraint = null, Constraint widthConstraint = null, Constraint heightConstraint = null)
             {
                 SetXConstraint(view, xConstraint); SetYConstraint(view, yConstraint); SetWidthConstraint(view, widthConstraint); SetHeightConstraint(view, heightConstraint);
                 inner.Add(view);
             }
-            public View this[int index] { get => inner[index]; set => inner[index] = value; }
-            public int Count => inner.Count;
-            public bool IsReadOnly => false;
-            public void Add(View item) => inner.Add(item);
-            public void Clear() => inner.Clear();
-            public bool Contains(View item) => inner.Contains(item);
-            public void CopyTo(View[] array, int arrayIndex) => inner.CopyTo(array, arrayIndex);
-            public IEnumerator<View> GetEnumerator() => inner.GetEnumerator();
-            public int IndexOf(View item) => inner.IndexOf(item);
-            public void Insert(int index, View item) => inner.Insert(index, item);
-            public bool Remove(View item) => inner.Remove(item);
-            public void RemoveAt(int index) => inner.RemoveAt(index);
-            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
     }
 
