@@ -44,6 +44,8 @@ namespace Phone
                     MainLoop.BecomeMainThread();
                     MainLoop.UnhandledException += phone.OnError;
                     Alerts.Open.Clear();
+                    lock (Android.Widget.Toast.Shown) Android.Widget.Toast.Shown.Clear();
+                    Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = new Android.App.Activity();
                     foreach (var left in PopupNavigation.Instance.PopupStack.Reverse())
                         try { PopupNavigation.Instance.RemovePageAsync(left, false); } catch (Exception) { }
                     createApp();
@@ -176,6 +178,7 @@ namespace Phone
         Shot Build()
         {
             var s = new Shot();
+            if (Closed) { s.Header = "(app closed)"; return s; }
             var app = Application.Current;
             var alert = Alerts.Open.LastOrDefault();
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
@@ -192,8 +195,14 @@ namespace Phone
             }
             if (popup != null) s.Background = new Line { E = popup, Text = "background *", Tap = () => Done(popup.SendBackgroundClick()) };
             if (top != null) WalkPage(s, top, false);
+            lock (Android.Widget.Toast.Shown)
+                foreach (var toast in Android.Widget.Toast.Shown.Where(t => t.Until > DateTime.UtcNow))
+                    s.Lines.Add(new Line { Text = "Toast " + Quote(toast.Text) });
             return s;
         }
+
+        // The app has closed itself (its activity finished).
+        public bool Closed => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.IsFinishing;
 
         static string Chain(Page p)
         {
@@ -295,8 +304,24 @@ namespace Phone
                 int index = list.LogicalChildren.OfType<Cell>().ToList().IndexOf(c);
                 touch = new Line { Tap = () => list.NotifyRowTapped(index) };
             }
+            if (touch == null && e is View shown) touch = Cover(shown);
             Add(s, e, text, image, value, blocked ? null : touch);
         }
+
+        // A touch on a view lands on what lies over it: a later view in the same grid cells that takes touches.
+        static Line Cover(View v)
+        {
+            if (!(v.Parent is Grid g)) return null;
+            var kids = g.Children.ToList();
+            foreach (var o in kids.Skip(kids.IndexOf(v) + 1).Reverse())
+                if (o.IsVisible && o.IsEnabled && !o.InputTransparent && Overlap(v, o) && (o is Button || o.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    return new Line { Tap = () => { if (o is Button b) b.SendClicked(); else o.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(t => t.SendTapped(o)); } };
+            return null;
+        }
+
+        static bool Overlap(View a, View b) =>
+            Grid.GetRow(a) < Grid.GetRow(b) + Grid.GetRowSpan(b) && Grid.GetRow(b) < Grid.GetRow(a) + Grid.GetRowSpan(a) &&
+            Grid.GetColumn(a) < Grid.GetColumn(b) + Grid.GetColumnSpan(b) && Grid.GetColumn(b) < Grid.GetColumn(a) + Grid.GetColumnSpan(a);
 
         // text comes quoted (or as "(placeholder)"); "" counts as no text.
         static void Add(Shot s, Element e, string text, string image, string value, Line touch)
@@ -425,6 +450,7 @@ namespace Phone
                     if (echo) output.WriteLine("> " + line.Trim());
                     if (line.Trim() == "quit") break;
                     output.WriteLine(phone.Run(line));
+                    if (phone.Closed) break;
                 }
             }
         }

@@ -39,6 +39,7 @@ namespace Xamarin.Forms
         public static double GetNamedSize(NamedSize size, Element targetElement) => FontSizeConverter.Named(size);
     }
 
+    [TypeConverter(typeof(EasingTypeConverter))]
     public class Easing
     {
         readonly Func<double, double> f;

@@ -384,3 +384,27 @@ namespace Xamarin.Forms
         public int ItemIndex { get; }
     }
 }
+
+namespace Xamarin.Forms
+{
+    public static class CompressedLayout
+    {
+        public static readonly BindableProperty IsHeadlessProperty = BindableProperty.CreateAttached("IsHeadless", typeof(bool), typeof(CompressedLayout), false);
+    }
+
+    // Where a page's ControlTemplate shows the page's own content.
+    public class ContentPresenter : Layout
+    {
+        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPresenter), null,
+            propertyChanged: (b, o, n) => { var c = (ContentPresenter)b; c.RemoveLogicalChild((Element)o); c.AddLogicalChild((Element)n); });
+        public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+    }
+}
+
+namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
+{
+    public static class Page
+    {
+        public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.CreateAttached("UseSafeArea", typeof(bool), typeof(Page), false);
+    }
+}

@@ -34,7 +34,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page));
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
 
-        public Page() { Navigation = new NavigationProxy(this); }
+        public Page() { navigation = new NavigationProxy(this); }
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
@@ -42,7 +42,6 @@ namespace Xamarin.Forms
         public ImageSource BackgroundImageSource { get => (ImageSource)GetValue(BackgroundImageSourceProperty); set => SetValue(BackgroundImageSourceProperty, value); }
         public string BackgroundImage { get => (BackgroundImageSource as FileImageSource)?.File; set => BackgroundImageSource = value; }
         public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
-        public INavigation Navigation { get; }
         public IList<ToolbarItem> ToolbarItems { get; } = new List<ToolbarItem>();
         public bool IsAppeared { get; private set; }
 
@@ -88,9 +87,30 @@ namespace Xamarin.Forms
     public class ContentPage : Page
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPage), null,
-            propertyChanged: (b, o, n) => { var c = (ContentPage)b; c.RemoveLogicalChild((Element)o); c.AddLogicalChild((Element)n); });
+            propertyChanged: (b, o, n) => ((ContentPage)b).Present((View)o));
+        public static readonly BindableProperty ControlTemplateProperty = BindableProperty.Create(nameof(ControlTemplate), typeof(ControlTemplate), typeof(ContentPage), null,
+            propertyChanged: (b, o, n) => ((ContentPage)b).ApplyTemplate());
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-        public ControlTemplate ControlTemplate { get; set; }
+        public ControlTemplate ControlTemplate { get => (ControlTemplate)GetValue(ControlTemplateProperty); set => SetValue(ControlTemplateProperty, value); }
+        Element templateRoot;
+
+        // With a control template the page shows the template, and its content inside the template's ContentPresenter.
+        void ApplyTemplate()
+        {
+            RemoveLogicalChild(templateRoot);
+            templateRoot = ControlTemplate?.CreateContent() as Element;
+            if (templateRoot != null) logicalChildren.Insert(0, templateRoot);
+            if (templateRoot != null) templateRoot.Parent = this;
+            Present(null);
+        }
+
+        void Present(View old)
+        {
+            RemoveLogicalChild(old);
+            var presenter = templateRoot?.Descendants().OfType<ContentPresenter>().FirstOrDefault();
+            if (presenter != null) { RemoveLogicalChild(Content); presenter.Content = Content; }
+            else if (Content != null && Content.Parent != this) AddLogicalChild(Content);
+        }
     }
 
     public class ControlTemplate : DataTemplate

@@ -56,6 +56,18 @@ namespace Xamarin.Forms
         public double Y => 0;
         public Rectangle Bounds => new Rectangle(X, Y, Width, Height);
         public bool IsFocused { get; private set; }
+        internal INavigation navigation;
+
+        // A view navigates through the page that holds it.
+        public INavigation Navigation
+        {
+            get
+            {
+                for (Element e = this; e != null; e = e.Parent)
+                    if (e is VisualElement v && v.navigation != null) return v.navigation;
+                return null;
+            }
+        }
 
         public ResourceDictionary Resources
         {

@@ -64,7 +64,7 @@ namespace Xamarin.Forms.Xaml
         public string Key { get; set; }
         public object ProvideValue(IServiceProvider serviceProvider)
         {
-            if (serviceProvider is XamlLoader.Services s && s.TryFindResource(Key, out var value)) return value;
+            if (serviceProvider is Internals.XamlServiceProvider s && s.TryFindResource(Key, out var value)) return value;
             if (Application.Current != null && Application.Current.Resources.TryGetValue(Key, out value)) return value;
             throw new XamlParseException($"StaticResource not found for key {Key}");
         }
@@ -158,28 +158,7 @@ namespace Xamarin.Forms.Xaml
             public List<object> Ancestors;
         }
 
-        // What markup extensions are handed: the target, the root, type resolution and resource lookup.
-        internal sealed class Services : IServiceProvider, IProvideValueTarget, IRootObjectProvider, IXamlTypeResolver
-        {
-            public Context Ctx; public XElement Element; public object TargetObject { get; set; } public object TargetProperty { get; set; }
-            public object RootObject => Ctx.Root;
-            public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
-            public Type Resolve(string qualifiedTypeName, IServiceProvider serviceProvider = null) => ResolveQualified(qualifiedTypeName, Element);
-            public INameScope Scope => Ctx.Scope;
-
-            public bool TryFindResource(string key, out object value)
-            {
-                for (int i = Ctx.Ancestors.Count - 1; i >= 0; i--)
-                {
-                    var res = Ctx.Ancestors[i] is VisualElement ve ? ve.resources : Ctx.Ancestors[i] as ResourceDictionary;
-                    if (res != null && res.TryGetValue(key, out value)) return true;
-                }
-                value = null;
-                return false;
-            }
-        }
-
-        static Type ResolveQualified(string qualified, XElement scope)
+        internal static Type ResolveQualified(string qualified, XElement scope)
         {
             var parts = qualified.Split(':');
             var ns = parts.Length == 2 ? scope.GetNamespaceOfPrefix(parts[0]) : scope.GetDefaultNamespace();
@@ -203,11 +182,9 @@ namespace Xamarin.Forms.Xaml
                 }
                 else if (ns.NamespaceName == FormsNs || ns == XNamespace.None)
                 {
-                    foreach (var n in new[] { "Xamarin.Forms.", "Xamarin.Forms.Xaml." })
-                    {
-                        if (extension) candidates.Add(n + name + "Extension");
-                        candidates.Add(n + name);
-                    }
+                    var spaces = new[] { "Xamarin.Forms.", "Xamarin.Forms.Xaml." };
+                    if (extension) candidates.AddRange(spaces.Select(n => n + name + "Extension"));
+                    candidates.AddRange(spaces.Select(n => n + name));
                 }
                 else if (ns.NamespaceName.StartsWith("clr-namespace:"))
                 {
@@ -282,7 +259,7 @@ namespace Xamarin.Forms.Xaml
                 instance = Create(type, el, ctx, consumed);
             Fill(instance, el, ctx, consumed);
             if (instance is IMarkupExtension ext)
-                return ext.ProvideValue(new Services { Ctx = ctx, Element = el, TargetObject = target, TargetProperty = targetProperty });
+                return ext.ProvideValue(new Internals.XamlServiceProvider { Ctx = ctx, Element = el, TargetObject = target, TargetProperty = targetProperty });
             return instance;
         }
 
@@ -322,7 +299,8 @@ namespace Xamarin.Forms.Xaml
                 {
                     if (attr.IsNamespaceDeclaration || IsX(attr.Name.Namespace) || (consumed != null && consumed.Contains(attr.Name.LocalName))) continue;
                     if (attr.Name.Namespace != XNamespace.None && !attr.Name.LocalName.Contains('.')) continue;
-                    SetMember(instance, el, attr.Name.LocalName, attr.Value, ctx, true);
+                    var prefix = attr.Name.Namespace == XNamespace.None ? null : el.GetPrefixOfNamespace(attr.Name.Namespace);
+                    SetMember(instance, el, prefix == null ? attr.Name.LocalName : prefix + ":" + attr.Name.LocalName, attr.Value, ctx, true);
                 }
                 var content = new List<object>();
                 foreach (var child in el.Elements())
@@ -501,7 +479,7 @@ namespace Xamarin.Forms.Xaml
                 else v = ConvertFromString(val.Length > 1 && val[0] == '\'' && val[val.Length - 1] == '\'' ? val.Substring(1, val.Length - 2) : val, p.PropertyType, p, el);
                 p.SetValue(ext, BindingExpression.ConvertTo(v, p.PropertyType));
             }
-            return ((IMarkupExtension)ext).ProvideValue(new Services { Ctx = ctx, Element = el, TargetObject = target, TargetProperty = targetProperty });
+            return ((IMarkupExtension)ext).ProvideValue(new Internals.XamlServiceProvider { Ctx = ctx, Element = el, TargetObject = target, TargetProperty = targetProperty });
         }
 
         static int IndexOutside(string s, char c)
@@ -556,6 +534,33 @@ namespace Xamarin.Forms.Xaml
     }
 
     internal interface IOnPlatform { object Value { get; } }
+}
+
+namespace Xamarin.Forms.Xaml.Internals
+{
+    using System.Xml.Linq;
+    using Xamarin.Forms.Internals;
+
+    // What markup extensions are handed: the target, the root, type resolution and resource lookup.
+    public sealed class XamlServiceProvider : IServiceProvider, IProvideValueTarget, IRootObjectProvider, IXamlTypeResolver
+    {
+        internal XamlLoader.Context Ctx; internal XElement Element; public object TargetObject { get; set; } public object TargetProperty { get; set; }
+        public object RootObject => Ctx.Root;
+        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+        public Type Resolve(string qualifiedTypeName, IServiceProvider serviceProvider = null) => XamlLoader.ResolveQualified(qualifiedTypeName, Element);
+        internal INameScope Scope => Ctx.Scope;
+
+        internal bool TryFindResource(string key, out object value)
+        {
+            for (int i = Ctx.Ancestors.Count - 1; i >= 0; i--)
+            {
+                var res = Ctx.Ancestors[i] is VisualElement ve ? ve.resources : Ctx.Ancestors[i] as ResourceDictionary;
+                if (res != null && res.TryGetValue(key, out value)) return true;
+            }
+            value = null;
+            return false;
+        }
+    }
 }
 
 namespace Xamarin.Forms
@@ -618,7 +623,7 @@ namespace Xamarin.Forms
                 case ConstraintType.RelativeToParent:
                     return Constraint.RelativeToParent(p => Read(p) * Factor + Constant);
                 case ConstraintType.RelativeToView:
-                    var view = (serviceProvider as XamlLoader.Services)?.Scope?.FindByName(ElementName) as View;
+                    var view = (serviceProvider as Xaml.Internals.XamlServiceProvider)?.Scope?.FindByName(ElementName) as View;
                     return Constraint.RelativeToView(view, (p, v) => Read(v) * Factor + Constant);
                 default:
                     return Constraint.Constant(Constant);

@@ -1,0 +1,28 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZenraVel.ViewModels.Login;
+using ZenraVel.Views.Lobby;
+using ZenraVel.Views.LOGIN;
+
+namespace ZenraVel
+{
+    // The app's start: the signed-in user, the app-wide resources and the sign-in page in front of the main tabs.
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class App : Application
+    {
+        public static MainUserViewModel objMainUserViewModel;
+        public static double DisplayScreenWidth = 360;
+        public static double DisplayScreenHeight = 640;
+        public static double DisplayScaleX = 1;
+        public static double DisplayScaleY = 1;
+        public static double DSF = 1;
+        public static double BarHeight = 0;
+
+        public App()
+        {
+            objMainUserViewModel = new MainUserViewModel();
+            InitializeComponent();
+            MainPage = new LoginPage(new MainTabPage());
+        }
+    }
+}

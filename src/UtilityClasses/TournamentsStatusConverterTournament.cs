@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace ZenraVel.UtilityClasses
+{
+    // A tournament's status as the image of its state.
+    public class TournamentsStatusConverterTournament : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch (value?.ToString())
+            {
+                case "Registering": return "Icon_Registering";
+                case "Running": return "Icon_Running";
+                case "Completed": return "Icon_Completed";
+                default: return "";
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Plugin.CurrentActivity package: the app's one activity.
+using Android.App;
+
+namespace Plugin.CurrentActivity
+{
+    public interface ICurrentActivity { Activity Activity { get; set; } }
+
+    public static class CrossCurrentActivity
+    {
+        public static ICurrentActivity Current { get; } = new CurrentActivityImplementation();
+
+        sealed class CurrentActivityImplementation : ICurrentActivity
+        {
+            public Activity Activity { get; set; } = new Activity();
+        }
+    }
+}
