@@ -1,5 +1,8 @@
+using System.Globalization;
+using Plugin.Multilingual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ZenraVel.UtilityClasses;
 using ZenraVel.ViewModels.Login;
 using ZenraVel.Views.Lobby;
 using ZenraVel.Views.LOGIN;
@@ -21,6 +24,8 @@ namespace ZenraVel
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();
+            // The texts come in the language chosen in the settings.
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             InitializeComponent();
             MainPage = new LoginPage(new MainTabPage());
         }

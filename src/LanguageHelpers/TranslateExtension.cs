@@ -1,11 +1,12 @@
 using System;
+using Plugin.Multilingual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenraVel.Droid;
 
 namespace ZenraVel.LanguageHelpers
 {
-    // {i18n:Translate Text=key}: the text of the key in the app's string table (AppResources), in its culture.
+    // {i18n:Translate Text=key}: the text of the key in the app's string table (AppResources), in the app's language (Plugin.Multilingual).
     [ContentProperty("Text")]
     public class TranslateExtension : IMarkupExtension
     {
@@ -15,7 +16,7 @@ namespace ZenraVel.LanguageHelpers
         {
             if (Text == null)
                 return "";
-            return AppResources.ResourceManager.GetString(Text, AppResources.Culture) ?? Text;
+            return AppResources.ResourceManager.GetString(Text, AppResources.Culture ?? CrossMultilingual.Current.CurrentCultureInfo) ?? Text;
         }
     }
 }

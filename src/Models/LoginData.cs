@@ -15,5 +15,7 @@ namespace ZenraVel.Models
         public string VIPTitle { get; set; }
         public string ProfileImage { get; set; }
         public string LobbyServer { get; set; }
+        public string UserWalletID { get; set; }
+        public bool IsEmailVerified { get; set; }
     }
 }

@@ -10,5 +10,27 @@ namespace ZenraVel.UtilityClasses
         public static ImageSource Icon_PopupHeader = "Icon_PopupHeader";
         public static ImageSource Icon_PopupPageClose = "Icon_PopupPageClose";
         public static ImageSource Icon_PopupFooter = "Icon_PopupFooter";
+        public static ImageSource IconCircle_PopupPageClose = "IconCircle_PopupPageClose";
+        public static ImageSource Icon_PlayerChip = "Icon_PlayerChip";
+        public static ImageSource newrowbg = "newrowbg";
+        // The cash lobby rows' feature icons, and the game types' icons by game name.
+        public static ImageSource Image_Badbeat = "Icon_IsBadbeat", Image_Private = "Icon_IsPrivate", Image_Anonymous = "Icon_IsAnonymous";
+        public static ImageSource Image_Runittwice = "Icon_Runittwice", Image_Fast = "Icon_Fast", Image_Turbo = "Icon_Turbo", Image_Waiting = "Icon_Waiting";
+        // The tournament lobby's feature and info icons.
+        public static ImageSource Image_SNG = "IconSNG", Image_LateReg = "Icon_TourneyLatereg", Image_Reentry = "Icon_Reentry", Image_Bounty = "Icon_Bounty", Image_DoubleUp = "Icon_Doubleup";
+        public static ImageSource Image_Cup = "Icon_Cup", Image_User = "IconUser", Image_User1 = "icon_user", Image_Clock = "IconClock", Image_TourneyR = "Icon_TourneyRebuy", Image_TourneyA = "Icon_TourneyAddon";
+        public static System.Collections.Generic.Dictionary<string, string> ShowGameTypeDict = new System.Collections.Generic.Dictionary<string, string>
+        {
+            { "NLH", "GameType_NLH" }, { "PLO", "GameType_PLO" }, { "HILO", "GameType_HILO" }, { "PLO5", "GameType_PLO5" }, { "PLO6", "GameType_PLO6" }, { "PLO7", "GameType_PLO7" }
+        };
+
+        // Plays a game sound (a SoundID such as "FOLD") at the volume of the sound settings.
+        public static void PlayGameSoundEffect(string soundId)
+        {
+            var player = Plugin.SimpleAudioPlayer.CrossSimpleAudioPlayer.Current;
+            player.Volume = System.Convert.ToDouble(SettingsImplementationChanges.MaxVolume, System.Globalization.CultureInfo.InvariantCulture);
+            player.Load(soundId + ".mp3");
+            player.Play();
+        }
     }
 }

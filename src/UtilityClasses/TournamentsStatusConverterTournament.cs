@@ -11,9 +11,9 @@ namespace ZenraVel.UtilityClasses
         {
             switch (value?.ToString())
             {
-                case "Registering": return "Icon_Registering";
-                case "Running": return "Icon_Running";
-                case "Completed": return "Icon_Completed";
+                case "Announced": return "Icon_TourneyAnnounced";
+                case "Registering": return "icon_TourneyRegister";
+                case "Running": return "Icon_TourneyRunning";
                 default: return "";
             }
         }

@@ -284,11 +284,18 @@ namespace Phone
                     value = Number(sl.Value);
                     touch = new Line { Slide = v => sl.Value = v };
                     break;
+                case Xamarin.RangeSlider.Forms.RangeSlider rs:
+                    value = Number(rs.UpperValue);
+                    touch = new Line { Slide = rs.DragUpperThumb };
+                    break;
+                case ListView lv when lv.IsPullToRefreshEnabled: touch = new Line { Slide = v => lv.BeginRefresh() }; break; // a pull down the list
+                case MR.Gestures.RelativeLayout gl: touch = new Line { Slide = gl.SendRotated }; break; // a turn of two fingers, in degrees
                 case Switch sw:
                     value = sw.IsToggled ? "on" : "off";
                     touch = new Line { Tap = () => sw.IsToggled = !sw.IsToggled };
                     break;
                 case ActivityIndicator ai: value = ai.IsRunning ? "running" : null; break;
+                case WebView wv: value = wv.Source?.ToString(); break;
                 case ProgressBar pb: value = Number(pb.Progress); break;
                 case TextCell tc: text = Quote(tc.Text); break;
             }
@@ -304,7 +311,7 @@ namespace Phone
                 int index = list.LogicalChildren.OfType<Cell>().ToList().IndexOf(c);
                 touch = new Line { Tap = () => list.NotifyRowTapped(index) };
             }
-            if (touch == null && e is View shown) touch = Cover(shown);
+            if (touch == null && e is View shown) touch = Cover(shown) ?? ((text ?? image ?? value) != null ? RowTap(shown) : null);
             Add(s, e, text, image, value, blocked ? null : touch);
         }
 
@@ -316,6 +323,15 @@ namespace Phone
             foreach (var o in kids.Skip(kids.IndexOf(v) + 1).Reverse())
                 if (o.IsVisible && o.IsEnabled && !o.InputTransparent && Overlap(v, o) && (o is Button || o.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     return new Line { Tap = () => { if (o is Button b) b.SendClicked(); else o.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(t => t.SendTapped(o)); } };
+            return null;
+        }
+
+        // A touch on a view inside a list row taps the row.
+        static Line RowTap(View v)
+        {
+            for (var p = v.Parent; p != null; p = p.Parent)
+                if (p is Cell c && c.Parent is ListView list)
+                    return new Line { Tap = () => list.NotifyRowTapped(list.LogicalChildren.OfType<Cell>().ToList().IndexOf(c)) };
             return null;
         }
 
@@ -376,7 +392,7 @@ namespace Phone
             var alert = Alerts.Open.LastOrDefault();
             if (alert != null) { alert.Pick(alert.Buttons.LastOrDefault()); return; }
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
-            if (popup != null) { if (!popup.SendBackButtonPressed()) Done(PopupNavigation.Instance.RemovePageAsync(popup)); return; }
+            if (popup != null) { if (!popup.SendBackButtonPressed() && PopupNavigation.Instance.PopupStack.Contains(popup)) Done(PopupNavigation.Instance.RemovePageAsync(popup)); return; }
             var main = Application.Current?.MainPage;
             var modal = main?.Navigation.ModalStack.LastOrDefault();
             if (modal != null) { if (!modal.SendBackButtonPressed()) Done(main.Navigation.PopModalAsync()); return; }

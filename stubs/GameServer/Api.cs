@@ -27,7 +27,8 @@ namespace GameServer
             {
                 ["ResultFlag"] = 1, ["Message"] = "", ["UserId"] = u.UserId, ["UserEmail"] = u.UserEmail, ["UserName"] = u.UserName, ["SkinID"] = u.SkinID,
                 ["RealBalance"] = u.RealBalance, ["PlayBalance"] = u.PlayBalance, ["IsPlayMoneyUser"] = u.IsPlayMoneyUser,
-                ["VIPTitle"] = u.VIPTitle, ["ProfileImage"] = u.ProfileImage, ["LobbyServer"] = Host + ":" + TcpPort
+                ["VIPTitle"] = u.VIPTitle, ["ProfileImage"] = u.ProfileImage, ["LobbyServer"] = Host + ":" + TcpPort,
+                ["UserWalletID"] = u.UserWalletID, ["IsEmailVerified"] = u.IsEmailVerified
             };
         }
 

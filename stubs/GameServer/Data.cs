@@ -13,6 +13,13 @@ namespace GameServer
         public Rewards Rewards = new Rewards();
         public JArray Tables = new JArray();
         public JArray Tournaments = new JArray();
+        public JArray Tickets = new JArray();
+        public List<HousePlayer> HousePlayers = new List<HousePlayer>();
+        public int TurnSeconds = 15;
+        public CashierData Cashier = new CashierData();
+        public JArray CareerSessions = new JArray();
+        public JArray Feedbacks = new JArray();
+        public JObject AppVersion = new JObject();
 
         public static Data Load(string file) => JsonConvert.DeserializeObject<Data>(File.ReadAllText(file));
     }
@@ -24,7 +31,19 @@ namespace GameServer
         public int SkinID;
         public double RealBalance, PlayBalance;
         public bool IsPlayMoneyUser;
+        public double TourneyChips, VIPPoints;
+        public string UserWalletID;
+        public bool IsEmailVerified = true;
+        public string BindEmail;
         [JsonIgnore] public bool SignedIn;
+    }
+
+    // A player the data file seats at a table, so one person can see a hand dealt; he checks, else calls.
+    public sealed class HousePlayer
+    {
+        public int TableId, Seat;
+        public string UserName, ProfileImage;
+        public double Stack;
     }
 
     public sealed class Rewards

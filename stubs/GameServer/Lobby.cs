@@ -31,8 +31,8 @@ namespace GameServer
             u.SignedIn = true;
         }
 
-        // CREDITINFO → CREDITINFO\t<RealBalance>\t<PlayBalance>
-        void CreditInfo(Client c, string[] f) => Send(c, "CREDITINFO\t" + Money(c.User.RealBalance) + "\t" + Money(c.User.PlayBalance));
+        // CREDITINFO → CREDITINFO\t<RealBalance>\t<PlayBalance>\t<TourneyChips>\t<VIPPoints>
+        void CreditInfo(Client c, string[] f) => Send(c, "CREDITINFO\t" + Money(c.User.RealBalance) + "\t" + Money(c.User.PlayBalance) + "\t" + Money(c.User.TourneyChips) + "\t" + Money(c.User.VIPPoints));
 
         // REFILLPLAYMONEY\t<email>\t<skinId>
         void RefillPlayMoney(Client c, string[] f)

@@ -32,6 +32,12 @@ namespace GameServer
             commands = new Dictionary<string, Action<Client, string[]>>(StringComparer.Ordinal);
             AddApiMethods();
             AddLobbyCommands();
+            AddTournamentMethods();
+            AddLobbyTableMethods();
+            AddTableCommands();
+            AddCashierMethods();
+            AddCommonMethods();
+            AddSettingsMethods();
         }
 
         public static Server Start(string dataFile = null, int httpPort = 7080, int tcpPort = 7001, string host = "127.0.0.1")
@@ -158,7 +164,7 @@ namespace GameServer
             }
         }
 
-        // One message a line, tab-separated fields, the command word first; nothing but LOGIN counts before LOGIN.
+        // One message a line, tab-separated fields, the command word first; nothing but LOGIN (or a table's JOINTBL) counts before it.
         void Talk(Client c)
         {
             try
@@ -173,7 +179,7 @@ namespace GameServer
                     Action<Client, string[]> handler;
                     if (!commands.TryGetValue(fields[0].Trim(), out handler)) { Log("unknown command: " + line); continue; }
                     lock (sync)
-                        if (!c.Closed && (c.User != null || fields[0].Trim() == "LOGIN")) handler(c, fields);
+                        if (!c.Closed && (c.User != null || fields[0].Trim() == "LOGIN" || fields[0].Trim() == "JOINTBL")) handler(c, fields);
                 }
             }
             catch (IOException) { }

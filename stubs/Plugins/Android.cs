@@ -16,6 +16,11 @@ namespace Android.Content
     public class Context { }
 }
 
+namespace Android.Content.PM
+{
+    public enum ScreenOrientation { Unspecified, Landscape, Portrait }
+}
+
 namespace Android.App
 {
     public static class Application
@@ -26,6 +31,7 @@ namespace Android.App
     public class Activity : Android.Content.Context
     {
         public bool IsFinishing { get; private set; }
+        public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; }
         public event EventHandler Finished;
         // Closes the app's task: the device ends the app.
         public void FinishAffinity() { IsFinishing = true; Finished?.Invoke(this, EventArgs.Empty); }

@@ -38,11 +38,16 @@ namespace Rg.Plugins.Popup.Pages
     }
 }
 
+namespace Rg.Plugins.Popup.Enums
+{
+    public enum MoveAnimationOptions { Center, Left, Right, Top, Bottom }
+}
+
 namespace Rg.Plugins.Popup.Animations
 {
-    public interface IPopupAnimation { }
+    using Rg.Plugins.Popup.Enums;
 
-    public enum MoveAnimationOptions { Center, Left, Right, Top, Bottom }
+    public interface IPopupAnimation { }
 
     public class ScaleAnimation : IPopupAnimation
     {
@@ -55,6 +60,14 @@ namespace Rg.Plugins.Popup.Animations
         public Easing EasingIn { get; set; } = Easing.Linear;
         public Easing EasingOut { get; set; } = Easing.Linear;
         public bool HasBackgroundAnimation { get; set; } = true;
+    }
+}
+
+namespace Rg.Plugins.Popup.Exceptions
+{
+    public class PopupNotFoundException : Exception
+    {
+        public PopupNotFoundException(string message) : base(message) { }
     }
 }
 
@@ -95,13 +108,13 @@ namespace Rg.Plugins.Popup.Services
 
             public Task PopAsync(bool animate = true)
             {
-                if (stack.Count == 0) throw new IndexOutOfRangeException("There is not page in PopupStack");
+                if (stack.Count == 0) throw new Exceptions.PopupNotFoundException("No Page in PopupStack");
                 return RemovePageAsync(stack[stack.Count - 1], animate);
             }
 
             public async Task PopAllAsync(bool animate = true)
             {
-                if (stack.Count == 0) throw new IndexOutOfRangeException("There is not page in PopupStack");
+                if (stack.Count == 0) throw new Exceptions.PopupNotFoundException("No Page in PopupStack");
                 foreach (var page in stack.ToList()) await RemovePageAsync(page, animate);
             }
 

@@ -8,7 +8,13 @@ namespace TouchEffect.EventArgs
     }
 }
 
+namespace TouchEffect
+{
+    // A view that takes touches (the app's SubmitImage is one).
+    public class TouchView : Xamarin.Forms.ContentView { }
+}
+
 namespace TouchEffect.Delegates
 {
-    public delegate void TouchCompletedEventHandler(Xamarin.Forms.VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args);
+    public delegate void TouchCompletedEventHandler(TouchEffect.TouchView sender, TouchEffect.EventArgs.TouchCompletedEventArgs args);
 }

@@ -285,7 +285,12 @@ namespace Xamarin.Forms
             catch (Exception) { target.SetValueCore(property, property.DefaultValue, true); }
         }
 
-        void OnSourceChanged(object sender, PropertyChangedEventArgs e) => Apply();
+        // Only a change of the path's own properties (or of all, an empty name) re-reads the source.
+        void OnSourceChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.PropertyName) || Parts(Binding.Path).Any(p => p == e.PropertyName || p.StartsWith("[")))
+                Apply();
+        }
 
         void Unlisten()
         {

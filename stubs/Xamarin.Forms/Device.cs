@@ -197,6 +197,7 @@ namespace Xamarin.Forms.Internals
         {
             lock (queue) { queue.Clear(); timers.Clear(); }
             OpenedUris.Clear();
+            MessagingCenter.Clear(); // a new start of the app is a new process: an earlier app's subscribers are gone
         }
 
         class MainLoopContext : SynchronizationContext

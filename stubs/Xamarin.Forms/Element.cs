@@ -293,6 +293,8 @@ namespace Xamarin.Forms
             lock (subs) subs.Add(new Sub { Subscriber = new WeakReference(subscriber), Message = message, Sender = sender, Args = args, Callback = cb, Source = source });
         }
 
+        internal static void Clear() { lock (subs) subs.Clear(); }
+
         public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class => Remove(subscriber, message, typeof(TSender), null);
         public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class => Remove(subscriber, message, typeof(TSender), typeof(TArgs));
 

@@ -23,8 +23,14 @@ namespace Xamarin.Forms
     [ContentProperty(nameof(Children))]
     public abstract class Layout<T> : Layout where T : View
     {
-        protected Layout() { Children = new ElementCollection<T>(this); }
+        protected Layout()
+        {
+            var children = new ElementCollection<T>(this);
+            children.CollectionChanged += (s, e) => { foreach (T view in e.OldItems ?? new List<T>()) OnRemoved(view); };
+            Children = children;
+        }
         public IList<T> Children { get; }
+        protected virtual void OnRemoved(T view) { }
     }
 
     [ContentProperty(nameof(Content))]
@@ -319,7 +325,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(System.Windows.Input.ICommand), typeof(ListView));
 
         public ListView() { }
-        public ListView(ListViewCachingStrategy cachingStrategy) { }
+        public ListView(ListViewCachingStrategy cachingStrategy) { CachingStrategy = cachingStrategy; }
+        public ListViewCachingStrategy CachingStrategy { get; set; } // XAML sets it as an attribute
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
@@ -331,7 +338,13 @@ namespace Xamarin.Forms
         public Color SeparatorColor { get => (Color)GetValue(SeparatorColorProperty); set => SetValue(SeparatorColorProperty, value); }
         public ListViewSelectionMode SelectionMode { get => (ListViewSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public System.Windows.Input.ICommand RefreshCommand { get => (System.Windows.Input.ICommand)GetValue(RefreshCommandProperty); set => SetValue(RefreshCommandProperty, value); }
-        public object Header { get; set; }
+        object header;
+        // A view as the header shows above the rows.
+        public object Header
+        {
+            get => header;
+            set { RemoveLogicalChild(header as Element); header = value; if (value is Element e) { logicalChildren.Insert(0, e); e.Parent = this; } }
+        }
         public object Footer { get; set; }
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
@@ -374,6 +387,29 @@ namespace Xamarin.Forms
             if (SelectionMode == ListViewSelectionMode.Single) SelectedItem = item;
             cell.SendTapped();
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item, index));
+        }
+    }
+
+    // Each item shown by the ItemTemplate's view (no cells).
+    public class CollectionView : View
+    {
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(CollectionView), null,
+            propertyChanged: (b, o, n) => ((CollectionView)b).Realize());
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(CollectionView), null,
+            propertyChanged: (b, o, n) => ((CollectionView)b).Realize());
+        public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
+
+        void Realize()
+        {
+            foreach (var c in logicalChildren.ToList()) RemoveLogicalChild(c);
+            if (ItemsSource == null) return;
+            foreach (var item in ItemsSource.Cast<object>().ToList())
+            {
+                var view = ItemTemplate?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
+                AddLogicalChild(view);
+            }
         }
     }
 

@@ -72,6 +72,7 @@ namespace Xamarin.Forms
         public static readonly Color Gray = FromRgb(128, 128, 128);
         public static readonly Color LightGray = FromRgb(211, 211, 211);
         public static readonly Color DarkGray = FromRgb(169, 169, 169);
+        public static readonly Color DarkSlateGray = FromRgb(47, 79, 79);
         public static readonly Color Silver = FromRgb(192, 192, 192);
         public static readonly Color Orange = FromRgb(255, 165, 0);
         public static readonly Color Gold = FromRgb(255, 215, 0);

@@ -21,6 +21,14 @@ namespace Xamarin.Forms.Xaml
         public XamlCompilationOptions XamlCompilationOptions { get; set; }
     }
 
+    // The XAML file a generated class part came from.
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class XamlFilePathAttribute : Attribute
+    {
+        public XamlFilePathAttribute(string filePath = "") { FilePath = filePath; }
+        public string FilePath { get; }
+    }
+
     public interface IMarkupExtension { object ProvideValue(IServiceProvider serviceProvider); }
     public interface IMarkupExtension<out T> : IMarkupExtension { new T ProvideValue(IServiceProvider serviceProvider); }
     public interface IProvideValueTarget { object TargetObject { get; } object TargetProperty { get; } }
@@ -224,7 +232,9 @@ namespace Xamarin.Forms.Xaml
 
         static Type ElementType(XElement el)
         {
-            var type = ResolveType(el.Name.Namespace, el.Name.LocalName, false) ?? throw new XamlParseException($"Type {el.Name} not found");
+            // An element names its type, or a markup extension without its "Extension" ending (<StaticResource Key="..."/>).
+            var type = ResolveType(el.Name.Namespace, el.Name.LocalName, false) ?? ResolveType(el.Name.Namespace, el.Name.LocalName, true)
+                ?? throw new XamlParseException($"Type {el.Name} not found");
             var args = el.Attributes().FirstOrDefault(a => IsX(a.Name.Namespace) && a.Name.LocalName == "TypeArguments");
             if (args != null && type.IsGenericTypeDefinition)
                 type = type.MakeGenericType(args.Value.Split(',').Select(a => ResolveQualified(a.Trim(), el)).ToArray());

@@ -9,7 +9,7 @@ namespace ZenraVel.Tests
     public sealed class AppSession : IDisposable
     {
         public readonly GameServer.Server Server;
-        public readonly Phone.Phone Phone;
+        public Phone.Phone Phone { get; private set; }
 
         AppSession()
         {
@@ -20,17 +20,26 @@ namespace ZenraVel.Tests
 
         public static AppSession Start() => new AppSession();
 
-        public static AppSession SignIn(string email, string password)
+        public static AppSession SignIn(string email, string password) => new AppSession().LogIn(email, password);
+
+        public AppSession LogIn(string email, string password)
         {
-            var session = new AppSession();
-            session.Phone.Type(session.Line("txtEmail"), email);
-            session.Phone.Type(session.Line("txtPassword"), password);
-            session.Tap("btnLogin");
+            Phone.Type(Line("txtEmail"), email);
+            Phone.Type(Line("txtPassword"), password);
+            Tap("btnLogin");
             // A real-money player is greeted by the notifications popup: close it.
-            if (session.WaitFor("MainTabPage", "NotificationBaners popup") == "NotificationBaners popup")
-                session.Phone.Back();
-            session.WaitFor("MainTabPage");
-            return session;
+            if (WaitFor("MainTabPage", "NotificationBaners popup") == "NotificationBaners popup")
+                Phone.Back();
+            WaitFor("MainTabPage");
+            return this;
+        }
+
+        // The app started anew on the device with the same server and settings (after it closed itself).
+        public AppSession Restart()
+        {
+            Phone.Dispose();
+            Phone = global::Phone.Phone.Start(() => new App());
+            return this;
         }
 
         // The number of the first screen line that contains the text.
@@ -60,6 +69,10 @@ namespace ZenraVel.Tests
 
         public void Dispose()
         {
+            // The app's end is the process's end: its open tables close with it.
+            foreach (var table in ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Values) table.Dispose();
+            ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Clear();
+            ZenraVel.UtilityClasses.ModCommon.IsGameTableOpen = false;
             Phone.Dispose();
             Server.Dispose();
         }

@@ -39,6 +39,17 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
+        public void TheCashGamesButtonSwitchesToTheCashTab()
+        {
+            using (var app = AppSession.SignIn("bob@zenravel.test", "bob123"))
+            {
+                app.Tap("btncashgames");
+                app.WaitFor("MainTabPage > NewGameLobby \"Cash Games\"");
+                app.WaitFor("\"Elm\"");
+            }
+        }
+
+        [Fact]
         public void LogoutFromTheMenuEndsTheApp()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123"))

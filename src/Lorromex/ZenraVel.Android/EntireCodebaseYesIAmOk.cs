@@ -48,7 +48,7 @@ namespace ZenraVel.Views.GameTables {
                             }
                             try {
                                 string[] f = e.objCommandDetails[7].Split(' ', System.StringSplitOptions.None);
-                                if (!f[0].Contains("-1") || f[0].Contains("-2")) {
+                                if (!f[0].Contains("-1") && !f[0].Contains("-2")) {
                                     ObjPlayerCards.PlayerCard1 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[0]));
                                     ObjPlayerCards.PlayerCard2 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[1]));
                                     if (IsOmahaTable || IsOmahaTourney || IsOmahaTable5 || IsOmahaTable6 || IsOmahaTable7) {

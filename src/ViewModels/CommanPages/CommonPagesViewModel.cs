@@ -1,3 +1,9 @@
+using System;
+using Xamarin.Forms;
+using ZenraVel.Models;
+using ZenraVel.UtilityClasses;
+using ZenraVel.WebCall;
+
 namespace ZenraVel.ViewModels.CommanPages
 {
     public delegate void PopupCloseEvent();
@@ -5,5 +11,24 @@ namespace ZenraVel.ViewModels.CommanPages
     // The common popups' data from the server.
     public class CommonPagesViewModel : BaseViewModel
     {
+        // Opens the player's table in a running tournament (AutoPopupTournament's Join).
+        public async void GetRunningTourneyData(string TourId)
+        {
+            try
+            {
+                var ObjTable = ModCommon.DeserializeObject<Table>(await WebServiceCall.GetDataFromAPI("GetRunningTourneyData", new TourneyLobbyFilter { TourId = TourId, UserId = App.objMainUserViewModel.UserId }));
+                if (ObjTable == null || ObjTable.tableid == 0)
+                {
+                    CustomToast.ShortMessage("You have no table in this tournament");
+                    return;
+                }
+                ModCommon.ImplemultiTable.NotifyMultiGameTableControl(new GameTableData { GameBasic = ObjTable });
+                MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CommonPagesViewModel GetRunningTourneyData " + ex.Message);
+            }
+        }
     }
 }

@@ -8,6 +8,50 @@ namespace ZenraVel.ViewModels.Lobby
     // The lobby screens' data from the server.
     public class GameLobbyViewModel : BaseViewModel
     {
+        // The cash lobby (NewGameLobby): its tabs, panels and tables.
+        public bool BtnAllSelected, BtnTexasSelected, BtnPLOSelected, BtnHiLoSelected, Btn5CardsSelected, Btn6CardsSelected, Btn7CardsSelected, BtnFilterSelected;
+        string imageAllSource = "GameLobbyBtnAllOff", imageTexasSource = "GameLobbyBtnTexasOff", imagePLOSource = "GameLobbyBtnPLOOff", imageHILOSource = "GameLobbyBtnHILOOff";
+        string image5CardsSource = "GameLobbyBtn5CardsOff", image6CardsSource = "GameLobbyBtn6CardsOff", image7CardsSource = "GameLobbyBtn7CardsOff";
+        bool isFilterVisible, isBGFrameVisible, isMenuVisible, isIPhoneMenuVisible, isShowNoDataFoundIcon, isLobbyRefreshing, isVisibleGestureAnimation = true;
+        public string ImageAllSource { get { return imageAllSource; } set { SetProperty(ref imageAllSource, value); } }
+        public string ImageTexasSource { get { return imageTexasSource; } set { SetProperty(ref imageTexasSource, value); } }
+        public string ImagePLOSource { get { return imagePLOSource; } set { SetProperty(ref imagePLOSource, value); } }
+        public string ImageHILOSource { get { return imageHILOSource; } set { SetProperty(ref imageHILOSource, value); } }
+        public string Image5CardsSource { get { return image5CardsSource; } set { SetProperty(ref image5CardsSource, value); } }
+        public string Image6CardsSource { get { return image6CardsSource; } set { SetProperty(ref image6CardsSource, value); } }
+        public string Image7CardsSource { get { return image7CardsSource; } set { SetProperty(ref image7CardsSource, value); } }
+        public string ImageFilterSource => "GameLobbyBtnFilter";
+        public bool IsFilterVisible { get { return isFilterVisible; } set { SetProperty(ref isFilterVisible, value); } }
+        public bool IsBGFrameVisible { get { return isBGFrameVisible; } set { SetProperty(ref isBGFrameVisible, value); } }
+        public bool IsMenuVisible { get { return isMenuVisible; } set { SetProperty(ref isMenuVisible, value); } }
+        public bool IsIPhoneMenuVisible { get { return isIPhoneMenuVisible; } set { SetProperty(ref isIPhoneMenuVisible, value); } }
+        public bool IsShowNoDataFoundIcon { get { return isShowNoDataFoundIcon; } set { SetProperty(ref isShowNoDataFoundIcon, value); } }
+        public bool IsRefreshing { get { return isLobbyRefreshing; } set { SetProperty(ref isLobbyRefreshing, value); } }
+        public bool IsVisibleGestureAnimation { get { return isVisibleGestureAnimation; } set { SetProperty(ref isVisibleGestureAnimation, value); } }
+        public System.Windows.Input.ICommand FlowListRefreshCommand { get; set; }
+
+        // The private table's password as typed (PasswordProtectedPanel).
+        string password;
+        public string Password { get { return password; } set { SetProperty(ref password, value); } }
+
+        // The player's cash tables of the lobby's game-type tab (LobbyFilters).
+        public async Task<LobbyTables> GetLobbyTables()
+        {
+            try
+            {
+                string json = await ModCommon.PostWithJson(ModCommon.BaseURL + "/api/GetLobbyTables", new { UserId = App.objMainUserViewModel.UserId });
+                var tables = ModCommon.DeserializeObject<LobbyTables>(json);
+                if (LobbyFilters.GameIDs != null)
+                    tables.RingGameTables = tables.RingGameTables.FindAll(t => Array.IndexOf(LobbyFilters.GameIDs, t.GameID) >= 0);
+                return tables;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameLobbyViewModel GetLobbyTables " + ex.Message);
+                return new LobbyTables { RingGameTables = new System.Collections.Generic.List<RingGameTable>() };
+            }
+        }
+
         public async Task<RewardDetails> GetRewardDetails()
         {
             try

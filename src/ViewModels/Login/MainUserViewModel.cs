@@ -1,10 +1,15 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.Views.CommanPages;
+using ZenraVel.Views.GlobalTournaments;
 
 namespace ZenraVel.ViewModels.Login
 {
@@ -21,6 +26,10 @@ namespace ZenraVel.ViewModels.Login
         public bool IsPlayMoneyUser { get; set; }
         public string VIPTitle { get; set; }
         public bool isBackBtnVisible { get; set; }
+        public double PlayerTourneyChips { get; set; }
+        public double VIPChips { get; set; }
+        public string UserWalletID { get; set; }
+        public bool IsEmailVerified { get; set; }
 
         string userEmail;
         public string UserEmail { get { return userEmail; } set { SetProperty(ref userEmail, value); } }
@@ -51,20 +60,54 @@ namespace ZenraVel.ViewModels.Login
             IsPlayMoneyUser = login.IsPlayMoneyUser;
             ModCommon.IsPlayMoneyUser = login.IsPlayMoneyUser;
             VIPTitle = login.VIPTitle;
+            UserWalletID = login.UserWalletID;
+            IsEmailVerified = login.IsEmailVerified;
             ProfileImageSource = login.ProfileImage;
             PlayerChip = login.IsPlayMoneyUser ? login.PlayBalance : login.RealBalance;
             ConnectLobby(login.LobbyServer);
         }
 
+        public string LobbyServer;
+        NoInternetPopup ObjNoInternetPopup;
+
         void ConnectLobby(string lobbyServer)
         {
+            LobbyServer = lobbyServer;
             string[] IPPort = lobbyServer.Split(':');
             objAsyncSocketClient = new AsyncSocketClient(IPAddress.Parse(IPPort[0]), Convert.ToInt32(IPPort[1]), true);
             if (objAsyncSocketClient.Connected)
             {
                 objAsyncSocketClient.OnCommandReceived += CommandReceived;
+                objAsyncSocketClient.OnDisconnected += LobbyDisconnected;
                 objAsyncSocketClient.SendCommand.Execute("LOGIN\t" + UserEmail + "\t" + UserId + "\n");
             }
+        }
+
+        // The lobby socket dropped: NoInternetPopup shows while the socket reconnects, and closes once the lobby answers again
+        // (a view model left from an earlier start of the app stays quiet).
+        void LobbyDisconnected(SocketAsyncEventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    if (App.objMainUserViewModel != this || objAsyncSocketClient == null || objAsyncSocketClient.Connected || (ObjNoInternetPopup != null && ObjNoInternetPopup.IsPageOpen))
+                        return;
+                    ObjNoInternetPopup = new NoInternetPopup { IsPageOpen = true };
+                    await PopupNavigation.Instance.PushAsync(ObjNoInternetPopup);
+                    while (App.objMainUserViewModel == this && objAsyncSocketClient != null && !objAsyncSocketClient.Connected)
+                    {
+                        await Task.Delay(2000);
+                        if (objAsyncSocketClient != null)
+                            await Task.Run(() => ConnectLobby(LobbyServer));
+                    }
+                    await PopupNavigation.Instance.RemovePageAsync(ObjNoInternetPopup);
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MainUserViewModel LobbyDisconnected " + ex.Message);
+                }
+            });
         }
 
         // The lobby's answers: balances and the server's messages.
@@ -79,6 +122,11 @@ namespace ZenraVel.ViewModels.Login
                     {
                         case "CREDITINFO":
                             PlayerChip = Convert.ToDouble(IsPlayMoneyUser ? values[2] : values[1], CultureInfo.InvariantCulture);
+                            PlayerTourneyChips = values.Length > 4 ? Convert.ToDouble(values[3], CultureInfo.InvariantCulture) : PlayerTourneyChips;
+                            VIPChips = values.Length > 4 ? Convert.ToDouble(values[4], CultureInfo.InvariantCulture) : VIPChips;
+                            break;
+                        case "TOURNEYSTART":
+                            ShowRunningTourney(values);
                             break;
                         case "MESSAGE":
                             DisplayAdminMessages?.Invoke(values[1]);
@@ -90,6 +138,14 @@ namespace ZenraVel.ViewModels.Login
                     ModCommon.TraceLog("Error MainUserViewModel CommandReceived " + ex.Message);
                 }
             });
+        }
+
+        // TOURNEYSTART\t<TourID>\t<name>\t<game type image>: a tournament of the player's started; AutoPopupTournament offers its table.
+        void ShowRunningTourney(string[] values)
+        {
+            ModCommon.RunningTourneyList.Add(new RunningTourneyData { TournamentId = Convert.ToInt32(values[1]), TournamentName = values[2], TournamentGameType = values[3] });
+            if (!PopupNavigation.Instance.PopupStack.OfType<AutoPopupTournament>().Any())
+                PopupNavigation.Instance.PushAsync(new AutoPopupTournament { IsPageOpen = true });
         }
 
         public Task SendLogout()

@@ -5,17 +5,19 @@ using Xamarin.Forms;
 namespace ZenraVel.Views.ActionButton
 {
     // The app's image button: an image with a label on it; Completed when a touch ends on it.
-    public class SubmitImage : ContentView
+    public class SubmitImage : TouchEffect.TouchView
     {
         public static readonly BindableProperty RegularSourceProperty = BindableProperty.Create(nameof(RegularSource), typeof(ImageSource), typeof(SubmitImage));
         public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(nameof(LabelText), typeof(string), typeof(SubmitImage));
         public static readonly BindableProperty RegularScaleProperty = BindableProperty.Create(nameof(RegularScale), typeof(double), typeof(SubmitImage), 1.0);
         public static readonly BindableProperty PressedScaleProperty = BindableProperty.Create(nameof(PressedScale), typeof(double), typeof(SubmitImage), 1.0);
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(SubmitImage));
 
         public ImageSource RegularSource { get { return (ImageSource)GetValue(RegularSourceProperty); } set { SetValue(RegularSourceProperty, value); } }
         public string LabelText { get { return (string)GetValue(LabelTextProperty); } set { SetValue(LabelTextProperty, value); } }
         public double RegularScale { get { return (double)GetValue(RegularScaleProperty); } set { SetValue(RegularScaleProperty, value); } }
         public double PressedScale { get { return (double)GetValue(PressedScaleProperty); } set { SetValue(PressedScaleProperty, value); } }
+        public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
 
         public event TouchCompletedEventHandler Completed;
 
@@ -33,7 +35,7 @@ namespace ZenraVel.Views.ActionButton
                 {
                     Scale = PressedScale;
                     Scale = RegularScale;
-                    Completed?.Invoke(this, new TouchCompletedEventArgs(null));
+                    Completed?.Invoke(this, new TouchCompletedEventArgs(CommandParameter));
                 }
             };
             GestureRecognizers.Add(tap);

@@ -122,7 +122,7 @@ namespace ZenraVel.Views.GlobalTournaments
         {
             try
             {
-                if (ModCommon.ActiveGameList.Count + tableCount >= ModCommon.MaxTableOpenCount)
+                if (ModCommon.ActiveGameList.Count + tableCount > ModCommon.MaxTableOpenCount)
                 {
                     return false;
                 }

@@ -45,7 +45,8 @@ namespace ZenraVel.Views.Home
                     if (ModCommon.IsPlayMoneyUser == false)
                     {
                         GetRewardsDetails();
-                        ShowNotifications();
+                        if (!SettingsImplementationChanges.IsDisablePopup)
+                            ShowNotifications();
                     }
                     if (App.objMainUserViewModel != null)
                     {

@@ -1,7 +1,11 @@
 using System;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using ZenraVel.LanguageHelpers;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.Views.CommanPages;
+using ZenraVel.Views.Profile;
 
 namespace ZenraVel.Views.LOGIN
 {
@@ -12,6 +16,7 @@ namespace ZenraVel.Views.LOGIN
         readonly Entry txtEmail = new Entry { StyleId = "txtEmail", Placeholder = "Email", Keyboard = Keyboard.Email, TextColor = Color.White };
         readonly Entry txtPassword = new Entry { StyleId = "txtPassword", Placeholder = "Password", IsPassword = true, TextColor = Color.White };
         readonly Button btnLogin = new Button { StyleId = "btnLogin", Text = "LOGIN", TextColor = Color.White, BackgroundColor = Color.FromHex("#479F8A") };
+        readonly Label lblLanguage = new Label { StyleId = "lblLanguage", Text = "LanguageLbl".Translate(), TextColor = Color.White, HorizontalOptions = LayoutOptions.Center };
         bool IsClicked = false;
 
         public LoginPage(Page next)
@@ -24,8 +29,14 @@ namespace ZenraVel.Views.LOGIN
             {
                 Padding = new Thickness(30),
                 VerticalOptions = LayoutOptions.Center,
-                Children = { new Image { Source = "logo", HeightRequest = 120 }, txtEmail, txtPassword, btnLogin }
+                Children = { new Image { Source = "logo", HeightRequest = 120 }, txtEmail, txtPassword, btnLogin, lblLanguage }
             };
+            // The language before sign-in: LanguagePageIOS comes back with a new sign-in page (and main tabs) once saved.
+            lblLanguage.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() =>
+            {
+                ModCommon.UnsubscribeMessage();
+                Application.Current.MainPage = new LanguagePageIOS("LOGIN");
+            }) });
         }
 
         async void OnLoginClick(object sender, EventArgs e)
@@ -48,6 +59,16 @@ namespace ZenraVel.Views.LOGIN
                     return;
                 }
                 App.objMainUserViewModel.SetLoginData(login, txtPassword.Text);
+                // The server may no longer serve this app version, or be under maintenance.
+                AppVersionData version = ModCommon.DeserializeObject<AppVersionData>(await ModCommon.PostWithJson(ModCommon.BaseURL + "/api/CheckAppVersion", new { Version = ModCommon.CurrentVersion }));
+                if (version != null && (version.IsMaintenance || version.IsUpdate))
+                {
+                    ModCommon.UpdateURL = version.UpdateURL;
+                    ModCommon.IOSDownloadLink = version.IOSDownloadLink;
+                    ModCommon.IsIOSApproved = version.IsIOSApproved;
+                    await PopupNavigation.Instance.PushAsync(new UpdateAppVersion(version.IsMaintenance ? "MAINTANANCE" : "UPDATE"));
+                    return;
+                }
                 Application.Current.MainPage = NextPage;
                 MessagingCenter.Send((App)Application.Current, "LoadValuesAfterLogin");
             }

@@ -1,6 +1,8 @@
 using System;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.UtilityClasses;
+using ZenraVel.Views.CommanPages;
 using ZenraVel.Views.Home;
 
 namespace ZenraVel.Views.Lobby
@@ -15,11 +17,14 @@ namespace ZenraVel.Views.Lobby
         public MainTabPage()
         {
             Children.Add(homeLobby);
+            Children.Add(new NewGameLobby { Title = "Cash Games" });
+            Children.Add(new NewTourneyLobby { Title = "Tournaments" });
             Children.Add(menuTab);
             previousPage = homeLobby;
             CurrentPageChanged += OnCurrentPageChanged;
-            MessagingCenter.Subscribe<App>(this, "SETCASHGAMEPAGE", (sender) => ShowPage<HomeLobby>());
-            MessagingCenter.Subscribe<App>(this, "SETTURNIESPAGE", (sender) => ShowPage<HomeLobby>());
+            MessagingCenter.Subscribe<App>(this, "SETCASHGAMEPAGE", (sender) => ShowPage<NewGameLobby>());
+            MessagingCenter.Subscribe<App>(this, "SETTURNIESPAGE", (sender) => ShowPage<NewTourneyLobby>());
+            MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (sender, IsShow) => ModCommon.ImplemultiTable.ShowGameTable(Navigation, IsShow));
         }
 
         void ShowPage<T>() where T : Page
@@ -27,6 +32,20 @@ namespace ZenraVel.Views.Lobby
             foreach (Page page in Children)
                 if (page is T)
                     CurrentPage = page;
+        }
+
+        // Back on the main page asks before the app closes.
+        protected override bool OnBackButtonPressed()
+        {
+            try
+            {
+                PopupNavigation.Instance.PushAsync(new CloseApplicationPopup());
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainTabPage OnBackButtonPressed " + ex.Message);
+            }
+            return true;
         }
 
         void OnCurrentPageChanged(object sender, EventArgs e)

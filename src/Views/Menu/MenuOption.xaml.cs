@@ -39,6 +39,45 @@ namespace ZenraVel.Views.Menu
             });
         }
 
+        void OnCareerClick(object sender, EventArgs args)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    OnMenuClicked(false);
+                    if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(Career.Career))
+                        await Navigation.PushModalAsync(new Career.Career());
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MenuOption OnCareerClick " + ex.Message.ToString());
+                }
+            });
+        }
+
+        void OnFeedbackClick(object sender, EventArgs args) => ShowPopup(new FeedbackRecordList());
+
+        void OnContactClick(object sender, EventArgs args) => ShowPopup(new ContactPopup());
+
+        void OnSettingsClick(object sender, EventArgs args) => ShowPopup(new SettingPopup());
+
+        void ShowPopup(Rg.Plugins.Popup.Pages.PopupPage popup)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await PopupNavigation.Instance.PushAsync(popup, true);
+                    OnMenuClicked(false);
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MenuOption ShowPopup " + ex.Message.ToString());
+                }
+            });
+        }
+
         void OnLogoutClick(object sender, EventArgs args)
         {
             Device.BeginInvokeOnMainThread(async () =>

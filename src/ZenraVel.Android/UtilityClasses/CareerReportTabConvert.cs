@@ -27,7 +27,7 @@ namespace ZenraVel.UtilityClasses
                 }
                 else if (paramtype == "Time")
                 {
-                    return val.Hour.ToString() + ":" + val.Minute.ToString();
+                    return val.Hour.ToString() + ":" + val.Minute.ToString("00");
                 }
                 else
                 {

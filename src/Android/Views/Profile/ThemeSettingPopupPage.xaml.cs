@@ -498,8 +498,8 @@ namespace ZenraVel.Views.Profile
                     break;
                 case 2:
                     CommonFunctions.ResetItem(AppSettings.GetPlayerProfileData().BackcardList, 2);
-                    AppSettings.BackCardIndex = 2;
-                    AppSettings.UserBackCardIndex = 2;
+                    AppSettings.BackCardIndex = 0;
+                    AppSettings.UserBackCardIndex = 0;
                     SecureStorageHelper.UserBackCardIndex = 0;
                     SetBackCardMaskProperty(0);
                     break;

@@ -108,7 +108,7 @@ namespace ZenraVel.Views.Cashier
                     vm.IsEnablePage = false;
                     await HideAllTabs();
                     vm.TabTitle = "CHANGE EMAIL";
-                    vm.OldEmailId = App.objMainUserViewModel.UserEmailID;
+                    vm.OldEmailId = App.objMainUserViewModel.UserEmail;
                     ChangeEmail.Animate("SHOWTAB6", new Animation((v) => {
                             ChangeEmail.IsVisible = true;
                     }), 1, 1);
@@ -135,18 +135,6 @@ namespace ZenraVel.Views.Cashier
             {
                 ModCommon.TraceLog("Error Cashier-SetTabs " + ex.Message.ToString());
             }
-        }
-        private async Task HideAllTabs()
-        {
-            //Reseting CashierView Boxes
-            DepositMoney.IsVisible = false;
-            WithdrawMoney.IsVisible = false;
-            AddBank.IsVisible = false;
-            History.IsVisible = false;
-            ChangeEmail.IsVisible = false;
-            StkPendingWithdrawReq.IsVisible = false;
-            Profile.IsVisible = false;
-            KYCDocument.IsVisible = false;
         }
         private void OnNationalIDFrontImage_Click(object sender, EventArgs args)
         {
@@ -499,8 +487,8 @@ namespace ZenraVel.Views.Cashier
             {
                 if (ObjWithdrawConfirmPopup != null)
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(false);
-                    ObjWithdrawConfirmPopup.PopupAction -= WithdrawConfirmation_PopupConfirm;
+                    ObjWithdrawConfirmPopup.PopupConfirm -= WithdrawConfirmation_PopupConfirm;
+                    ObjWithdrawConfirmPopup.PopupClose -= WithdrawConfirmation_PopupClose;
                     ObjWithdrawConfirmPopup = null;
                 }
                 vm.IsAllowWithdraw = true;
@@ -517,8 +505,8 @@ namespace ZenraVel.Views.Cashier
             {
                 if (ObjWithdrawConfirmPopup != null)
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(false);
-                    ObjWithdrawConfirmPopup.PopupAction -= WithdrawConfirmation_PopupConfirm;
+                    ObjWithdrawConfirmPopup.PopupConfirm -= WithdrawConfirmation_PopupConfirm;
+                    ObjWithdrawConfirmPopup.PopupClose -= WithdrawConfirmation_PopupClose;
                     ObjWithdrawConfirmPopup = null;
                 }
                 ProgressStart();
@@ -542,7 +530,7 @@ namespace ZenraVel.Views.Cashier
         }
         public async void ForWithdrawBank(object sender, EventArgs args)
         {
-
+            await vm.OpenWithdrawBankList();
         }
         private async void OnActionPendingReq()
         {

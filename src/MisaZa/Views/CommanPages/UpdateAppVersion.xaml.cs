@@ -53,7 +53,7 @@ namespace ZenraVel.Views.CommanPages
 
         private string FromCall = "";
         //Update App
-        private void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args)
+        private async void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -68,7 +68,7 @@ namespace ZenraVel.Views.CommanPages
                     openURL(uri.ToString());
                     try
                     {
-                        App.objMainUserViewModel.SendLogout();
+                        await App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     }
                     catch (Exception ex)

@@ -195,7 +195,7 @@ namespace ZenraVel.ViewModels.GameTables
                             objAsyncSocketClient.Disconnect();
                         }
                     }
-                }), false, "203.0.113.2")
+                }), false, IsTourney ? TourneyIP : ModCommon.GetServerIPPort((GameType)Convert.ToInt32(GameID))[0])
                 .Start();
             }
             catch (Exception exx)

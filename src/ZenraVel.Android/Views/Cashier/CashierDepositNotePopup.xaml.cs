@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace ZenraVel.Views.Cashier
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CashierDepositNotePopup
+    public partial class CashierDepositNotePopup : Rg.Plugins.Popup.Pages.PopupPage
     {
         public CashierDepositNotePopup(string CallFrom)
         {

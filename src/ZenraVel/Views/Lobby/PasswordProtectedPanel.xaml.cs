@@ -58,9 +58,9 @@ namespace ZenraVel.Views.Lobby
                     EyeOff.Opacity = 1;
                     Password.IsPassword = false;
                 }
-                if (_Password != null)
+                if (Password.Text != null)
                 {
-                    Password.CursorPosition = _Password.Length + 1;
+                    Password.CursorPosition = Password.Text.Length;
                 }
             }
             catch (Exception ex)

@@ -14,7 +14,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZenraVel.Views.Cashier {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage {
 
         private DataTemplate CreateTransactionItemTemplate() {

@@ -1,33 +1,13 @@
 using ZenraVel.LanguageHelpers;
-using ZenraVel.Model;
-using ZenraVel.Network;
-using ZenraVel.NetworkHandler;
-using ZenraVel.Repository;
 using ZenraVel.UtilityClasses;
-using SkiaSharp.Views.Forms;
-using ScanbotSDK.Xamarin.Forms;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using ZenraVel.LoyaltyModel;
-using ZenraVel.LoyaltyModel.LoyaltyModelAction;
-using ZenraVel.Views.PageCategory;
-using ModernHttpClient;
 using System.Net.Http;
-using ZenraVel.LoyaltyModel.LoyaltyModelAction.RecyclerView;
-using ZenraVel.MyProfile;
 using ZenraVel.NativeControls;
 using Rg.Plugins.Popup.Services;
-using ZenraVel.Model.CategoryEntity;
-using ZenraVel.Views.Op;
-using ZenraVel.Model.PromotionModel;
 using ZenraVel.ViewModels;
-using ZenraVel.Model.ShowPromotionsCompanyDetailsModel;
 using SkiaSharp;
-using DLToolkit.Forms.Controls;
-using ZenraVel.ViewModels.MicochartModel;
-using Microcharts;
 namespace ZenraVel.Views.Career
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

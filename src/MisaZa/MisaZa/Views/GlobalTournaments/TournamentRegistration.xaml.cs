@@ -8,7 +8,6 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ZenraVel.Models.MessageModel;
 
 using ZenraVel.Resx;
 using TouchEffect.EventArgs;

@@ -65,7 +65,7 @@ namespace ZenraVel.Views.Lobby
                         {
                             ModCommon.MYLATITUDE = "0.0";
                             ModCommon.MYLONGITUDE = "0.0";
-                            vm.IsBusy = false;
+                            vm.IsBusy = IsTapped = false;
                             return;
                         }
                     }
@@ -112,7 +112,7 @@ namespace ZenraVel.Views.Lobby
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     if (!await ModCommon.IsInternetConnected())
-                        return;
+                    { vm.IsBusy = IsTapped = false; return; }
                     try
                     {
                         await ModCommon.WebSocketCloseSocketFromClient();
@@ -125,6 +125,7 @@ namespace ZenraVel.Views.Lobby
                         if (ModCommon.IsActiveTableCall)
                         {
                             (App.Current.MainPage).DisplayToastAsync("Your previous request being processing.", 2500);
+                            vm.IsBusy = IsTapped = false;
                             return;
                         }
                         ModCommon.IsActiveTableCall = true;
@@ -132,7 +133,7 @@ namespace ZenraVel.Views.Lobby
                         var result = await ModCommon.PostWithJson(ModCommon.TableLimitURL, JsonStringConverter.JoinTableObject);
                         if (result == ModCommon.NoResponseFromServer)
                         {
-                            vm.IsBusy = false;
+                            vm.IsBusy = IsTapped = false;
                             ModCommon.IsActiveTableCall = false;
                             (App.Current.MainPage).DisplayToastAsync(ModCommon.NoResponseText, 2500);
 
@@ -203,10 +204,12 @@ namespace ZenraVel.Views.Lobby
                                 {
                                     ModCommon.IsFIDOComplete = true;
                                 }
+                                if (ModCommon.IsFIDOComplete || !Configurations.IsFIDOEnableAndroid)
+                                    OpenGameTable(ObjGameData);
                             }
                             else
                             {
-                                vm.IsBusy = false;
+                                vm.IsBusy = IsTapped = ModCommon.IsActiveTableCall = false;
                                 await ModCommon.ClosePopupPage();
                                 switch (RootObj.ResultFlag)
                                 {
@@ -231,7 +234,7 @@ namespace ZenraVel.Views.Lobby
                         }
                         else
                         {
-                            vm.IsBusy = false;
+                            vm.IsBusy = IsTapped = false;
                             ModCommon.IsActiveTableCall = false;
                             await ModCommon.ClosePopupPage();
                             (App.Current.MainPage).DisplayToastAsync(ModCommon.ServerError);
@@ -544,13 +547,13 @@ namespace ZenraVel.Views.Lobby
                 {
                     isBlindsAscDscClicked = true;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
 
             }

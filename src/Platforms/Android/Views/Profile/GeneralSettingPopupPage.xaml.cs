@@ -187,6 +187,8 @@ namespace ZenraVel.Views.Profile {
 
 			lblSaveButton = new SubmitImage {
 				VerticalOptions = LayoutOptions.Center,
+				WidthRequest = 164d,
+				HeightRequest = 40d,
 				HorizontalOptions = LayoutOptions.Center
 			};
 			Place(lblSaveButton, 2, 2);

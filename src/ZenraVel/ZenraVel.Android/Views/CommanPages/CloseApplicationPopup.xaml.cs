@@ -30,7 +30,8 @@ namespace ZenraVel.Views.CommanPages
                 DisableButton(true);
                 try
                 {
-                    await App.objMainUserViewModel.SendLogout();
+                    if (SettingsImplementationChanges.IsLogoutOnExit)
+                        await App.objMainUserViewModel.SendLogout();
                     ModCommon.UnsubscribeMessage();
                     App.objMainUserViewModel.CloseSocketConnection();
                 }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenraVel.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThemeSettingPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         DataTemplate CreateTableItemTemplate()

@@ -275,14 +275,16 @@ namespace ZenraVel.Views.Profile
             }
         }
 
-        public void OnReset(object sender, EventArgs args)
+        public async void OnReset(object sender, EventArgs args)
         {
             try
             {
                 vm.lblVolume = "1";
                 vm.IsMuteAll = true;
-                vm.ShowSoundList();
-                SoundList.ItemsSource = vm.SoundList;
+                RB_MuteImage.Opacity = 1;
+                RB_MuteImage1.Opacity = 0;
+                await vm.ShowSoundList();
+                SoundList.ItemsSource = allSoundType = vm.SoundList;
                 SaveSoundSetting();
                 UtilityClasses.CustomToast.ShortMessage("Sound settings set successfully!!!");
             }

@@ -47,6 +47,8 @@ namespace ZenraVel.Views.CommanPages
                     lblHeader.Text = "Deposit";
                     liveSource.Url = CallFrom;
                     Browser.Source = htmlSource;
+                    await Task.Delay(1000);
+                    Browser.Source = liveSource;
                 }
 
 

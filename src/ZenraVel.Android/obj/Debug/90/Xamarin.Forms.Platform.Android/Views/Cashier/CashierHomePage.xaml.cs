@@ -13,7 +13,6 @@ using ZenraVel.Models.Cashier;
 
 namespace ZenraVel.Views.Cashier
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage
     {
 		public async Task ShowHideTab()
@@ -47,6 +46,8 @@ namespace ZenraVel.Views.Cashier
                 this.ChangeEmail.Animate("HIDETAB6", new Animation(v => this.ChangeEmail.IsVisible = false, 0d, 1d), 1u, 1u, Easing.Linear);
 
                 this.KYCDocument.Animate("HIDETAB7", new Animation(v => this.KYCDocument.IsVisible = false, 0d, 1d), 1u, 1u, Easing.Linear);
+
+                this.StkPendingWithdrawReq.IsVisible = false;
 
                 this.DepositBox.Opacity = 0;
                 this.WithdrawBox.Opacity = 0;

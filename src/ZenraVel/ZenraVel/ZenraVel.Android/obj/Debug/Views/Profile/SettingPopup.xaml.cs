@@ -137,6 +137,7 @@ namespace ZenraVel.Views.Profile
                 {
                     if(!ObjSwitchAccountPopup.IsPageOpen)
                     {
+                        ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
                         ObjSwitchAccountPopup.IsPageOpen = true;
                         await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjSwitchAccountPopup, true);
                     }

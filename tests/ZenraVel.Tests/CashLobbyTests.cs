@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using Plugin.Settings;
+using Xunit;
+
+namespace ZenraVel.Tests
+{
+    // The cash lobby: browse the tables, sort and filter them, and the join's checks.
+    public class CashLobbyTests
+    {
+        static AppSession OpenCashLobby()
+        {
+            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
+            app.Tap("btncashgames");
+            app.WaitFor("\"Amber\"");
+            return app;
+        }
+
+        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
+
+        [Fact]
+        public void AGameTypeTabAndHideEmptyTablesChangeTheRows()
+        {
+            using (var app = OpenCashLobby())
+            {
+                app.Tap("GameLobbyBtnPLOOff");
+                app.WaitFor("GameLobbyBtnPLOOn");
+                Assert.True(Shows(app, "\"Birch\"") && !Shows(app, "\"Amber\"") && !Shows(app, "\"Cedar\""));
+                app.Tap("GameLobbyBtnAllOff");
+                app.WaitFor("\"Cedar\"");
+                app.Tap("\"Hide Empty Tables\"");
+                Assert.True(app.Phone.Until(() => !Shows(app, "\"Birch\"")));
+                Assert.True(Shows(app, "\"Amber\"") && Shows(app, "\"1/9\""));
+            }
+        }
+
+        [Fact]
+        public void TheBlindsSortOrdersByTheBlindsAndTheBuyInSortByTheBuyIn()
+        {
+            using (var app = OpenCashLobby())
+            {
+                Func<string, int> at = name => app.Line("\"" + name + "\"");
+                app.Tap("\"Blinds\"");
+                Assert.True(at("Dune") < at("Grove") && at("Grove") < at("Birch") && at("Cedar") < at("Fir"));
+                app.Tap("\"Buy-In\"");
+                Assert.True(at("Fir") < at("Cedar") && at("Cedar") < at("Hazel"));
+            }
+        }
+
+        [Fact]
+        public void APrivateTableRefusesAWrongPasswordAndJoinsWithTheRightOne()
+        {
+            using (var app = OpenCashLobby())
+            {
+                app.Tap("\"Cedar\"");
+                app.WaitFor("PasswordProtectedPanel popup");
+                app.Phone.Type(app.Line("NativeEntry Password"), "birch");
+                app.Tap("SubmitImage ImgOK");
+                app.WaitFor("Toast \"Invalid Password !!!\"");
+                Assert.StartsWith("PasswordProtectedPanel", app.Phone.Screen()[0]);
+                app.Phone.Type(app.Line("NativeEntry Password"), "cedar");
+                app.Tap("SubmitImage ImgOK");
+                app.WaitFor("GameTable modal");
+                Assert.Contains(app.Phone.Screen(), l => l.Contains("Label \"Cedar\""));
+            }
+        }
+
+        [Fact]
+        public void AClosedTableAndATableOutsideThePlayersLocationRefuseTheJoin()
+        {
+            using (var app = OpenCashLobby())
+            {
+                app.Tap("\"Hazel\"");
+                app.WaitFor("Toast \"Table not available\"");
+                app.Tap("\"Grove\"");
+                app.WaitFor("Allow ZenraVel to access this device's location?");
+                app.Tap("AlertButton \"Deny\"");
+                app.Tap("\"Grove\"");
+                app.WaitFor("\"Permission Denied\"");
+                app.Tap("SubmitImage ImgPermissionCancel");
+                app.Tap("AlertButton \"Allow\"");
+                CrossSettings.Current.AddOrUpdateValue("DeviceLocation", "48.85,2.35");
+                app.Tap("\"Grove\"");
+                app.WaitFor("Toast \"Table not available for player location\"");
+            }
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System.Linq;
+using Xunit;
+using ZenraVel.UtilityClasses;
+
+namespace ZenraVel.Tests
+{
+    // Tournaments: the lobby tab, the details page, registering and its refusals, unregistering, bounty info, running tournaments.
+    public class TournamentTests
+    {
+        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
+
+        static AppSession OpenTourney(string email, string password, string name)
+        {
+            var app = AppSession.SignIn(email, password);
+            app.Tap("\"Tournaments\"");
+            app.WaitFor("\"" + name + "\"");
+            app.Tap("\"" + name + "\"");
+            app.WaitFor("TournamentGameDetails modal");
+            return app;
+        }
+
+        [Fact]
+        public void TheTournamentTabListsTheTournamentsByGameTypeAndFilterAndOpensOne()
+        {
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123"))
+            {
+                app.Tap("btnTournies");
+                app.WaitFor("\"Sunday Starter\"");
+                app.Tap("BtnOmaha_Over");
+                Assert.True(Shows(app, "\"Omaha Sprint\"") && Shows(app, "\"Freeroll Friday\"") && !Shows(app, "\"Sunday Starter\""));
+                app.Tap("BtnFilter");
+                app.Tap("\"Sit & Go\"");
+                Assert.True(Shows(app, "ImgNoDataFound") && !Shows(app, "\"Omaha Sprint\""));
+                app.Tap("BtnAllGames_Over");
+                Assert.True(Shows(app, "\"Heads-up Sit & Go\"") && !Shows(app, "\"Sunday Starter\""));
+                app.Tap("\"Heads-up Sit & Go\"");
+                app.WaitFor("\"Status: Registering\"");
+                Assert.True(Shows(app, "BtnRegister") && !Shows(app, "BtnUnregister"));
+            }
+        }
+
+        [Fact]
+        public void RegisteringWithCashTakesTheFeeAndUnregisteringGivesItBack()
+        {
+            using (var app = OpenTourney("alice@zenravel.test", "alice123", "Sunday Starter"))
+            {
+                app.Tap("BtnRegister");
+                app.WaitFor("\"Do you wish to pay 10-1 for this event?\"");
+                app.Tap("BtnOk");
+                app.WaitFor("\"You are registered\"");
+                app.WaitFor("lblBalance \"2,489.00\"");
+                Assert.True(Shows(app, "\"Alice\"") && Shows(app, "\"Players: 2/90\""));
+                app.Tap("BtnUnregister");
+                app.Tap("lblBtnConfirm");
+                app.WaitFor("lblBalance \"2,500.00\"");
+                app.WaitFor("BtnRegister");
+                Assert.False(Shows(app, "\"Alice\""));
+            }
+        }
+
+        [Fact]
+        public void ARegistrationBeyondTheBalanceIsRefused()
+        {
+            using (var app = OpenTourney("carol@zenravel.test", "carol123", "High Roller"))
+            {
+                app.Tap("BtnRegister");
+                app.WaitFor("\"Not enough balance to register.\"");
+                app.Tap("BtnOk");
+                app.WaitFor("Toast \"Not Enough Balance to register\"");
+                app.Tap("BtnCancel");
+                app.WaitFor("BtnRegister");
+                Assert.True(Shows(app, "\"Players: 0/18\"") && Shows(app, "lblBalance \"800.00\""));
+            }
+        }
+
+        [Fact]
+        public void ATicketPaysTheRegistrationAndComesBackOnUnregistering()
+        {
+            using (var app = OpenTourney("alice@zenravel.test", "alice123", "Bounty Hunter"))
+            {
+                app.Tap("BtnRegister");
+                app.WaitFor("\"Congratulations!!! You already have a ticket for this tournament.\"");
+                int ticket = app.Line("LblTicketName");
+                app.Phone.Tap(app.Phone.Screen().Where(l => l.Contains(". Grid *")).Select(l => int.Parse(l.Split('.')[0])).Last(n => n < ticket));
+                app.Phone.Pick(app.Line("TicketPicker"), 0);
+                app.Tap("BtnOk");
+                app.WaitFor("\"You are registered\"");
+                Assert.True(Shows(app, "lblBalance \"2,500.00\""));
+                app.Tap("BtnUnregister");
+                app.Tap("lblBtnConfirm");
+                app.WaitFor("BtnRegister");
+                app.Tap("BtnRegister");
+                app.WaitFor("\"T-7001 | Bounty Hunter ticket\"");
+            }
+        }
+
+        [Fact]
+        public void APrivateTournamentShowsOnlyAfterItsPassword()
+        {
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123"))
+            {
+                app.Tap("\"Tournaments\"");
+                app.WaitFor("\"Private Club Cup\"");
+                app.Tap("\"Private Club Cup\"");
+                app.WaitFor("PasswordProtectedPanel popup");
+                app.Tap("ImgCancel");
+                app.WaitFor("MainTabPage > NewTourneyLobby");
+                app.Tap("\"Private Club Cup\"");
+                app.WaitFor("PasswordProtectedPanel popup");
+                app.Phone.Type(app.Line("NativeEntry Password"), "club");
+                app.Tap("ImgOK");
+                app.WaitFor("\"Status: Registering\"");
+            }
+        }
+
+        [Fact]
+        public void BountyInfoShowsTheBountyTournamentsValues()
+        {
+            using (var app = OpenTourney("alice@zenravel.test", "alice123", "Bounty Hunter"))
+            {
+                app.Tap("BtnBountyInfo");
+                app.WaitFor("BountyTournamentInfo popup");
+                app.WaitFor("\"KNOCKOUT\"");
+                Assert.True(Shows(app, "\"Bounty Pool\"") && Shows(app, "\"20.00\"") && Shows(app, "\"Knock a player out to win the bounty on his head.\""));
+                app.Tap("lblOK");
+                app.WaitFor("TournamentGameDetails modal");
+            }
+        }
+
+        [Fact]
+        public void AStartedSitAndGoOffersItsTableAndJoinOpensItUpToTheTableLimit()
+        {
+            using (var app = OpenTourney("alice@zenravel.test", "alice123", "Heads-up Sit & Go"))
+            {
+                app.Phone.Invoke(() => ModCommon.MaxTableOpenCount = 1);
+                app.Tap("BtnRegister");
+                app.Tap("BtnOk");
+                app.WaitFor("AutoPopupTournament popup");
+                app.Tap("ImgJoin");
+                app.WaitFor("Toast \"Please select tournament to join!\"");
+                app.Tap("\"Heads-up Sit & Go\"");
+                app.WaitFor("[Tourney_TickOn]");
+                app.Tap("ImgJoin");
+                app.WaitFor("GameTable modal");
+            }
+        }
+    }
+}
