@@ -24,6 +24,11 @@ namespace ZenraVel
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();
+            // The app starts with no table open (an earlier start's tables close) and no join under way.
+            foreach (var table in ModCommon.ActiveGameList.Values)
+                table.Dispose();
+            ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = ModCommon.IsActiveTableCall = false;
             // The texts come in the language chosen in the settings.
             CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             InitializeComponent();

@@ -24,3 +24,4 @@ namespace Plugin.Share { }
 namespace Plugin.Share.Abstractions { }
 // Classes that first-commit files import with "using static" although none of their members is used.
 namespace ZenraVel { static class CommonClass { } static class GlobalResource { } }
+namespace TouchEffect.Forms { }

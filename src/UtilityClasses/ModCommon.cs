@@ -65,10 +65,14 @@ namespace ZenraVel.UtilityClasses
             }
         }
 
-        // The app's log (the device's logcat): standard error.
+        // The app's log (the device's logcat): standard error, while there is one (a socket thread may log as the app ends).
         public static void TraceLog(string message)
         {
-            Console.Error.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + message);
+            try
+            {
+                Console.Error.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + message);
+            }
+            catch (Exception) { }
         }
 
         public static async Task<string> PostWithJson(string url, object json)

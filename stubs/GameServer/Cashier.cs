@@ -165,6 +165,7 @@ namespace GameServer
             acc.Transactions.Add(withdraw);
             u.RealBalance -= amount;
             acc.TotalWithdrawal += amount;
+            if (!string.IsNullOrWhiteSpace(Str(a, "WalletID"))) u.UserWalletID = Str(a, "WalletID").Trim();
             PushCredit(u);
             return Ok(new JObject
             {

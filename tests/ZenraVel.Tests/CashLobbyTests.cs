@@ -66,6 +66,25 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
+        public void AFifthTableIsRefusedWhileAnOpenOneStillReopens()
+        {
+            using (var app = OpenCashLobby())
+            {
+                foreach (string name in new[] { "Amber", "Birch", "Dune", "Fir" })
+                {
+                    app.Tap("\"" + name + "\"");
+                    app.WaitFor("GameTable modal");
+                    app.Phone.Back();
+                    app.WaitFor("> NewGameLobby");
+                }
+                app.Tap("\"Hazel\"");
+                app.WaitFor("Toast \"You can play 4 tables at a time!!!\"");
+                app.Tap("\"Birch\"");
+                app.WaitFor("GameTable modal");
+            }
+        }
+
+        [Fact]
         public void AClosedTableAndATableOutsideThePlayersLocationRefuseTheJoin()
         {
             using (var app = OpenCashLobby())

@@ -43,8 +43,7 @@ namespace ZenraVel.Tests
                 OpenMenu(app, "\"Feedback\"");
                 app.WaitFor("\"Payment\"");
                 Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("\"Game\"")); // carol's
-                int payment = app.Line("\"Payment\"");
-                app.Phone.Tap(app.Phone.Screen().Where(l => l.Contains("NativeViewCell")).Select(l => int.Parse(l.Split('.')[0])).Last(n => n < payment));
+                app.Tap("\"Payment\"");
                 app.WaitFor("DetailedFeedbackMessage popup");
                 Assert.Contains(app.Phone.Screen(), l => l.Contains("\"My deposit took two hours to show.\""));
             }

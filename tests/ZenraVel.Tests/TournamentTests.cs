@@ -33,9 +33,11 @@ namespace ZenraVel.Tests
                 Assert.True(Shows(app, "ImgNoDataFound") && !Shows(app, "\"Omaha Sprint\""));
                 app.Tap("BtnAllGames_Over");
                 Assert.True(Shows(app, "\"Heads-up Sit & Go\"") && !Shows(app, "\"Sunday Starter\""));
-                app.Tap("\"Heads-up Sit & Go\"");
-                app.WaitFor("\"Status: Registering\"");
-                Assert.True(Shows(app, "BtnRegister") && !Shows(app, "BtnUnregister"));
+                app.Tap("BtnFilter");
+                app.Tap("\"All\"");
+                app.Tap("\"Nightly Hold'em\"");
+                app.WaitFor("\"Status: Running\"");
+                Assert.True(Shows(app, "\"50301\"") && Shows(app, "\"Level 1\"") && Shows(app, "\"Table ID : 50301\"") && !Shows(app, "BtnRegister"));
             }
         }
 
@@ -59,7 +61,7 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void ARegistrationBeyondTheBalanceIsRefused()
+        public void ARegistrationBeyondTheBalanceIsRefusedAndDepositOpensTheCashier()
         {
             using (var app = OpenTourney("carol@zenravel.test", "carol123", "High Roller"))
             {
@@ -67,9 +69,8 @@ namespace ZenraVel.Tests
                 app.WaitFor("\"Not enough balance to register.\"");
                 app.Tap("BtnOk");
                 app.WaitFor("Toast \"Not Enough Balance to register\"");
-                app.Tap("BtnCancel");
-                app.WaitFor("BtnRegister");
-                Assert.True(Shows(app, "\"Players: 0/18\"") && Shows(app, "lblBalance \"800.00\""));
+                app.Tap("BtnDeposit");
+                app.WaitFor("CashierHomePage modal");
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -209,6 +208,8 @@ namespace ZenraVel.ViewModels.Cashier
         public async Task<TransactionResponse> WithdrwalAmountCurrencyConvert()
         {
             var obj = await Post("WithdrwalAmountCurrencyConvert", new { Email, Password, Amount = WithdrawAmount, BankID = WithdrawBankID, AccountNo = WithdrawAccountNo, WalletID = UserWalletID });
+            if ((int)obj["ResultFlag"] == 1 && !string.IsNullOrWhiteSpace(UserWalletID))
+                App.objMainUserViewModel.UserWalletID = UserWalletID;
             await GetPendingWithdrawRequest();
             IsShowPendingWithdrawReqBtn = IsPendingReqTransExists;
             Password = "";
@@ -288,7 +289,7 @@ namespace ZenraVel.ViewModels.Cashier
                     PANCardNumber, AdharCardNumber, PlayerFirstName, PlayerLastName
                 });
                 ShowMsg((string)obj["STATUS"]);
-                KYCStatus = (string)obj["Status"];
+                KYCStatus = (string)obj["Status"] ?? KYCStatus;
                 return (int)obj["ResultFlag"] == 1;
             }
             catch (Exception ex)
@@ -310,6 +311,7 @@ namespace ZenraVel.ViewModels.Cashier
             public double ImageOpacity2 { get => imageOpacity2; set => SetProperty(ref imageOpacity2, value); }
             public string MyBankName { get; set; }
             public string BankID { get; set; }
+            public int Index { get; set; }
         }
     }
 }

@@ -143,8 +143,7 @@ namespace ZenraVel.Views.GlobalTournaments
                     {
                         TourneyChipsBtn1.IsEnabled = true;
                         TourneyChipsBtn2.IsEnabled = true;
-                        TourneyChipsBtn1.Opacity = 0;
-                        TourneyChipsBtn2.Opacity = 1;
+                        SetTab("TOURNEYCHIPS");
                         LblTournyChips.IsEnabled = true;
                         LblTournyChips.TextColor = Color.White;
                     }
@@ -152,8 +151,7 @@ namespace ZenraVel.Views.GlobalTournaments
                     {
                         VIPPointsBtn1.IsEnabled = true;
                         VIPPointsBtn2.IsEnabled = true;
-                        VIPPointsBtn1.Opacity = 0;
-                        VIPPointsBtn2.Opacity = 1;
+                        SetTab("VIPPOINTS");
                         LblVIPPoints.IsEnabled = true;
                         LblVIPPoints.TextColor = Color.White;
                     }
@@ -161,8 +159,7 @@ namespace ZenraVel.Views.GlobalTournaments
                     {
                         UseTicketsBtn1.IsEnabled = true;
                         UseTicketsBtn2.IsEnabled = true;
-                        UseTicketsBtn1.Opacity = 0;
-                        UseTicketsBtn2.Opacity = 1;
+                        SetTab("TICKETS");
                         LblUseTickets.IsEnabled = true;
                         LblUseTickets.TextColor = Color.White;
 
