@@ -48,6 +48,8 @@ namespace ZenraVel.Models
     public class PlayerNoteDetails
     {
         public bool IsMutePlayer { get; set; }
+        public string PlayerColorCode { get; set; } = "";
+        public string PlayerTagText { get; set; } = "";
     }
 
     public static class GameTableCard

@@ -5,8 +5,8 @@ using Xamarin.Forms;
 
 namespace ZenraVel.NativeControls
 {
-    // Picks a photo from the phone's gallery and hands its file to Success (an aspect ratio of 0 keeps the whole image).
-    public class ImageCropper
+    // Picks a photo from the phone's gallery or camera and hands its file to Success (an aspect ratio of 0 keeps the whole image).
+    public class ImageCropper : IDisposable
     {
         public int AspectRatioX { get; set; }
         public int AspectRatioY { get; set; }
@@ -17,6 +17,18 @@ namespace ZenraVel.NativeControls
             var file = await CrossMedia.Current.PickPhotoAsync();
             if (file != null)
                 Success?.Invoke(file.Path);
+        }
+
+        public async Task ShowCamera(Page page, object options)
+        {
+            var file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions());
+            if (file != null)
+                Success?.Invoke(file.Path);
+        }
+
+        public void Dispose()
+        {
+            Success = null;
         }
     }
 }

@@ -12,6 +12,7 @@ namespace ZenraVel.NativeControls
         public bool IsBorderless { get; set; }
         public bool IsCustomtPassword { get; set; }
         public bool IsLoginPassBG { get; set; }
+        public bool IsPlayerEntry { get; set; } // drawn as the table popups' entry
 
         public NativeEntry()
         {

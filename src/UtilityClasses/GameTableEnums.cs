@@ -25,6 +25,19 @@ namespace ZenraVel.UtilityClasses
     public enum GameActionPanel
     {
         HIDEPANEL,
-        IAMBACKPANEL
+        IAMBACKPANEL,
+        SITBACKPANEL,
+        WININGPANEL,
+        SHOWMUCKPANEL,
+        RITPANEL,
+        POSTSBBLINDPANEL,
+        POSTBBBLINDPANEL,
+        POSTMISSBLINDPANEL,
+        POSTMISBBLINDPANEL,
+        JOINWAITLISTPANEL,
+        INVITEFRIENDPANEL,
+        WAITRANKPANEL,
+        ADDONPANEL,
+        REUBUYPANEL
     }
 }

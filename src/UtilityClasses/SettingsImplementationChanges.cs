@@ -73,7 +73,7 @@ namespace ZenraVel.UtilityClasses
         public static string PostRange3 { get => Get("75"); set => Set(value); }
         public static string PostRange4 { get => Get("100"); set => Set(value); }
 
-        // The player's notes about other players by user id (mute).
+        // The player's notes about other players by user id (mute, colour tag, tag text).
         public static System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails> ObjPlayerNote = new System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails>();
     }
 }

@@ -285,8 +285,8 @@ namespace Phone
                     touch = new Line { Slide = v => sl.Value = v };
                     break;
                 case Xamarin.RangeSlider.Forms.RangeSlider rs:
-                    value = Number(rs.UpperValue);
-                    touch = new Line { Slide = rs.DragUpperThumb };
+                    value = Number(rs.MinThumbHidden ? rs.UpperValue : rs.LowerValue); // the thumb the user can move
+                    touch = new Line { Slide = rs.MinThumbHidden ? rs.DragUpperThumb : rs.DragLowerThumb };
                     break;
                 case ListView lv when lv.IsPullToRefreshEnabled: touch = new Line { Slide = v => lv.BeginRefresh() }; break; // a pull down the list
                 case MR.Gestures.RelativeLayout gl: touch = new Line { Slide = gl.SendRotated }; break; // a turn of two fingers, in degrees

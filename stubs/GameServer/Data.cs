@@ -20,6 +20,8 @@ namespace GameServer
         public JArray CareerSessions = new JArray();
         public JArray Feedbacks = new JArray();
         public JObject AppVersion = new JObject();
+        public List<HandRecord> Hands = new List<HandRecord>();
+        public JArray Reports = new JArray();
 
         public static Data Load(string file) => JsonConvert.DeserializeObject<Data>(File.ReadAllText(file));
     }

@@ -35,9 +35,13 @@ namespace GameServer
             AddTournamentMethods();
             AddLobbyTableMethods();
             AddTableCommands();
+            AddPlayCommands();
+            AddTourneyTableCommands();
+            AddTableMenuCommands();
             AddCashierMethods();
             AddCommonMethods();
             AddSettingsMethods();
+            AddHistoryMethods();
         }
 
         public static Server Start(string dataFile = null, int httpPort = 7080, int tcpPort = 7001, string host = "127.0.0.1")

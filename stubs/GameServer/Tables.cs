@@ -19,13 +19,13 @@ namespace GameServer
             public string Name, Avatar;
             public double Stack, Bet, Reload;
             public readonly List<int> Cards = new List<int>();
-            public bool InHand, Folded, Acted, SitOut;
+            public bool InHand, Folded, Acted, SitOut, Shown;
         }
 
         sealed class GameTable
         {
             public int Id, MaxPlayers, HoleCards, Dealer, Turn, HandNo;
-            public double SmallBlind, BigBlind, MinBuyIn, MaxBuyIn, Pot, CurrentBet;
+            public double SmallBlind, BigBlind, MinBuyIn, MaxBuyIn, Pot, CurrentBet, LastRaise;
             public bool IsPlayMoney, InHand, ShowCards;
             public Seat[] Seats; // 1..MaxPlayers
             public List<int> Deck = new List<int>();
@@ -52,7 +52,7 @@ namespace GameServer
         {
             if (gameTables.TryGetValue(id, out var t)) return t;
             var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == id);
-            if (info == null) return null;
+            if (info == null) return TourneyTableById(id);
             int game = (int)info["GameID"];
             t = new GameTable
             {
@@ -82,7 +82,7 @@ namespace GameServer
             var s = t.Seats[n];
             if (s == null) return "EMPTYSEAT\t" + n;
             string cards = !s.InHand || s.Folded || s.Cards.Count == 0 ? "-2"
-                : s.User == viewer || t.ShowCards ? string.Join(" ", s.Cards) : string.Join(" ", s.Cards.Select(c => "-1"));
+                : s.User == viewer || t.ShowCards || s.Shown ? string.Join(" ", s.Cards) : string.Join(" ", s.Cards.Select(c => "-1"));
             return string.Join("\t", "SETDETAILS", n, s.User?.UserEmail ?? s.Name, s.Name, Money(s.Stack), Money(s.Bet), (n == t.Dealer).ToString().ToLowerInvariant(),
                 s.Avatar, cards, s.SitOut.ToString().ToLowerInvariant(), s.User?.UserId ?? 0);
         }
@@ -105,7 +105,7 @@ namespace GameServer
         {
             var u = FindUser(Field(f, 1));
             var t = int.TryParse(Field(f, 3), out int id) ? TableById(id) : null;
-            if (u == null || Field(f, 8) != u.UserId.ToString(CultureInfo.InvariantCulture) || t == null)
+            if (u == null || Field(f, f.Length > 7 ? 8 : 6) != u.UserId.ToString(CultureInfo.InvariantCulture) || t == null)
             {
                 Send(c, "MESSAGE\t0\tCan't join this table");
                 return;
@@ -171,7 +171,7 @@ namespace GameServer
         {
             s.Stack += s.Reload;
             s.Reload = 0;
-            if (s.Stack >= t.BigBlind) s.SitOut = false;
+            if (s.Stack >= MinStack(t)) s.SitOut = false;
         }
 
         // CLOSECREDITPOPUP\t<email>\t<seat>: the player let the seat go.
@@ -191,7 +191,7 @@ namespace GameServer
 
         void StartHandSoon(GameTable t, int ms)
         {
-            if (!t.InHand && t.Seats.Count(s => s != null && !s.SitOut && s.Stack + s.Reload >= t.BigBlind) >= 2) Later(t, ms, StartHand);
+            if (!t.InHand && t.Seats.Count(s => s != null && !s.SitOut && s.Stack + s.Reload >= MinStack(t)) >= 2) Later(t, ms, StartHand);
         }
 
         int Next(GameTable t, int from, Func<Seat, bool> ok)
@@ -222,9 +222,9 @@ namespace GameServer
             foreach (var s in t.Seats.Where(s => s != null))
             {
                 ApplyReload(t, s);
-                if (s.Stack < t.BigBlind) s.SitOut = true;
+                if (s.Stack < MinStack(t)) s.SitOut = true;
                 s.InHand = !s.SitOut;
-                s.Folded = s.Acted = false;
+                s.Folded = s.Acted = s.Shown = false;
                 s.Bet = 0;
                 s.Cards.Clear();
             }
@@ -239,13 +239,14 @@ namespace GameServer
             int sb = t.Seats.Count(s => s != null && s.InHand) == 2 ? t.Dealer : Next(t, t.Dealer, s => s.InHand), bb = Next(t, sb, s => s.InHand);
             Post(t, sb, t.SmallBlind);
             Post(t, bb, t.BigBlind);
-            t.CurrentBet = t.BigBlind;
+            t.CurrentBet = t.LastRaise = t.BigBlind;
             foreach (var s in t.Seats.Where(s => s != null && s.InHand))
                 for (int k = 0; k < t.HoleCards; k++) { s.Cards.Add(t.Deck[0]); t.Deck.RemoveAt(0); }
+            BeginHandRecord(t, sb, bb);
             Broadcast(t, v => $"MESSAGE\t0\tHand #{t.HandNo}: {t.Seats[sb].Name} posts the small blind {Money(t.Seats[sb].Bet)}, {t.Seats[bb].Name} posts the big blind {Money(t.Seats[bb].Bet)}");
             BroadcastTable(t);
             t.Turn = Next(t, bb, CanAct);
-            Prompt(t);
+            if (t.Turn == 0) Later(t, 1000, NextStreet); else Prompt(t);
         }
 
         // The house player acts at once; a player who lets his time run out checks, else folds.
@@ -254,6 +255,7 @@ namespace GameServer
             var s = t.Seats[t.Turn];
             bool house = s.User == null;
             Later(t, house ? 500 : data.TurnSeconds * 1000, x => Act(x, x.Turn, s.Bet >= x.CurrentBet ? "checks" : house ? "calls" : "folds"));
+            PromptPlayers(t);
         }
 
         void Act(GameTable t, int n, string action)
@@ -262,7 +264,9 @@ namespace GameServer
             if (action == "folds") s.Folded = true;
             if (action == "calls") Post(t, n, t.CurrentBet - s.Bet);
             s.Acted = true;
+            RecordAction(t, n, action);
             Broadcast(t, v => $"MESSAGE\t0\t{s.Name} {action}");
+            Broadcast(t, v => $"{(action == "folds" ? "HIDECARDSFOLD" : "CALLOUT")}\t{n}\t{action}");
             Broadcast(t, v => SeatLine(t, n, v));
             var live = t.Seats.Where(x => x != null && Live(x)).ToList();
             if (live.Count == 1) { EndHand(t, live); return; }
@@ -279,7 +283,7 @@ namespace GameServer
         void NextStreet(GameTable t)
         {
             foreach (var s in t.Seats.Where(s => s != null)) { t.Pot += s.Bet; s.Bet = 0; s.Acted = false; }
-            t.CurrentBet = 0;
+            t.CurrentBet = t.LastRaise = 0;
             var live = t.Seats.Where(x => x != null && Live(x)).ToList();
             if (t.Board.Count == 5) { t.ShowCards = true; long best = live.Max(x => Best(x.Cards, t.Board)); EndHand(t, live.Where(x => Best(x.Cards, t.Board) == best).ToList()); return; }
             for (int k = t.Board.Count == 0 ? 3 : 1; k > 0; k--) { t.Board.Add(t.Deck[0]); t.Deck.RemoveAt(0); }
@@ -299,10 +303,13 @@ namespace GameServer
                 double won = w == winners[0] ? t.Pot - share * (winners.Count - 1) : share;
                 w.Stack += won;
                 Broadcast(t, v => $"MESSAGE\t0\t{w.Name} wins {Money(won)}");
+                SendWinner(t, w, won);
             }
+            RecordHand(t, winners);
             t.Pot = 0;
             t.InHand = false;
             BroadcastTable(t);
+            TourneyHandEnded(t);
             StartHandSoon(t, 3000);
         }
 

@@ -17,6 +17,9 @@ namespace DLToolkit.Forms.Controls
         public IEnumerable FlowItemsSource { get => ItemsSource; set => ItemsSource = value; }
         public event EventHandler<ItemTappedEventArgs> FlowItemTapped;
 
+        // Scrolls to the row of an item (the screen shows every row, so it has nothing to move).
+        public void FlowScrollTo(object item, ScrollToPosition position, bool animated) => ScrollTo(item, position, animated);
+
         public FlowListView()
         {
             ItemTemplate = new DataTemplate(() =>

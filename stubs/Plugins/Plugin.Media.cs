@@ -1,4 +1,4 @@
-// Stand-in for the Plugin.Media package: the phone's gallery, a page where the user names an image file (type its path; back cancels).
+// Stand-in for the Plugin.Media package: the phone's gallery and camera, a page where the user names an image file (type its path; back cancels).
 using System.IO;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
@@ -15,10 +15,12 @@ namespace Plugin.Media.Abstractions
     }
 
     public class PickMediaOptions { }
+    public class StoreCameraMediaOptions { }
 
     public interface IMedia
     {
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null);
+        Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options);
     }
 }
 
@@ -32,15 +34,20 @@ namespace Plugin.Media
 
         sealed class Gallery : IMedia
         {
-            public async Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
+            public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null) => Ask("Gallery");
+
+            // The camera's photo is an image file the user names, too.
+            public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Ask("Camera");
+
+            static async Task<MediaFile> Ask(string source)
             {
                 var picked = new TaskCompletionSource<MediaFile>();
                 var path = new Entry { Placeholder = "path of an image file" };
-                var title = new Label { Text = "Gallery" };
+                var title = new Label { Text = source };
                 var page = new GalleryPage { Content = new StackLayout { Children = { title, path } } };
                 path.Completed += async (s, e) =>
                 {
-                    if (!File.Exists(path.Text)) { title.Text = "Gallery: no file " + path.Text; return; }
+                    if (!File.Exists(path.Text)) { title.Text = source + ": no file " + path.Text; return; }
                     picked.TrySetResult(new MediaFile(path.Text));
                     await PopupNavigation.Instance.RemovePageAsync(page);
                 };

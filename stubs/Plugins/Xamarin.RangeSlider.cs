@@ -21,7 +21,18 @@ namespace Xamarin.RangeSlider.Forms
         public float StepValue { get => (float)GetValue(StepValueProperty); set => SetValue(StepValueProperty, value); }
         public bool StepValueContinuously { get; set; }
         public bool MinThumbHidden { get; set; }
+        public bool MaxThumbHidden { get; set; }
+        public bool MinThumbTextHidden { get; set; }
+        public bool MaxThumbTextHidden { get; set; }
+        public bool ShowTextAboveThumbs { get; set; }
         public double BarHeight { get; set; }
+
+        // The lower thumb's place on the bar, 0..1.
+        public double NormalizedValue
+        {
+            get => MaximumValue > MinimumValue ? (LowerValue - MinimumValue) / (MaximumValue - MinimumValue) : 0;
+            set => LowerValue = (float)(MinimumValue + value * (MaximumValue - MinimumValue));
+        }
 
         public event EventHandler LowerValueChanged;
         public event EventHandler UpperValueChanged;
@@ -33,6 +44,15 @@ namespace Xamarin.RangeSlider.Forms
             if (StepValue > 0 && v < MaximumValue)
                 v = MinimumValue + Math.Round((v - MinimumValue) / StepValue) * StepValue;
             UpperValue = (float)Math.Min(MaximumValue, v);
+        }
+
+        // The user drags the lower thumb: it stays between the minimum and the upper thumb, on a step.
+        public void DragLowerThumb(double value)
+        {
+            double v = Math.Max(MinimumValue, Math.Min(UpperValue, value));
+            if (StepValue > 0 && v < UpperValue)
+                v = MinimumValue + Math.Round((v - MinimumValue) / StepValue) * StepValue;
+            LowerValue = (float)Math.Min(UpperValue, v);
         }
     }
 }

@@ -323,6 +323,12 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Internals
 {
+    // Compiled XAML gives a template its loader after creating it.
+    public interface IDataTemplate
+    {
+        Func<object> LoadTemplate { get; set; }
+    }
+
     public interface INameScope
     {
         object FindByName(string name);

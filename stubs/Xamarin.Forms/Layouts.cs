@@ -225,9 +225,10 @@ namespace Xamarin.Forms
         }
     }
 
-    public class DataTemplate
+    public class DataTemplate : Internals.IDataTemplate
     {
-        readonly Func<object> loadTemplate;
+        Func<object> loadTemplate;
+        Func<object> Internals.IDataTemplate.LoadTemplate { get => loadTemplate; set => loadTemplate = value; }
         readonly Dictionary<BindableProperty, object> values = new Dictionary<BindableProperty, object>();
         readonly Dictionary<BindableProperty, BindingBase> bindings = new Dictionary<BindableProperty, BindingBase>();
         public DataTemplate() { }

@@ -406,7 +406,10 @@ namespace Xamarin.Forms
         public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
     }
 
-    public class Editor : InputView { }
+    public class Editor : InputView
+    {
+        public bool IsSpellCheckEnabled { get; set; } = true;
+    }
 
     public class ActivityIndicator : View
     {

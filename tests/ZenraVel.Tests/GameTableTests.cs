@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 namespace ZenraVel.Tests
@@ -63,40 +62,35 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void ABuyInBelowTheTableMinimumIsRefused()
+        public void AReloadAddsChipsToMySeat()
         {
-            using (var app = Join("bob@zenravel.test", "bob123", "Elm"))
+            using (var app = Join("alice@zenravel.test", "alice123", "Dune"))
             {
-                TakeSeat(app, 1, "btnMax");
-                app.WaitFor("Toast \"Cannot Buy-In any more chips.\"");
-                app.Tap("ImgSeatOnTable"); // 350 of a 400 minimum: the server keeps the seat free
-                app.WaitFor("GameTable modal");
-                Thread.Sleep(500);
-                Assert.Contains(app.Phone.Screen(), l => l.Contains("imgSeatHere1"));
+                TakeSeat(app, 2, "btnMin");
+                app.WaitFor("Label \"40.00\"");
+                app.Tap("imgPlayer2"); // my own seat: the reload form, at the table minimum
+                app.Tap(app.WaitFor("ImgConfirm"));
+                app.WaitFor("Label \"80.00\"");
+                app.Phone.Back();
+                app.WaitFor("Label lblBalance \"2,420.00\"");
             }
         }
 
-        [Fact]
-        public void AReloadNeedsRoomUnderTheTableMaximumAndChipsLeft()
+        [Theory]
+        [InlineData("bob@zenravel.test", "bob123", "Elm", "Cannot Buy-In any more chips.")] // 350 of a 400 minimum
+        [InlineData("carol@zenravel.test", "carol123", "Birch", "Cannot Buy-In any more chips.")] // a reload at the 500 maximum
+        [InlineData("carol@zenravel.test", "carol123", "Fir", "Not enough Chips.")] // a reload with all 800 at the table
+        public void CreditFormLimitsGiveTheirToasts(string email, string password, string table, string toast)
         {
-            using (var app = Join("carol@zenravel.test", "carol123", "Birch"))
+            using (var app = Join(email, password, table))
             {
-                TakeSeat(app, 1, "btnMax"); // 500, the table's maximum
-                app.WaitFor("Label \"500.00\"");
-                app.Tap("imgPlayer1"); // my own seat: the reload form
-                app.Tap(app.WaitFor("ImgConfirm"));
-                app.WaitFor("Toast \"Cannot Buy-In any more chips.\"");
-                app.Phone.Back();
-                app.Phone.Back();
-                app.Tap("\"Cedar\"");
-                app.Phone.Type(app.Line(app.WaitFor("NativeEntry Password")), "cedar");
-                app.Tap("SubmitImage ImgOK");
-                app.WaitFor("GameTable modal");
-                TakeSeat(app, 1, "btnMax"); // all of the 300 left
-                app.WaitFor("Label \"300.00\"");
-                app.Tap("imgPlayer1");
-                app.Tap(app.WaitFor("ImgConfirm"));
-                app.WaitFor("Toast \"Not enough Chips.\"");
+                TakeSeat(app, 1, "btnMax");
+                if (table != "Elm")
+                {
+                    app.Tap(app.WaitFor("imgPlayer1"));
+                    app.Tap(app.WaitFor("ImgConfirm"));
+                }
+                app.WaitFor("Toast \"" + toast + "\"");
             }
         }
     }

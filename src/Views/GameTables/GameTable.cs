@@ -78,13 +78,17 @@ namespace ZenraVel.Views.GameTables
                 ChatAndMenuIcon();
                 EmojiMover();
                 AddActionButtons();
+                if (IsTourney) AddTourneyViews();
+                AddTableMenu();
                 Content = MainGridLayout;
 
                 foreach (var ObjPlayer in new[] { Player1, Player2, Player3, Player4, Player5, Player6, Player7, Player8, Player9, Player10 })
                     objBaseGameTable.UpdatePlayerControl += ObjPlayer.NotifyPlayerControl;
                 objGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGameTableAllCommandAction_UpdatePlayerControl;
                 objGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl;
-                objGameTablesViewModel.ConnectSocket();
+                objGameTablesViewModel.UpdateGameTableAllCommands += EmojiCommand_UpdateGameTable;
+                AddPlayActions();
+                Task.Run(() => objGameTablesViewModel.ConnectSocket());
             }
             catch (Exception ex)
             {
@@ -220,7 +224,10 @@ namespace ZenraVel.Views.GameTables
             try
             {
                 if (State == PlayerState.PLAYER && SeatNo != objGameTablesViewModel.MySeatNo)
+                {
+                    OpenOtherProfile(SeatNo);
                     return;
+                }
                 objGameTablesViewModel.SeatNoForReserve = SeatNo;
                 objGameTablesViewModel.objAsyncSocketClient?.SendCommand.Execute(string.Format("RESERVESEAT\t{0}\t{1}\n", App.objMainUserViewModel.UserEmail, SeatNo));
             }

@@ -12,3 +12,5 @@ namespace ZenraVel.ViewModels.MessageBox { }
 namespace ZenraVel.Views.Store { }
 namespace Android.OS { }
 namespace Android.Content.Res { }
+namespace ZenraVel.ClientModal { }
+namespace ZenraVel.ModelClasses { }

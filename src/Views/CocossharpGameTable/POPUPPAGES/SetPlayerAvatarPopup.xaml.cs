@@ -44,13 +44,12 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (var imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowCamera(this, null);
-
                             imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
                                 UploadPlayerAvatar(imageFile);
                             };
+                            await imgCropper.ShowCamera(this, null);
                         }
                     }
                     catch (Exception ex)
@@ -81,13 +80,12 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (var imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowGallary(this, null);
-
                             imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
                                 UploadPlayerAvatar(imageFile);
                             };
+                            await imgCropper.ShowGallary(this, null);
                         }
                     }
                     catch (Exception ex)

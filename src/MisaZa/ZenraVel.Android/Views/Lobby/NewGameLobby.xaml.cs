@@ -139,7 +139,7 @@ namespace ZenraVel.Views.Lobby
 
                             return;
                         }
-                        JoinTable RootObj = ModCommon.DeserializeObject<JoinTable>(result);
+                        JoinTable RootObj = ModCommon.DeserializeObject<JoinTable>(result); ModCommon.TraceLog("DBGLOBBY result " + result);
                         if (RootObj != null)
                         {
                             if (RootObj.ResultFlag == 1)

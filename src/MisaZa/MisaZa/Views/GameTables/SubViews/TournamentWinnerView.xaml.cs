@@ -3,8 +3,6 @@ using ZenraVel.UtilityClasses;
 using Plugin.SimpleAudioPlayer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using TouchEffect;
 using TouchEffect.EventArgs;
 

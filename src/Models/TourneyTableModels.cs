@@ -1,0 +1,31 @@
+namespace ZenraVel.Models
+{
+    // TourneyInfo's answer from GetTourneyInfoData: the running tournament at the table.
+    public class GetTourneyData
+    {
+        public string Gametype { get; set; }
+        public string Limit { get; set; }
+        public string MoveTime { get; set; }
+        public string BonusTime { get; set; }
+        public string CurrentLevel { get; set; }
+        public string NextLevel { get; set; }
+        public string CurrentPlacesPaid { get; set; }
+        public string TotalPrize { get; set; }
+        public string LargestStack { get; set; }
+        public string AverageStack { get; set; }
+    }
+
+    // A rebuy or add-on offer at the table (TourneyAddOnRebuyView), from the server's TOURNEYREBUY line.
+    public class TournamentRebuyAddOnData
+    {
+        public string HeaderText { get; set; }
+        public int TotalTime { get; set; }
+        public string EligibleBalance { get; set; }
+        public string RubuyCost { get; set; }
+        public string ChipsToAdded { get; set; }
+        public string TotalRebuys { get; set; }
+        public bool IsDeactivateRebuy { get; set; }
+        public string AddOnChips { get; set; }
+        public string AddOnAmount { get; set; }
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Globalization;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
+using ZenraVel.UtilityClasses;
+using ZenraVel.Views.GameTables.SubViews;
+
+namespace ZenraVel.Views.GameTables
+{
+    // Playing the hand: my turn's buttons and bet bar, the pre-play choice, the action panels and the hand's result.
+    public partial class GameTable
+    {
+        void AddPlayActions()
+        {
+            objBaseGameTableAction.UpdatePlayerControl += PlayerActionButton.NotifyPlayerControl;
+            objBaseGameTablePrePlayeAction.UpdatePlayerControl += PlayerPrePlayButton.NotifyPlayerControl;
+            objGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGameTableAction_UpdatePlayerControl;
+        }
+
+        // MOVEPLAYERACTION\t<seat>\t<actions>\t<amounts>\t<pot>\t<pre-flop>\t<big blind>\t<my chips>: on my turn, a pre-play choice
+        // that still fits is sent at once, else the buttons and the bet bar show. WINNINGTEXT\t<seat>\t<amount>\t<text>: the result.
+        private Task ObjBaseGameTableAction_UpdatePlayerControl(CmdEventArgs e)
+        {
+            try
+            {
+                string[] d = e.objCommandDetails;
+                if (e.command == "WINNINGTEXT")
+                {
+                    objBaseGameTablePrePlayeAction.NotifyPlayerControl(0, "HIDEPREPLAY", new[] { "" });
+                    PlayerPrePlayButton.ClearPrePlay();
+                    ActionControl.WinningText = d[3];
+                    if (!ActionControl.IsPlayerSitout && ActionControl.ControlPNLType != GameActionPanel.SHOWMUCKPANEL)
+                        ActionControl.ControlPNLType = GameActionPanel.WININGPANEL;
+                }
+                if (e.command != "MOVEPLAYERACTION" || e.playerSeatNo != objGameTablesViewModel.MySeatNo)
+                    return Task.CompletedTask;
+                if (ActionControl.ControlPNLType == GameActionPanel.WININGPANEL)
+                    ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                IsActionTaken = false;
+                objBaseGameTablePrePlayeAction.NotifyPlayerControl(0, "HIDEPREPLAY", new[] { "" });
+                string PrePlay = PlayerPrePlayButton.PrePlayAction;
+                PlayerPrePlayButton.ClearPrePlay();
+                bool CanCheck = d[1].Contains("K");
+                string CallAmount = d[2].Split(',')[0];
+                if (PrePlay == "CHECKFOLD" || (PrePlay == "CHECKCALL" && CanCheck) || (PrePlay == "CALLANY" && CanCheck))
+                    ObjTableCreditForm_PopupCommand(new[] { CanCheck ? "CHECK" : "FOLD", App.objMainUserViewModel.UserEmail });
+                else if (PrePlay == "CALLANY" || (PrePlay == "CHECKCALL" && Convert.ToDouble(CallAmount, CultureInfo.InvariantCulture) == PlayerPrePlayButton.PrePlayAmount))
+                    ObjTableCreditForm_PopupCommand(new[] { "CALL", App.objMainUserViewModel.UserEmail });
+                else
+                {
+                    objBaseGameTableAction.NotifyPlayerControl(e.playerSeatNo, "MOVEPLAYERACTION", d);
+                    BetBar.ChangeBetBarValues(d[1], d[2], d[3], Convert.ToBoolean(d[4]), Convert.ToDouble(d[5], CultureInfo.InvariantCulture), objTable.StakeType, d[6]);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable ActionCommand " + e.command + " " + ex.Message);
+            }
+            return Task.CompletedTask;
+        }
+
+        void BetBar_OnBetbarValueChange(string ActionType, float ActionValue)
+        {
+            PlayerActionButton.SetBetRaiseValue(ActionValue);
+        }
+
+        // An action button: a fold when a check is possible asks first; else the action goes to the server and my turn ends.
+        void OnButtonClickEvent(string ButtonType, double ButtonValue)
+        {
+            try
+            {
+                if (ButtonType == "FOLD" && PlayerActionButton.ActionType.Contains("K"))
+                {
+                    var ObjFoldCheckPopup = new FoldCheckPopup();
+                    ObjFoldCheckPopup.PopupCommand += ObjCommand => SendAction(ObjCommand[0], 0);
+                    PopupNavigation.Instance.PushAsync(ObjFoldCheckPopup);
+                    return;
+                }
+                SendAction(ButtonType, ButtonValue);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable OnButtonClickEvent " + ex.Message);
+            }
+        }
+
+        void SendAction(string ButtonType, double ButtonValue)
+        {
+            IsActionTaken = true;
+            objBaseGameTableAction.NotifyPlayerControl(0, "HIDECONTROL", new[] { "" });
+            ShowHideBetBar(false);
+            ObjTableCreditForm_PopupCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail, ButtonValue.ToString(CultureInfo.InvariantCulture) });
+        }
+
+        // A panel's button (BACK, STANDUP, SITBACK, SHOW, MUCK, SITOUT, ...) goes to the server by its type; the panel closes.
+        void ActionControl_OnButtonClickEvent(string ButtonType, double ButtonValue)
+        {
+            try
+            {
+                ObjTableCreditForm_PopupCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail });
+                ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable ActionControl_OnButtonClickEvent " + ex.Message);
+            }
+        }
+
+        void ShowMuckButtons()
+        {
+            ActionControl.ControlPNLType = GameActionPanel.SHOWMUCKPANEL;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the table server's chat relay and leaving a table.
+using System;
+using System.Linq;
+
+namespace GameServer
+{
+    public sealed partial class Server
+    {
+        void AddTableMenuCommands()
+        {
+            commands["SENDCHAT"] = SendChat;
+            commands["EXITTABLE"] = ExitTable;
+        }
+
+        // SENDCHAT\t<text>: everyone at the table gets CHAT\t<seat>\t<email>><text>.
+        void SendChat(Client c, string[] f)
+        {
+            string text = Field(f, 1);
+            if (!tableOf.TryGetValue(c, out var t) || text.Length == 0) return;
+            int n = SeatOf(t, c.User);
+            Broadcast(t, v => $"CHAT\t{n}\t{c.User.UserEmail}>{text}");
+        }
+
+        // EXITTABLE: the player leaves; a hand he is in is folded, and his chips go back to his balance.
+        void ExitTable(Client c, string[] f)
+        {
+            if (!tableOf.TryGetValue(c, out var t)) return;
+            tableOf.Remove(c);
+            t.Watchers.Remove(c);
+            int n = SeatOf(t, c.User);
+            if (n == 0) return;
+            var s = t.Seats[n];
+            if (t.InHand && Live(s))
+            {
+                if (t.Turn == n) Act(t, n, "folds");
+                else s.Folded = true;
+            }
+            t.Pot += s.Bet;
+            t.Seats[n] = null;
+            Pay(t, c.User, s.Stack + s.Reload);
+            Broadcast(t, v => SeatLine(t, n, v));
+        }
+    }
+}
