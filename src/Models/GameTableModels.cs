@@ -27,6 +27,8 @@ namespace ZenraVel.Models
         public double PlayerChips { get { return playerChips; } set { SetProperty(ref playerChips, value); } }
         public double PlayerBet { get { return playerBet; } set { SetProperty(ref playerBet, value); } }
         public bool IsDealer { get { return isDealer; } set { SetProperty(ref isDealer, value); } }
+        string playerAction;
+        public string PlayerAction { get { return playerAction; } set { SetProperty(ref playerAction, value); } } // the last action (CALLOUT)
     }
 
     // My hole cards at one table, for the multi-table tab bar.

@@ -30,6 +30,8 @@ namespace GameServer
         void AddHistoryMethods()
         {
             api["GetProfileDataOnTable"] = ProfileDataOnTable;
+            api["GetHandHistory"] = HandHistory;
+            api["GetHandVisualizerList"] = HandVisualizerList;
             api["SavePlayerAvatar"] = a => SetAvatar(a, Str(a, "AvatarName"));
             api["UploadProfileImage"] = UploadProfileImage;
             api["ReportPlayer"] = a =>
@@ -38,9 +40,11 @@ namespace GameServer
                 data.Reports.Add(new JObject { ["UserId"] = UserIdOf(a), ["ReportUserId"] = Str(a, "ReportUserId"), ["Date"] = DateTime.UtcNow });
                 return Ok(new JObject { ["Message"] = "Your report was sent" });
             };
-            api["GetHandHistory"] = GetHandHistory;
-            api["GetHandDetails"] = a => data.Hands.FirstOrDefault(h => h.HandId == (int?)a["HandId"]) is HandRecord h ? Ok(HandJson(h, UserIdOf(a))) : Refuse("No such hand");
-            commands["EMOJI"] = (c, f) => { if (tableOf.TryGetValue(c, out var t)) Broadcast(t, v => string.Join("\t", f)); };
+            // EMOJI\t<my seat>\t<emoji>\t<target seat or ISOWNEMOJI>: a seated player's emoji goes to everyone at the table.
+            commands["EMOJI"] = (c, f) =>
+            {
+                if (tableOf.TryGetValue(c, out var t) && SeatOf(t, c.User) > 0) Broadcast(t, v => string.Join("\t", "EMOJI", SeatOf(t, c.User), Field(f, 2), Field(f, 3)));
+            };
         }
 
         User UserById(JObject a) => data.Users.FirstOrDefault(u => u.UserId == UserIdOf(a));
@@ -50,7 +54,7 @@ namespace GameServer
 
         void BeginHandRecord(GameTable t, int sb, int bb)
         {
-            var info = data.Tables.OfType<JObject>().First(x => (int)x["TableId"] == t.Id);
+            var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == t.Id) ?? TourneyTableInfo(t);
             var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind };
             for (int n = 1; n <= t.MaxPlayers; n++)
                 if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? 0, Name = s.Name, Cards = s.Cards.ToList() });
@@ -82,7 +86,7 @@ namespace GameServer
             int won = mine.Count(h => h.Winners.Contains(h.Players.First(p => p.UserId == UserIdOf(a)).Seat));
             return Ok(new JObject
             {
-                ["UserName"] = UserById(a)?.UserName, ["ProfileImage"] = UserById(a)?.ProfileImage,
+                ["ProfileImage"] = UserById(a)?.ProfileImage,
                 ["TotalHands"] = mine.Count, ["TotalGames"] = mine.Select(h => h.TableId).Distinct().Count(), ["TotalWins"] = won, ["TotalLoss"] = mine.Count - won,
                 ["VPIP"] = mine.Count == 0 ? 0 : Math.Round(100.0 * mine.Count(h => h.Players.First(p => p.UserId == UserIdOf(a)).Voluntary) / mine.Count)
             });
@@ -106,38 +110,6 @@ namespace GameServer
             if (image.Length == 0 || image.Length > MaxDocumentBytes) return Refuse("The image must be 1 byte to 2 MB");
             avatarImages[UserIdOf(a)] = image;
             return SetAvatar(a, Absolute("/avatars/" + UserIdOf(a) + "-" + image.Length + ".png"));
-        }
-
-        // The player's hands by table, dates (yyyy-MM-dd, inclusive), game id and result ("WON", "LOST", else all), newest first.
-        JObject GetHandHistory(JObject a)
-        {
-            int user = UserIdOf(a);
-            DateTime from = DateTime.TryParse(Str(a, "FromDate"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var f) ? f.Date : DateTime.MinValue;
-            DateTime to = DateTime.TryParse(Str(a, "ToDate"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var e) ? e.Date.AddDays(1) : DateTime.MaxValue;
-            var hands = data.Hands.Where(h => h.Players.Any(p => p.UserId == user) && h.StartDate >= from && h.StartDate < to
-                && ((int?)a["TableId"] ?? 0) is int tid && (tid == 0 || h.TableId == tid) && ((int?)a["GameID"] ?? 0) is int gid && (gid == 0 || h.GameID == gid))
-                .Select(h => HandJson(h, user)).Where(j => Str(a, "Result") is not ("WON" or "LOST") || ((bool)j["IsWinner"] ? "WON" : "LOST") == Str(a, "Result"));
-            return Ok(new JObject { ["HandList"] = new JArray(hands.Reverse()) });
-        }
-
-        // One hand as the player may see it: his own cards, the others' only when the hand went to showdown.
-        JObject HandJson(HandRecord h, int user)
-        {
-            var me = h.Players.FirstOrDefault(p => p.UserId == user);
-            Func<HandPlayer, bool> folded = p => h.Actions.Any(x => x.Seat == p.Seat && x.Action == "FOLDS");
-            bool showdown = h.Players.Count(p => !folded(p)) > 1;
-            return new JObject
-            {
-                ["HandId"] = h.HandId, ["TableId"] = h.TableId, ["GameID"] = h.GameID, ["StartDate"] = h.StartDate, ["Blinds"] = Money(h.SmallBlind) + "/" + Money(h.BigBlind),
-                ["Pot"] = h.Pot, ["Board"] = string.Join(" ", h.Board), ["MyCards"] = me == null ? "" : string.Join(" ", me.Cards),
-                ["Winner"] = string.Join(", ", h.Players.Where(p => h.Winners.Contains(p.Seat)).Select(p => p.Name)), ["IsWinner"] = me != null && h.Winners.Contains(me.Seat),
-                ["Players"] = new JArray(h.Players.Select(p => new JObject
-                {
-                    ["Seat"] = p.Seat, ["Name"] = p.Name,
-                    ["Cards"] = p == me || (showdown && !folded(p)) ? string.Join(" ", p.Cards) : ""
-                })),
-                ["Actions"] = new JArray(h.Actions.Select(x => new JObject { ["GameStatus"] = x.GameStatus, ["Seat"] = x.Seat, ["Name"] = x.Name, ["Action"] = x.Action, ["Amount"] = x.Amount, ["Credit"] = x.Credit }))
-            };
         }
     }
 }

@@ -42,6 +42,8 @@ namespace GameServer
             return gameTables[id] = t;
         }
 
+        // A tournament table as the data file's tables stand: its game 8 (Texas) or 10 (Omaha).
+        JObject TourneyTableInfo(GameTable t) => new JObject { ["TableId"] = t.Id, ["GameID"] = (int)tourneyOf[t]["GameID"] == 1 ? 8 : 10 };
         static double Chips(JObject tour, User u) => (double?)tour["Chips"]?[u.UserId.ToString(CultureInfo.InvariantCulture)] ?? 0;
         static int Level(JObject tour) => 1 + (int)TNum(tour, "Hands") / (int)(tour["LevelHands"] ?? 10);
         static double SmallBlindAt(JObject tour, int level) => (tour["SmallBlind"] == null ? 10 : (double)tour["SmallBlind"]) * Math.Pow(2, level - 1);
@@ -144,6 +146,7 @@ namespace GameServer
             tour["Chips"][uid] = 0;
             ((JObject)(tour["Places"] ??= new JObject()))[uid] = place;
             Pay(t, s.User, prize);
+            tour["PaidOut"] = TNum(tour, "PaidOut") + prize;
             string rank = place + (place % 100 is >= 11 and <= 13 ? "th" : (place % 10) switch { 1 => "st", 2 => "nd", 3 => "rd", _ => "th" });
             foreach (var c in t.Watchers.Where(c => c.User == s.User && !c.Closed)) Send(c, string.Join("\t", "TOURNEYWINNER", 0, tour["TourName"], Money(prize), place, rank));
             int n = Array.IndexOf(t.Seats, s);
@@ -152,7 +155,7 @@ namespace GameServer
             if (!tour["Chips"].Children<JProperty>().Any(p => (double)p.Value > 0)) tour["Status"] = "Finished";
         }
 
-        // TOURNEYDEAL\t0\t<sr]name-payout|...>\t<seconds>\t<elapsed>\t<ready>: the rest of the pool shared by chips (placed prizes off).
+        // TOURNEYDEAL\t0\t<sr]name-payout|...>\t<seconds>\t<elapsed>\t<ready>: what the pool has left shared by chips.
         void OfferDeal(GameTable t, JObject tour)
         {
             dealYes[tour] = new HashSet<User>();
@@ -164,9 +167,7 @@ namespace GameServer
 
         double DealShare(GameTable t, JObject tour, Seat s)
         {
-            var payouts = tour["Payouts"]?.Select(p => (double)p).ToList() ?? new List<double> { 50, 30, 20 };
-            int left = t.Seats.Count(x => x != null && x.Stack > 0);
-            double rest = (PrizePool(tour) + TNum(tour, "Pool")) * payouts.Take(left).Sum() / 100;
+            double rest = PrizePool(tour) + TNum(tour, "Pool") - TNum(tour, "PaidOut");
             return Math.Round(rest * s.Stack / t.Seats.Where(x => x != null).Sum(x => x.Stack), 2);
         }
 

@@ -41,7 +41,7 @@ namespace Plugin.Media
 
             static async Task<MediaFile> Ask(string source)
             {
-                var picked = new TaskCompletionSource<MediaFile>();
+                var picked = new TaskCompletionSource<MediaFile>(TaskCreationOptions.RunContinuationsAsynchronously); // the page is gone before the app goes on
                 var path = new Entry { Placeholder = "path of an image file" };
                 var title = new Label { Text = source };
                 var page = new GalleryPage { Content = new StackLayout { Children = { title, path } } };

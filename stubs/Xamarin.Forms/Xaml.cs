@@ -401,7 +401,8 @@ namespace Xamarin.Forms.Xaml
             for (var t = type; t != null && bp == null; t = t.BaseType)
                 bp = t.GetField(name + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly)?.GetValue(null) as BindableProperty;
             if (!(instance is BindableObject)) bp = null;
-            var prop = member.Contains('.') && !type.IsInstanceOfType(instance) ? null : Property(instance.GetType(), name);
+            var own = type.IsInstanceOfType(instance) || instance.GetType().IsGenericType && instance.GetType().GetGenericTypeDefinition() == type; // <OnPlatform.iOS>
+            var prop = member.Contains('.') && !own ? null : Property(instance.GetType(), name);
             var evt = prop == null && bp == null ? instance.GetType().GetEvent(name) : null;
             if (bp == null && prop == null && evt == null) throw new XamlParseException($"No property, bindable property, or event found for '{member}' on {instance.GetType().Name}");
             return (bp, prop, evt);

@@ -66,13 +66,14 @@ namespace ZenraVel.Tests
         {
             using (var app = Join("alice@zenravel.test", "alice123", "Dune"))
             {
-                TakeSeat(app, 2, "btnMin");
-                app.WaitFor("Label \"40.00\"");
-                app.Tap("imgPlayer2"); // my own seat: the reload form, at the table minimum
+                app.Tap(app.WaitFor("imgSeatHere2"));
+                app.Phone.Slide(app.Line(app.WaitFor("BlindsRangeSlider")), 100);
+                app.Tap("ImgSeatOnTable");
+                app.Tap(app.WaitFor("imgPlayer2")); // my own seat: the reload form, 40 to start with
                 app.Tap(app.WaitFor("ImgConfirm"));
-                app.WaitFor("Label \"80.00\"");
+                app.WaitFor("Label \"140.00\"");
                 app.Phone.Back();
-                app.WaitFor("Label lblBalance \"2,420.00\"");
+                app.WaitFor("Label lblBalance \"2,360.00\"");
             }
         }
 

@@ -19,11 +19,14 @@ namespace ZenraVel.Tests
             return app;
         }
 
-        // Checks or calls until the flop comes and it is my turn to bet.
+        // A table button (an action or a bet bar preset): its line comes two above its text.
+        static void Press(AppSession app, string text) => app.Phone.Tap(app.Line("Label \"" + text + "\"") - 2);
+
+        // Calls or checks the pre-flop round; then it is my turn on the flop, where nobody has bet.
         static void ToFlopBet(AppSession app)
         {
-            while (app.WaitFor("\"Call\"", "\"Bet\"") != "\"Bet\"")
-                app.Tap("\"Call\"");
+            Press(app, app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
+            app.WaitFor("Label \"Bet\"");
         }
 
         [Fact]
@@ -31,21 +34,30 @@ namespace ZenraVel.Tests
         {
             using (var app = SeatAlice())
             {
-                if (app.WaitFor("\"Call\"", "\"Check\"") == "\"Call\"")
-                    app.Tap("\"Call\""); // the small blind completes; Hugo checks his big blind
-                else
-                    app.Tap("\"Check\""); // Hugo called the small blind
-                app.WaitFor("\"Bet\"");
-                app.Tap("3/4 Pt"); // the pot is 4.00
-                app.WaitFor("\"3\"");
-                app.Tap("\"Bet\""); // Hugo calls: the pot is 10.00
+                ToFlopBet(app);
+                Press(app, "3/4 Pt"); // 3/4 of the pot of 4.00
+                var screen = app.Phone.Screen().ToList();
+                Assert.EndsWith("Label \"3\"", screen[screen.FindIndex(l => l.EndsWith("Label \"Bet\"")) + 1]);
+                Press(app, "Bet"); // Hugo calls: the pot is 10.00
+                app.WaitFor("Label \"calls\""); // Hugo's seat shows his action
                 for (int street = 0; street < 2; street++)
                 {
-                    app.WaitFor("\"Bet\"");
-                    app.Tap("\"Check\"");
+                    app.WaitFor("Label \"Bet\"");
+                    Press(app, "Check");
                 }
-                string text = app.WaitFor("wins 10.00 with", "wins 5.00 with");
-                Assert.Contains(app.Phone.Screen(), l => l.Contains("wins ") && (l.Contains("Alice") || l.Contains("Hugo")));
+                app.WaitFor("wins 10.00 with", "wins 5.00 with");
+            }
+        }
+
+        [Fact]
+        public void APrePlayChoiceIsSentWhenMyTurnComes()
+        {
+            using (var app = SeatAlice())
+            {
+                app.Tap(app.WaitFor("chkCHECKFOLD")); // the first hand: Hugo, the small blind, acts first
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                app.WaitFor("Label \"Bet\""); // the flop came: my check went at once, my turn's 5 seconds did not run out
+                Assert.True(watch.Elapsed.TotalSeconds < 4);
             }
         }
 
@@ -55,14 +67,83 @@ namespace ZenraVel.Tests
             using (var app = SeatAlice())
             {
                 ToFlopBet(app);
-                app.Tap("\"Fold\"");
+                Press(app, "Fold");
                 app.WaitFor("FoldCheckPopup popup");
                 app.Tap("ImgCancel");
-                Assert.Contains(app.Phone.Screen(), l => l.Contains("\"Bet\""));
-                app.Tap("\"Fold\"");
+                app.WaitFor("Label \"Bet\"");
+                Press(app, "Fold");
                 app.WaitFor("FoldCheckPopup popup");
                 app.Tap("ImgConfirm");
                 app.WaitFor("Hugo wins");
+            }
+        }
+
+        [Fact]
+        public void SittingOutShowsIAmBackWhichBringsMeBackIntoTheHands()
+        {
+            using (var app = SeatAlice())
+            {
+                app.WaitFor("Label \"Fold\"", "chkCHECKFOLD");
+                var table = ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Values.First();
+                table.objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute("SITOUT\talice@zenravel.test\n"); // the slide menu's sit out
+                app.WaitFor("Label \"I am back\"");
+                Press(app, "I am back");
+                app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // dealt into the next hand
+                Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("I am back"));
+            }
+        }
+
+        // Alice at Amber's seat 3 over the table server's line protocol; gives the line that first starts with one of the words.
+        static System.Func<string, string[], string> SeatOverSocket(GameServer.Server server)
+        {
+            var tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
+            var reader = new System.IO.StreamReader(tcp.GetStream());
+            var writer = new System.IO.StreamWriter(tcp.GetStream()) { AutoFlush = true };
+            tcp.ReceiveTimeout = 10000;
+            System.Func<string, string[], string> send = (line, until) =>
+            {
+                if (line != null) writer.WriteLine(line.Replace("ME", "alice@zenravel.test"));
+                for (string l; (l = reader.ReadLine()) != null;)
+                    if (until.Any(u => l.StartsWith(u))) return l;
+                return null;
+            };
+            send("JOINTBL\tME\t1\t1\t\t\t9\t\t101", new[] { "MAINPOT" });
+            send("SEATONTABLE\tME\t40\t3", new[] { "SETMYASEATNUMBER" });
+            return send;
+        }
+
+        [Fact]
+        public void AnActionOutOfTurnOrUnderTheMinimumIsRefused()
+        {
+            using (var server = GameServerHost.Start())
+            {
+                var send = SeatOverSocket(server);
+                if (send(null, new[] { "MOVEPLAYERACTION\t1", "MOVEPLAYERACTION\t3" }).StartsWith("MOVEPLAYERACTION\t1"))
+                {
+                    Assert.Equal("MESSAGE\t0\tIt is not your turn", send("RAISE\tME\t10", new[] { "MESSAGE\t0\tIt", "MESSAGE\t0\tHugo" }));
+                    send(null, new[] { "MOVEPLAYERACTION\t3" });
+                }
+                Assert.Equal("MESSAGE\t0\tThe least you can raise is 4.00", send("RAISE\tME\t3", new[] { "MESSAGE\t0\tThe" }));
+                Assert.StartsWith("CALLOUT\t3\traises to 4.00", send("RAISE\tME\t4", new[] { "CALLOUT\t3" }));
+            }
+        }
+
+        [Fact]
+        public void ASplitPotIsShared()
+        {
+            using (var server = GameServerHost.Start())
+            {
+                var send = SeatOverSocket(server);
+                send(null, new[] { "MOVEPLAYERACTION" });
+                // The board the deck deals next: a royal flush, which both players play.
+                var tables = (System.Collections.IDictionary)server.GetType().GetField("gameTables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+                var table = tables[1];
+                table.GetType().GetField("Deck").SetValue(table, new System.Collections.Generic.List<int> { 8, 9, 10, 11, 12 });
+                string l;
+                while ((l = send(null, new[] { "MOVEPLAYERACTION\t3", "WINNINGTEXT" })).StartsWith("MOVEPLAYERACTION"))
+                    send(l.Contains("F,L") ? "CALL\tME" : "CHECK\tME", new[] { "CALLOUT\t3" });
+                Assert.EndsWith("wins 2.00 with Straight Flush", l);
+                Assert.EndsWith("wins 2.00 with Straight Flush", send(null, new[] { "WINNINGTEXT" }));
             }
         }
     }

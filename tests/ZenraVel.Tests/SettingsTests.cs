@@ -75,6 +75,29 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
+        public void TheTablePlaysOnlyTheSoundsLeftOn()
+        {
+            using (var app = Open("\"Sound Settings\""))
+            {
+                Tap(app, "ViewCell", "\"Fold\"");
+                app.Tap("lblSaveButton");
+                lock (CrossSimpleAudioPlayer.Played) CrossSimpleAudioPlayer.Played.Clear();
+                app.Tap("ImgClosePopup");
+                app.Tap("HomeLobby \"Home\"");
+                app.Tap("btncashgames");
+                app.Tap(app.WaitFor("\"Amber\""));
+                app.Tap(app.WaitFor("imgSeatHere3"));
+                app.Tap(app.WaitFor("btnMin"));
+                app.WaitFor("Label \"Raise\""); // my turn (Hugo called my big blind): fold, and confirm it
+                app.Phone.Tap(app.Line("Label \"Fold\"") - 2);
+                app.Tap(app.WaitFor("ImgConfirm"));
+                app.WaitFor("Hugo wins");
+                lock (CrossSimpleAudioPlayer.Played)
+                    Assert.True(CrossSimpleAudioPlayer.Played.Contains("YOURTURN.mp3") && CrossSimpleAudioPlayer.Played.Contains("ENDTURN.mp3") && !CrossSimpleAudioPlayer.Played.Contains("FOLD.mp3"));
+            }
+        }
+
+        [Fact]
         public void ThemeChoiceTicksAndReachesTheTableAndBackCardResetGoesToTheFirstEverywhere()
         {
             using (var app = Open("\"Theme Settings\""))

@@ -18,11 +18,14 @@ namespace ZenraVel.Tests
             app.Tap("BtnRegister");
             app.Tap("BtnOk");
             app.WaitFor("AutoPopupTournament popup");
-            app.Tap("\"" + name + "\"");
+            app.Phone.Tap(app.Phone.Screen().Where(l => l.Contains("\"" + name + "\"")).Select(l => int.Parse(l.Split('.')[0])).Last());
+            app.WaitFor("[Tourney_TickOn]");
             app.Tap("ImgJoin");
-            app.WaitFor("GameTable modal");
+            WaitLong(app, "GameTable modal");
             return app;
         }
+
+        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
 
         static string WaitLong(AppSession app, string text)
         {
@@ -37,7 +40,7 @@ namespace ZenraVel.Tests
             {
                 app.Phone.Invoke(() => ModCommon.ActiveGameList.Values.First().ShowTourneyInfo());
                 app.WaitFor("\"Average Stack : \"");
-                System.IO.File.WriteAllLines("/tmp/tt/info.txt", app.Phone.Screen());
+                Assert.True(Shows(app, "\"510\"") && Shows(app, "\"Texas Hold'em\"") && Shows(app, "\"1 (10.00/20.00)\"") && Shows(app, "\"2 (20.00/40.00)\""));
             }
         }
 
@@ -47,10 +50,10 @@ namespace ZenraVel.Tests
             using (var app = OpenTourneyTable("Rebuy Sit & Go"))
             {
                 WaitLong(app, "ImgRebuy1");
-                System.IO.File.WriteAllLines("/tmp/tt/rebuy.txt", app.Phone.Screen());
+                Assert.True(Shows(app, "lblRebuyCostValue \"5.00\"") && Shows(app, "lblChipsToAddValue \"20.00\""));
                 app.Tap("ImgRebuy1");
-                app.WaitFor("lblBalance \"2,489.50\"");
-                System.IO.File.WriteAllLines("/tmp/tt/rebuy2.txt", app.Phone.Screen());
+                app.WaitFor("\"40.00\"");
+                Assert.Equal(2489.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
             }
         }
 
@@ -60,10 +63,10 @@ namespace ZenraVel.Tests
             using (var app = OpenTourneyTable("Heads-up Sit & Go"))
             {
                 WaitLong(app, "ImgAccept");
-                System.IO.File.WriteAllLines("/tmp/tt/deal.txt", app.Phone.Screen());
+                Assert.True(Shows(app, "\"alice@zenravel.test\"") && Shows(app, "\"carol@zenravel.test\""));
                 app.Tap("ImgAccept");
                 app.WaitFor("which has been deposited in your account.");
-                System.IO.File.WriteAllLines("/tmp/tt/deal2.txt", app.Phone.Screen());
+                Assert.True(app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip) > 2494.5);
             }
         }
 
@@ -72,8 +75,10 @@ namespace ZenraVel.Tests
         {
             using (var app = OpenTourneyTable("Turbo Shootout"))
             {
-                WaitLong(app, "ImgOk");
-                System.IO.File.WriteAllLines("/tmp/tt/fin.txt", app.Phone.Screen());
+                WaitLong(app, "which has been deposited in your account.");
+                bool first = Shows(app, "You placed 1st in the tournament and won 7.00");
+                Assert.True(first || Shows(app, "You placed 2nd in the tournament and won 3.00"));
+                Assert.Equal(first ? 2501.5 : 2497.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
             }
         }
     }

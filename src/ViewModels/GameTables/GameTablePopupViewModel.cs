@@ -47,7 +47,8 @@ namespace ZenraVel.ViewModels.GameTables
                 Career_Winner = Convert.ToString(ObjData.TotalWins);
                 Career_Fish = Convert.ToString(ObjData.TotalLoss);
                 Career_VIPI = Convert.ToString(ObjData.VPIP);
-                PlayerImageURL = ObjData.ProfileImage;
+                if (!string.IsNullOrEmpty(ObjData.ProfileImage))
+                    PlayerImageURL = ObjData.ProfileImage;
                 return ObjData;
             }
             catch (Exception ex)

@@ -72,6 +72,7 @@ namespace ZenraVel.ViewModels.GameTables
                         if (f[0] == "SETMYASEATNUMBER")
                             MySeatNo = seat;
                         UpdateGameTableAllCommands?.Invoke(new CmdEventArgs(seat, f[0], details));
+                        PlayTableSounds(f[0], details);
                     }
                     catch (Exception ex)
                     {

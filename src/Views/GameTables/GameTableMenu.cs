@@ -10,7 +10,7 @@ using ZenraVel.Views.Profile;
 
 namespace ZenraVel.Views.GameTables
 {
-    // The table's chat, its tab bar (lobby, open tables, close) and leaving the table.
+    // The table's chat, tab bar (lobby, open tables, close), slide menu, reconnect overlay and leaving the table.
     public partial class GameTable
     {
         TableExitPopup ObjTableExitPopup;
@@ -169,8 +169,17 @@ namespace ZenraVel.Views.GameTables
                     case "SETTINGS":
                         PopupNavigation.Instance.PushAsync(new SettingPopup());
                         break;
+                    case "STATS":
+                        OpenOwnProfile();
+                        break;
                     case "CASHIER":
                         Navigation.PushModalAsync(new CashierHomePage("DEPOSIT"));
+                        break;
+                    case "VISUALIZER":
+                        PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer());
+                        break;
+                    case "HANDHISTORY":
+                        PopupNavigation.Instance.PushAsync(new PlayerHandHistory { TableId = objTable.tableid });
                         break;
                     case "SITOUT":
                         ObjTableCreditForm_PopupCommand(new[] { ActionControl.IsPlayerSitout ? "BACK" : "SITOUT", App.objMainUserViewModel.UserEmail });

@@ -28,7 +28,7 @@ namespace ZenraVel.Views.GameTables
                 {
                     objBaseGameTablePrePlayeAction.NotifyPlayerControl(0, "HIDEPREPLAY", new[] { "" });
                     PlayerPrePlayButton.ClearPrePlay();
-                    ActionControl.WinningText = d[3];
+                    ActionControl.WinningText = d[2];
                     if (!ActionControl.IsPlayerSitout && ActionControl.ControlPNLType != GameActionPanel.SHOWMUCKPANEL)
                         ActionControl.ControlPNLType = GameActionPanel.WININGPANEL;
                 }

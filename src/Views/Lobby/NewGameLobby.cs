@@ -125,7 +125,6 @@ namespace ZenraVel.Views.Lobby
         // The join's end: the game table opens the way the active tables open one.
         void OpenGameTable(GameTableData ObjGameData)
         {
-            ModCommon.TraceLog("DBGLOBBY open " + ModCommon.IsGameTableOpen + " " + Application.Current.MainPage.Navigation.ModalStack.Count);
             ModCommon.ImplemultiTable.NotifyMultiGameTableControl(ObjGameData);
             if (!ModCommon.IsGameTableOpen)
                 MessagingCenter.Send<App, bool>((App)Application.Current, "ShowTableGameTable", true);

@@ -93,7 +93,7 @@ namespace ZenraVel.Views.GameTables.SubViews
 
         CSTCheckBox AddCheckBox(string Id)
         {
-            var ObjCheck = new CSTCheckBox { CheckID = Id };
+            var ObjCheck = new CSTCheckBox { CheckID = Id, StyleId = "chk" + Id };
             ObjCheck.OnCheckedChanged += (CheckId, IsChecked) =>
             {
                 PrePlayAction = IsChecked ? CheckId : "";

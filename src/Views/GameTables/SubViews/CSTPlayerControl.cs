@@ -54,13 +54,15 @@ namespace ZenraVel.Views.GameTables.SubViews
             LblName.SetBinding(Label.TextProperty, "PlayerDisplayName");
             Label LblChips = new Label { TextColor = Color.Yellow, FontSize = 12, HorizontalTextAlignment = TextAlignment.Center };
             LblChips.SetBinding(Label.TextProperty, "PlayerChips", stringFormat: "{0:0.00}");
+            Label LblAction = new Label { TextColor = Color.White, FontSize = 11, HorizontalTextAlignment = TextAlignment.Center };
+            LblAction.SetBinding(Label.TextProperty, "PlayerAction");
             CardSet = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = -10 };
             for (int i = 0; i < 7; i++)
                 CardSet.Children.Add(new Image { WidthRequest = 30, HeightRequest = 41, IsVisible = false });
             Image ImgDealer = new Image { Source = "DealerChip", WidthRequest = 20, HeightRequest = 20 };
             ImgDealer.SetBinding(IsVisibleProperty, "IsDealer");
             BetChip = new CSTImageChip { IsVisible = false };
-            PlayerPanel = new StackLayout { Spacing = 0, Children = { CardSet, ImgAvatar, LblName, LblChips, ImgDealer, BetChip } };
+            PlayerPanel = new StackLayout { Spacing = 0, Children = { CardSet, ImgAvatar, LblName, LblChips, LblAction, ImgDealer, BetChip } };
             Children.Add(PlayerPanel);
             ShowState();
         }
@@ -99,6 +101,13 @@ namespace ZenraVel.Views.GameTables.SubViews
                         OBJPlayerModel.PlayerId = Convert.ToInt32(d[9]);
                         SetCards(d[7].Split(' '));
                         PlayerControlState = PlayerState.PLAYER;
+                        break;
+                    case "CALLOUT":
+                    case "HIDECARDSFOLD":
+                        OBJPlayerModel.PlayerAction = e.objCommandDetails[1]; // the seat's action: checks, calls, raises to ..., folds
+                        break;
+                    case "MOVEPLAYERACTION":
+                        OBJPlayerModel.PlayerAction = "";
                         break;
                     case "EMPTYSEAT":
                         OBJPlayerModel = new PlayerModel();

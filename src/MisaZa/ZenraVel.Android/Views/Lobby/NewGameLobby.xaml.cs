@@ -139,7 +139,7 @@ namespace ZenraVel.Views.Lobby
 
                             return;
                         }
-                        JoinTable RootObj = ModCommon.DeserializeObject<JoinTable>(result); ModCommon.TraceLog("DBGLOBBY result " + result);
+                        JoinTable RootObj = ModCommon.DeserializeObject<JoinTable>(result);
                         if (RootObj != null)
                         {
                             if (RootObj.ResultFlag == 1)

@@ -11,7 +11,6 @@ using System.Diagnostics;
 using System.Timers;
 using System.Net.Http;
 using DLToolkit.Forms.Controls;
-using Plugin.Geolocator;
 using Rg.Plugins.Popup.Services;
 using Plugin.Settings;
 using Xamarin.Essentials;
@@ -240,6 +239,7 @@ namespace ZenraVel.Views.GameTableVisualizer
             };
 
             IsAnonymous = objTable.IsAnonymous;
+            PlayerName.TranslationY = IsTourney ? Math.Round(App.DisplayScaleY * 95, 1) : Math.Round(App.DisplayScaleY * 65, 1);
         }
         #endregion CONSTRUCTOR DECLARATION
 
@@ -380,6 +380,7 @@ namespace ZenraVel.Views.GameTableVisualizer
             Grid.SetRow(lblRebuy, 0);
             Grid.SetRowSpan(lblRebuy, 2);
             Grid.SetColumn(lblRebuy, 0);
+            MainGridLayout.Children.Add(lblRebuy);
 
             lblGPS = new Label
             {

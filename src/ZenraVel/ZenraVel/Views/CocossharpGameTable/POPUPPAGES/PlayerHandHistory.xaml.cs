@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
         private IValueConverter FindResourceConverter(string key)

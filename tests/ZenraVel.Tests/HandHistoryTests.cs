@@ -1,0 +1,85 @@
+using System.Linq;
+using Xunit;
+
+namespace ZenraVel.Tests
+{
+    // The hand history at the table (the last hand's rounds, the list of hands) and the hand replayer (search, replay).
+    public class HandHistoryTests
+    {
+        static void Press(AppSession app, string text) => app.Phone.Tap(app.Line("Label \"" + text + "\"") - 2);
+
+        static void OpenMenu(AppSession app, string icon)
+        {
+            app.Tap(app.WaitFor("slider_panel_btn.png"));
+            app.Tap(app.WaitFor(icon));
+        }
+
+        // Alice sits at Amber with Hugo (a house player who checks or calls) and checks or calls one hand to its end.
+        static AppSession PlayAHand(bool openHistoryFirst = false)
+        {
+            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
+            app.Tap("btncashgames");
+            app.Tap(app.WaitFor("\"Amber\""));
+            app.Tap(app.WaitFor("imgSeatHere3"));
+            app.Tap(app.WaitFor("btnMin"));
+            if (openHistoryFirst)
+            {
+                OpenMenu(app, "slider_icon_hand_details.png");
+                app.WaitFor("\"No Hands Played\""); // the first hand is still in play
+                app.Tap("RoundedBoxView");
+            }
+            Press(app, app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
+            for (int street = 0; street < 3; street++)
+            {
+                app.WaitFor("Label \"Bet\"");
+                Press(app, "Check");
+            }
+            app.WaitFor("wins");
+            return app;
+        }
+
+        [Fact]
+        public void TheLastHandAndTheHandListShowTheHandPlayed()
+        {
+            using (var app = PlayAHand(true))
+            {
+                OpenMenu(app, "slider_icon_hand_details.png");
+                app.WaitFor("Hand Id : 1001");
+                Assert.Equal(new[] { "Preflop", "Flop", "Turn", "River", "Showdown" }, app.Phone.Screen().Where(l => l.Contains("op\"") || l.Contains("rn\"") || l.Contains("er\"") || l.Contains("wn\"")).Select(l => l.Split('"')[1]));
+                app.WaitFor("[HH_WINS.png]");
+                app.Tap("OnClickHandHistoryImage");
+                app.Tap(app.WaitFor("\"Hands ID: 1001\""));
+                app.WaitFor("\"Showdown\"");
+                app.Tap("OnClickReturnImage");
+                app.WaitFor("Hand Id : 1001");
+            }
+        }
+
+        [Fact]
+        public void ASearchedHandIsReplayedToItsEnd()
+        {
+            using (var app = PlayAHand())
+            {
+                string winner = app.Phone.Screen().First(l => l.Contains(" wins ")).Split('"')[1].Split(' ')[0]; // the table's winner text
+                bool aliceWon = app.Phone.Screen().Any(l => l.Contains("\"Alice wins "));
+                var board = app.Phone.Screen().Where(l => l.Contains("CSTImageFrame")).Select(l => l.Split('[', ']')[1]).OrderBy(c => c).ToList(); // the table lays its cards out right to left
+                OpenMenu(app, "slider_icon_visualizer.png");
+                app.Tap(app.WaitFor(!aliceWon ? "[VisualizerMyWonHands.png]" : "[VisualizerMyLostHands.png]"));
+                app.Tap("btnSearch");
+                app.WaitFor("Toast \"No hands found\"");
+                app.Tap("[VisualizerAllHands.png]");
+                app.Tap("btnSearch");
+                app.Tap(app.WaitFor("\"1001\""));
+                app.WaitFor("\"Hand Number : 1001\"");
+                app.Tap("[VisualizerPlay]");
+                app.WaitFor(" wins 4"); // a split pot names both winners
+                Assert.Contains(winner, app.Phone.Screen().First(l => l.Contains("Hand Number : 1001 ")));
+                Assert.Equal(board, app.Phone.Screen().Where(l => l.Contains("CSTImageFrame")).Select(l => l.Split('[', ']')[1]).OrderBy(c => c));
+                app.Tap("[VisualizerBackward]");
+                app.WaitFor("\"Hand Number : 1001\"");
+                app.Tap("[Icon_PopupPageClose]");
+                app.WaitFor("GameTable modal");
+            }
+        }
+    }
+}
