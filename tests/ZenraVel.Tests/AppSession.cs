@@ -73,6 +73,7 @@ namespace ZenraVel.Tests
             foreach (var table in ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Values) table.Dispose();
             ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Clear();
             ZenraVel.UtilityClasses.ModCommon.IsGameTableOpen = false;
+            ZenraVel.UtilityClasses.ModCommon.MaxTableOpenCount = 4;
             Phone.Dispose();
             Server.Dispose();
         }
