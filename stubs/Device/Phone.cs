@@ -290,6 +290,7 @@ namespace Phone
                     break;
                 case ListView lv when lv.IsPullToRefreshEnabled: touch = new Line { Slide = v => lv.BeginRefresh() }; break; // a pull down the list
                 case MR.Gestures.RelativeLayout gl: touch = new Line { Slide = gl.SendRotated }; break; // a turn of two fingers, in degrees
+                case View pv when pv.GestureRecognizers.OfType<PanGestureRecognizer>().Any(): touch = new Line { Slide = dy => pv.GestureRecognizers.OfType<PanGestureRecognizer>().ToList().ForEach(g => g.SendPan(pv, dy)) }; break; // a swipe, down the screen in points
                 case Switch sw:
                     value = sw.IsToggled ? "on" : "off";
                     touch = new Line { Tap = () => sw.IsToggled = !sw.IsToggled };

@@ -181,6 +181,27 @@ namespace Xamarin.Forms
         }
     }
 
+    public enum GestureStatus { Started, Running, Completed, Canceled }
+
+    public sealed class PanGestureRecognizer : GestureRecognizer
+    {
+        public event EventHandler<PanUpdatedEventArgs> PanUpdated;
+
+        // A finger drawn across the view that holds it, dy down the screen (up is less than 0).
+        public void SendPan(View sender, double dy)
+        {
+            foreach (var status in new[] { GestureStatus.Started, GestureStatus.Running, GestureStatus.Completed })
+                PanUpdated?.Invoke(sender, new PanUpdatedEventArgs(status, status == GestureStatus.Running ? dy : 0));
+        }
+    }
+
+    public class PanUpdatedEventArgs : EventArgs
+    {
+        public PanUpdatedEventArgs(GestureStatus type, double totalY) { StatusType = type; TotalY = totalY; }
+        public GestureStatus StatusType { get; }
+        public double TotalY { get; }
+    }
+
     public class TappedEventArgs : EventArgs
     {
         public TappedEventArgs(object parameter) { Parameter = parameter; }

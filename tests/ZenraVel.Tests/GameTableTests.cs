@@ -44,6 +44,20 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
+        public void TheTableLogoOpensTheSponsorPageOnlyWhileSponsorLinksAreOn()
+        {
+            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            {
+                app.Tap("[TableLogo]");
+                app.WaitFor("Label lblHeader \"Sponser\"");
+                app.Phone.Back();
+                ZenraVel.UtilityClasses.SettingsImplementationChanges.IsEnableSponsorLink = false;
+                app.Tap("[TableLogo]");
+                Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("Sponser"));
+            }
+        }
+
+        [Fact]
         public void ADealtHandShowsMyCardsTheOthersBacksTheDealerChipAndTheFlop()
         {
             using (var app = Join("alice@zenravel.test", "alice123", "Amber"))

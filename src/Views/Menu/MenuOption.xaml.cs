@@ -78,20 +78,6 @@ namespace ZenraVel.Views.Menu
             });
         }
 
-        void OnLogoutClick(object sender, EventArgs args)
-        {
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    await PopupNavigation.Instance.PushAsync(new SwitchAccountPopup("LOGOUT"), true);
-                    OnMenuClicked(false);
-                }
-                catch (Exception ex)
-                {
-                    ModCommon.TraceLog("Error MenuOption OnLogoutClick " + ex.Message.ToString());
-                }
-            });
-        }
+        void OnLogoutClick(object sender, EventArgs args) => ShowPopup(new SwitchAccountPopup("LOGOUT"));
     }
 }
