@@ -20,6 +20,11 @@ namespace ZenraVel
         public static double DisplayScaleY = 1;
         public static double DSF = 1;
         public static double BarHeight = 0;
+        // The table info popups: their view model, the table in play and its game, and the alert.
+        public static ViewModels.GameTables.TableInfoPopupViewModel TableInfoPopupVM = new ViewModels.GameTables.TableInfoPopupViewModel();
+        public static Models.BroadcastMessage BroadcastMessage = new Models.BroadcastMessage();
+        public static GameType currentGameId;
+        public static Controller.AlertPopup AlertPopup = new Controller.AlertPopup();
 
         public App()
         {

@@ -18,6 +18,7 @@ namespace Microcharts { }
 namespace ModernHttpClient { }
 namespace ZenraVel.Resx { }
 namespace ZenraVel.Interfaces { }
+namespace ZenraVel.Interface { }
 namespace ZenraVel.Localization { }
 namespace ZenraVel.Views.PopupLayout { }
 namespace Plugin.Share { }

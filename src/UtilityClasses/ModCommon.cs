@@ -108,6 +108,12 @@ namespace ZenraVel.UtilityClasses
         public static long TableTimeDiffer;
         public static string TableLimitURL => BaseURL + "/api/TableLimit";
 
+        // The spinner over the screen while a game table opens (ClosePopupPage takes it away).
+        public static Task ShowGamePageLoading()
+        {
+            return Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Rg.Plugins.Popup.Pages.PopupPage { Content = new Views.CommanPages.LoadingPage() });
+        }
+
         public static async Task ClosePopupPage()
         {
             if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)

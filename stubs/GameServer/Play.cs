@@ -15,6 +15,7 @@ namespace GameServer
             commands["BACK"] = commands["SITBACK"] = (c, f) => SitOut(c, false);
             commands["STANDUP"] = StandUp;
             commands["SHOW"] = commands["MUCK"] = ShowMuck;
+            AddActionPanelCommands();
         }
 
         double MinRaiseTo(GameTable t) => t.CurrentBet + Math.Max(t.LastRaise, t.BigBlind);
@@ -72,6 +73,7 @@ namespace GameServer
             if (!sitOut && t.Seats[n].Stack < t.BigBlind) { Send(c, "MESSAGE\t0\tNot enough chips: add chips first"); return; }
             t.Seats[n].SitOut = sitOut;
             if (!sitOut) Send(c, "CLEARSTANDUPNSITOUT\t" + n);
+            if (!sitOut && t.Seats[n].Owe > 0) Panel(t, n, BlindPanels[t.Seats[n].Owe]);
             Broadcast(t, v => SeatLine(t, n, v));
             StartHandSoon(t, 1000);
         }
@@ -88,6 +90,7 @@ namespace GameServer
             Pay(t, c.User, s.Stack + s.Reload);
             Send(c, "CLEARSTANDUPNSITOUT\t" + n);
             Broadcast(t, v => SeatLine(t, n, v));
+            SeatFreed(t, n);
         }
 
         // SHOW / MUCK\t<email>: the winner of an uncontested pot shows his cards to the table, or not.

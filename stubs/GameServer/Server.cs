@@ -38,6 +38,7 @@ namespace GameServer
             AddPlayCommands();
             AddTourneyTableCommands();
             AddTableMenuCommands();
+            AddTableInfoMethods();
             AddCashierMethods();
             AddCommonMethods();
             AddSettingsMethods();

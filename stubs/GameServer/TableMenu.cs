@@ -21,7 +21,7 @@ namespace GameServer
             Broadcast(t, v => $"CHAT\t{n}\t{c.User.UserEmail}>{text}");
         }
 
-        // EXITTABLE: the player leaves; a hand he is in is folded, and his chips go back to his balance.
+        // EXITTABLE: the player leaves; a hand he is in is folded, and his chips go back to his balance; the others get a 3 s notice.
         void ExitTable(Client c, string[] f)
         {
             if (!tableOf.TryGetValue(c, out var t)) return;
@@ -39,6 +39,8 @@ namespace GameServer
             t.Seats[n] = null;
             Pay(t, c.User, s.Stack + s.Reload);
             Broadcast(t, v => SeatLine(t, n, v));
+            Broadcast(t, v => $"TABLENOTIFICATION\t{n}\t{s.Name} left the table.\t3000");
+            SeatFreed(t, n);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace GameServer
     {
         const int ReserveSeconds = 30;
 
-        sealed class Seat
+        sealed partial class Seat
         {
             public User User; // null: a house player from the data file, who checks, else calls
             public string Name, Avatar;
@@ -22,7 +22,7 @@ namespace GameServer
             public bool InHand, Folded, Acted, SitOut, Shown;
         }
 
-        sealed class GameTable
+        sealed partial class GameTable
         {
             public int Id, MaxPlayers, HoleCards, Dealer, Turn, HandNo;
             public double SmallBlind, BigBlind, MinBuyIn, MaxBuyIn, Pot, CurrentBet, LastRaise;
@@ -96,7 +96,7 @@ namespace GameServer
         void BroadcastTable(GameTable t)
         {
             for (int n = 1; n <= t.MaxPlayers; n++) { int seat = n; Broadcast(t, v => SeatLine(t, seat, v)); }
-            Broadcast(t, v => "TABLECARDS\t0\t" + string.Join(" ", t.Board));
+            Broadcast(t, v => "TABLECARDS\t0\t" + string.Join(" ", t.Board) + "\t" + string.Join(" ", t.Board2));
             Broadcast(t, v => "MAINPOT\t0\t" + Money(t.Pot));
         }
 
@@ -117,6 +117,7 @@ namespace GameServer
             for (int n = 1; n <= t.MaxPlayers; n++) Send(c, SeatLine(t, n, u));
             Send(c, "TABLECARDS\t0\t" + string.Join(" ", t.Board));
             Send(c, "MAINPOT\t0\t" + Money(t.Pot));
+            WaitListPanels(t);
         }
 
         // RESERVESEAT\t<email>\t<seat>: keeps a free seat for the player a while, or (his own seat) offers a reload; answers
@@ -148,6 +149,7 @@ namespace GameServer
             Pay(t, c.User, -amount);
             Send(c, "SETMYASEATNUMBER\t" + n);
             Broadcast(t, v => SeatLine(t, n, v));
+            Seated(t, n);
             StartHandSoon(t, 1000);
         }
 
@@ -169,9 +171,9 @@ namespace GameServer
 
         void ApplyReload(GameTable t, Seat s)
         {
+            if (s.Reload > 0 && s.Owe == 0 && s.Stack + s.Reload >= MinStack(t)) s.SitOut = false;
             s.Stack += s.Reload;
             s.Reload = 0;
-            if (s.Stack >= MinStack(t)) s.SitOut = false;
         }
 
         // CLOSECREDITPOPUP\t<email>\t<seat>: the player let the seat go.
@@ -223,7 +225,7 @@ namespace GameServer
             {
                 ApplyReload(t, s);
                 if (s.Stack < MinStack(t)) s.SitOut = true;
-                s.InHand = !s.SitOut;
+                s.InHand = !s.SitOut && s.Owe == 0;
                 s.Folded = s.Acted = s.Shown = false;
                 s.Bet = 0;
                 s.Cards.Clear();
@@ -240,6 +242,7 @@ namespace GameServer
             Post(t, sb, t.SmallBlind);
             Post(t, bb, t.BigBlind);
             t.CurrentBet = t.LastRaise = t.BigBlind;
+            HandStarting(t, sb, bb);
             foreach (var s in t.Seats.Where(s => s != null && s.InHand))
                 for (int k = 0; k < t.HoleCards; k++) { s.Cards.Add(t.Deck[0]); t.Deck.RemoveAt(0); }
             BeginHandRecord(t, sb, bb);
@@ -285,6 +288,8 @@ namespace GameServer
             foreach (var s in t.Seats.Where(s => s != null)) { t.Pot += s.Bet; s.Bet = 0; s.Acted = false; }
             t.CurrentBet = t.LastRaise = 0;
             var live = t.Seats.Where(x => x != null && Live(x)).ToList();
+            if (OfferRunTwice(t, live)) return;
+            if (t.Board.Count == 5) RunSecondBoard(t, live);
             if (t.Board.Count == 5) { t.ShowCards = true; long best = live.Max(x => Best(x.Cards, t.Board)); EndHand(t, live.Where(x => Best(x.Cards, t.Board) == best).ToList()); return; }
             for (int k = t.Board.Count == 0 ? 3 : 1; k > 0; k--) { t.Board.Add(t.Deck[0]); t.Deck.RemoveAt(0); }
             BroadcastTable(t);

@@ -41,7 +41,7 @@ namespace DLToolkit.Forms.Controls
             }
         }
 
-        // One row: a column per item; a touch anywhere on an item taps it.
+        // One row: a column per item; a touch anywhere on an item taps it (except on a view with a tap of its own).
         View Row(List<object> row)
         {
             var grid = new Grid();
@@ -52,7 +52,7 @@ namespace DLToolkit.Forms.Controls
                 var column = content as View ?? ((ViewCell)content).View; // a cell template gives its view
                 column.BindingContext = item;
                 Grid.SetColumn(column, i);
-                foreach (var v in column.LogicalChildren.OfType<View>().Append(column))
+                foreach (var v in column.LogicalChildren.OfType<View>().Append(column).Where(v => !v.GestureRecognizers.Any())) // a view's own tap takes its touch
                 {
                     var tap = new TapGestureRecognizer();
                     tap.Tapped += (s, e) => FlowItemTapped?.Invoke(this, new ItemTappedEventArgs(row, item));

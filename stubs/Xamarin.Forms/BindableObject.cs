@@ -133,9 +133,9 @@ namespace Xamarin.Forms
             property.Changing?.Invoke(this, old, value);
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
+            if (!fromBinding && slot.Binding != null) slot.Binding.PushToSource(value);
             property.Changed?.Invoke(this, old, value);
             OnPropertyChanged(property.PropertyName);
-            if (!fromBinding && slot.Binding != null) slot.Binding.PushToSource(value);
         }
 
         public void ClearValue(BindableProperty property)

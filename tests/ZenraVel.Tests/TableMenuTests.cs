@@ -18,28 +18,52 @@ namespace ZenraVel.Tests
             return app;
         }
 
+        // Carol takes seat 2 of the table the app has open, through her own table connection.
+        static StreamWriter SeatCarol(AppSession app, TcpClient carol)
+        {
+            var writer = new StreamWriter(carol.GetStream()) { AutoFlush = true };
+            writer.Write("JOINTBL\tcarol@zenravel.test\t1\t1\t1\t1\t9\t127.0.0.1\t103\nSEATONTABLE\tcarol@zenravel.test\t40\t2\n");
+            app.WaitFor("Label \"Carol\"");
+            return writer;
+        }
+
         [Fact]
         public void ChatGoesToEveryoneAtTheTableAndComesBack()
         {
             using (var app = Join("Amber"))
             using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
             {
+                var writer = SeatCarol(app, carol);
                 var reader = new StreamReader(carol.GetStream());
-                var writer = new StreamWriter(carol.GetStream()) { AutoFlush = true };
-                writer.Write("JOINTBL\tcarol@zenravel.test\t1\t1\t1\t1\t9\t127.0.0.1\t103\nSEATONTABLE\tcarol@zenravel.test\t40\t2\n");
                 carol.ReceiveTimeout = 10000;
                 string line;
-                while (!(line = reader.ReadLine()).StartsWith("SETMYASEATNUMBER")) { }
-                app.WaitFor("Label \"Carol\"");
                 app.Tap("chat.png");
-                app.Phone.Type(app.Line("TxtMessage"), "hello carol");
+                app.Phone.Type(app.Line("TxtMessage"), "hello carol" + new string('!', 60));
                 app.Tap("iconsend.png");
                 while (!(line = reader.ReadLine()).StartsWith("CHAT")) { }
-                Assert.Equal("CHAT\t0\talice@zenravel.test>hello carol", line);
+                Assert.Equal("CHAT\t0\talice@zenravel.test>hello carol" + new string('!', 54), line); // cut at 65 characters
                 writer.Write("SENDCHAT\thi alice\n");
                 app.WaitFor("\"hi alice\"");
                 app.Tap("Dealer Chat");
                 app.WaitFor("\"Carol : hi alice\"");
+                app.Phone.Back();
+                app.WaitFor("callout_tail");
+                var screen = app.Phone.Screen().ToList();
+                int i = screen.FindIndex(l => l.Contains("callout_tail"));
+                Assert.Contains("\"hi alice\"", screen[i - 1]); // the bubble at Carol's seat
+                Assert.Contains("imgPlayer2", screen.Take(i).Last(l => l.Contains("imgPlayer")));
+            }
+        }
+
+        [Fact]
+        public void APlayerLeavingShowsATimedNoticeAtTheTable()
+        {
+            using (var app = Join("Amber"))
+            using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
+            {
+                SeatCarol(app, carol).Write("EXITTABLE\n");
+                app.WaitFor("\"Carol left the table.\"");
+                Assert.True(app.Phone.Until(() => !app.Phone.Screen().Any(l => l.Contains("left the table"))));
             }
         }
 
@@ -85,6 +109,41 @@ namespace ZenraVel.Tests
                 app.WaitFor("SettingPopup popup");
             }
         }
+
+        static AppSession OpenTableInfo()
+        {
+            var app = Join("Amber");
+            app.Tap("slider_panel_btn.png");
+            app.Tap("slider_icon_info.png");
+            app.WaitFor("GameTableInfoPopup popup");
+            return app;
+        }
+
+        [Fact]
+        public void TableInfoThroughTheMenuShowsTheServersDetails()
+        {
+            using (var app = OpenTableInfo())
+            {
+                Assert.Contains(app.Phone.Screen(), l => l.Contains("Label \"5%\""));
+                app.Tap("ImgConfirm");
+                app.WaitFor("TableInfoViewPopup popup");
+                Assert.Equal(app.Line("\"1. Hugo\"") + 1, app.Line("\"150.00\""));
+            }
+        }
+
+        [Fact]
+        public void TableInfoShowsTheAlertWhenTheServerCantBeReached()
+        {
+            using (var app = OpenTableInfo())
+            {
+                app.Server.SetWebDown();
+                app.Tap("ImgConfirm");
+                app.WaitFor("Alert \"Unable to connect to server!\"");
+                app.Tap("AlertButton");
+                app.WaitFor("GameTable modal");
+            }
+        }
+
         [Fact]
         public void ADroppedTableConnectionShowsTheOverlayAndRejoins()
         {

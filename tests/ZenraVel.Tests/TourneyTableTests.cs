@@ -1,6 +1,5 @@
 using System.Linq;
 using Xunit;
-using ZenraVel.UtilityClasses;
 
 namespace ZenraVel.Tests
 {
@@ -38,7 +37,8 @@ namespace ZenraVel.Tests
         {
             using (var app = OpenTourneyTable("Turbo Shootout"))
             {
-                app.Phone.Invoke(() => ModCommon.ActiveGameList.Values.First().ShowTourneyInfo());
+                app.Tap("slider_panel_btn.png");
+                app.Tap("slider_icon_info.png");
                 app.WaitFor("\"Average Stack : \"");
                 Assert.True(Shows(app, "\"510\"") && Shows(app, "\"Texas Hold'em\"") && Shows(app, "\"1 (10.00/20.00)\"") && Shows(app, "\"2 (20.00/40.00)\""));
             }

@@ -18,6 +18,7 @@ namespace ZenraVel.ViewModels.GameTables
         public AsyncSocketClient objAsyncSocketClient;
         public event UpdatePlayerControlDelegate UpdateGameTableAllCommands;
         public event Action<bool> NoInternetConnection;
+        public event Action ServerNotReachable; // the reconnect timer's tries (KeepAliveCounter) ran out
         readonly ConcurrentQueue<string> MessageQueue = new ConcurrentQueue<string>();
         readonly CancellationTokenSource TokenSource = new CancellationTokenSource();
         SharedTimer ReconnectSocketTimer;

@@ -70,5 +70,76 @@ namespace ZenraVel.ViewModels.Lobby
                 IsBusy = false;
             }
         }
+
+        // The active tables page (ActiveTablePage): the open tables (ModCommon.ActiveGameList) and the watched tournaments.
+        public event Action UpdateActiveTableLobby;
+        public System.Collections.Generic.IList<ActiveTableTabModel> Items { get; set; } = new System.Collections.Generic.List<ActiveTableTabModel>();
+        public System.Collections.Generic.IList<ActiveTableTabModel> WatcherItems { get; set; } = new System.Collections.Generic.List<ActiveTableTabModel>();
+        public System.Windows.Input.ICommand ActiveTableRefreshCommand => new Xamarin.Forms.Command(() => { IsRefreshing = false; UpdateActiveTableLobby?.Invoke(); });
+
+        public Task GetActiveTables()
+        {
+            Items = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(ModCommon.ActiveGameList.Values, t => new ActiveTableTabModel
+            {
+                GameBasic = t.objGameTablesViewModel,
+                TotalPlayers = t.SeatedPlayers + "/" + t.objGameTablesViewModel.Maxplayers,
+                LevelTime = t.objGameTablesViewModel.LevelTime,
+                IsWatcher = t.objGameTablesViewModel.MySeatNo == 0
+            }));
+            return Task.CompletedTask;
+        }
+
+        // A table opened or closed since the list was made: the page lists them again.
+        public Task GetActiveTablesCount()
+        {
+            if (Items.Count != ModCommon.ActiveGameList.Count)
+                UpdateActiveTableLobby?.Invoke();
+            return Task.CompletedTask;
+        }
+
+        public void AddWatcherTourney(TournamentInfo ObjTourney)
+        {
+            CloseWatcherFromTable(ObjTourney.Tournamentid.ToString());
+            WatcherItems.Add(new ActiveTableTabModel
+            {
+                GameBasic = new Table { IsTourney = true, TourneyID = ObjTourney.Tournamentid.ToString(), TableName = ObjTourney.TourName, GameID = ObjTourney.GameID.ToString(), tableid = ObjTourney.Tables?.Count > 0 ? ObjTourney.Tables[0].TableID : 0 },
+                ShowStartDateTime = ObjTourney.StartAndTime,
+                IsWatcher = true
+            });
+            UpdateActiveTableLobby?.Invoke();
+        }
+
+        // A watched tournament ("Tournamentid" or "Tournamentid-tableid") leaves the Watcher tab.
+        public void CloseWatcherFromTable(string TableId)
+        {
+            foreach (var ObjItem in System.Linq.Enumerable.ToList(WatcherItems))
+                if (ObjItem.Tournamentid == TableId || ObjItem.Tournamentid + "-" + ObjItem.tableid == TableId)
+                    RemoveWatcherTourney(ObjItem);
+        }
+
+        // A closed item leaves its tab (an open table has left ModCommon.ActiveGameList by then).
+        public void RemoveWatcherTourney(ActiveTableTabModel ObjItem)
+        {
+            WatcherItems.Remove(ObjItem);
+            UpdateActiveTableLobby?.Invoke();
+        }
+
+        // One open table or watched tournament on the active tables page (a watcher, without a seat, gets the close icon).
+        public class ActiveTableTabModel : GameTableData
+        {
+            public bool IsTable => !GameBasic.IsTourney;
+            public bool IsTourney => GameBasic.IsTourney;
+            public bool IsWatcher { get; set; }
+            public int tableid => GameBasic.tableid;
+            public string Tournamentid => GameBasic.TourneyID;
+            public string DisplayTableName => GameBasic.TableName;
+            public string DisplayTournamentName => GameBasic.TableName;
+            public string Blinds => GameBasic.Blinds;
+            public string ShowGameType => (string)new GameIDToGameTypeIconConverter().Convert(GameBasic.GameID, null, null, null);
+            public Xamarin.Forms.ImageSource ImageUrl => AnimationCLS.newrowbg;
+            public string TotalPlayers { get; set; }
+            public string LevelTime { get; set; }
+            public string ShowStartDateTime { get; set; }
+        }
     }
 }

@@ -22,6 +22,7 @@ namespace ZenraVel.Views.GameTables
         Image MainTableBackgroundImage, SponserLogo, IconChat, imgSlider;
         Label lblTableName, lblBlinds;
         CSTImageChip MainPot;
+        CSTNotificationBox ObjNotificationBox;
         Image DealCards1, DealCards2, DealCards3, DealCards4, DealCards5, DealCards6, DealCards7, DealCards8, DealCards9, DealCards10;
         CSTImageFrame TableCard1, TableCard2, TableCard3, TableCard4, TableCard5;
         Image TableCard01, TableCard02, TableCard03, TableCard04, TableCard05;
@@ -87,6 +88,7 @@ namespace ZenraVel.Views.GameTables
                 objGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGameTableAllCommandAction_UpdatePlayerControl;
                 objGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl;
                 objGameTablesViewModel.UpdateGameTableAllCommands += EmojiCommand_UpdateGameTable;
+                objGameTablesViewModel.ServerNotReachable += GameTable_ServerNotReachable;
                 AddPlayActions();
                 Task.Run(() => objGameTablesViewModel.ConnectSocket());
             }
@@ -172,7 +174,8 @@ namespace ZenraVel.Views.GameTables
             lblBlinds = new Label { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, TextColor = Color.White, Opacity = 0.3, FontSize = 12, TranslationY = Math.Round(App.DisplayScaleY * 45, 1) };
             lblBlinds.SetBinding(Label.TextProperty, new Binding("Blinds", stringFormat: "Blinds:{0}"));
             MainPot = new CSTImageChip { IsVisible = false, IsTourney = IsTourney, TranslationY = Math.Round(App.DisplayScaleY * -70, 1) };
-            foreach (View ObjView in new View[] { lblTableName, lblBlinds, MainPot })
+            ObjNotificationBox = new CSTNotificationBox { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            foreach (View ObjView in new View[] { lblTableName, lblBlinds, MainPot, ObjNotificationBox })
             {
                 Grid.SetRowSpan(ObjView, 2);
                 MainGridLayout.Children.Add(ObjView);
@@ -181,7 +184,7 @@ namespace ZenraVel.Views.GameTables
         #endregion
 
         #region Table Commands
-        // The table's own commands: the board (TABLECARDS), the pot (MAINPOT) and the buy-in the server asks for (ASKCREDIT).
+        // The table's own commands: the board (TABLECARDS), the pot (MAINPOT), a timed notice (TABLENOTIFICATION) and the buy-in the server asks for (ASKCREDIT).
         private Task ObjBaseGameTableAllCommandAction_UpdatePlayerControl(CmdEventArgs e)
         {
             try
@@ -194,9 +197,17 @@ namespace ZenraVel.Views.GameTables
                         CSTImageFrame[] TableCards = { TableCard1, TableCard2, TableCard3, TableCard4, TableCard5 };
                         for (int i = 0; i < TableCards.Length; i++)
                             TableCards[i].SetCardValue(i < Cards.Length ? ModCommon.GetDeckCard(Convert.ToInt32(Cards[i])) : GameCardValues.CLEARIMAGE);
+                        // [2] the second board of a hand run twice
+                        string[] RITCards = d.Length > 2 ? d[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                        CSTImageFrame[] RITTableCards = { TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5 };
+                        for (int i = 0; IsRITTable && i < RITTableCards.Length; i++)
+                            RITTableCards[i].SetCardValue(i < RITCards.Length ? ModCommon.GetDeckCard(Convert.ToInt32(RITCards[i])) : GameCardValues.CLEARIMAGE);
                         break;
                     case "MAINPOT":
                         MainPot.PlayerChipValue = Convert.ToDouble(d[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "TABLENOTIFICATION": // [1] the notice, [2] how long it shows, in ms
+                        _ = ObjNotificationBox.ShowNotificationControl(d[1], Convert.ToInt32(d[2]));
                         break;
                     case "ASKCREDIT":
                         ShowCreditForm(new AskCreditData

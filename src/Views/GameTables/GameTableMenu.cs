@@ -181,6 +181,12 @@ namespace ZenraVel.Views.GameTables
                     case "HANDHISTORY":
                         PopupNavigation.Instance.PushAsync(new PlayerHandHistory { TableId = objTable.tableid });
                         break;
+                    case "INFO":
+                        if (IsTourney)
+                            ShowTourneyInfo();
+                        else
+                            ShowTableInfo();
+                        break;
                     case "SITOUT":
                         ObjTableCreditForm_PopupCommand(new[] { ActionControl.IsPlayerSitout ? "BACK" : "SITOUT", App.objMainUserViewModel.UserEmail });
                         break;
@@ -189,6 +195,22 @@ namespace ZenraVel.Views.GameTables
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error GameTable OnNewSliderClicked " + ex.Message);
+            }
+        }
+
+        // INFO at a cash table: it becomes the table in play, its values come from the server, and GameTableInfoPopup shows them.
+        async void ShowTableInfo()
+        {
+            try
+            {
+                App.BroadcastMessage.StartGamePlay.TableID = objTable.tableid;
+                App.currentGameId = (GameType)Convert.ToInt32(objTable.GameID);
+                await App.TableInfoPopupVM.GetTableDetails(objTable.tableid, (int)App.currentGameId);
+                await PopupNavigation.Instance.PushAsync(new GameTableInfoPopup { BindingContext = App.TableInfoPopupVM });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable ShowTableInfo " + ex.Message);
             }
         }
     }

@@ -29,8 +29,14 @@ namespace ZenraVel.Views.GameTables
                     objBaseGameTablePrePlayeAction.NotifyPlayerControl(0, "HIDEPREPLAY", new[] { "" });
                     PlayerPrePlayButton.ClearPrePlay();
                     ActionControl.WinningText = d[2];
-                    if (!ActionControl.IsPlayerSitout && ActionControl.ControlPNLType != GameActionPanel.SHOWMUCKPANEL)
+                    if (!ActionControl.IsPlayerSitout && (ActionControl.ControlPNLType == GameActionPanel.HIDEPANEL || ActionControl.ControlPNLType == GameActionPanel.WININGPANEL))
                         ActionControl.ControlPNLType = GameActionPanel.WININGPANEL;
+                }
+                // ACTIONPANEL\t<seat>\t<panel>\t<text>: the server's panel (post blinds, run it twice, wait list and my rank in it).
+                if (e.command == "ACTIONPANEL")
+                {
+                    ActionControl.JoinWaitListText = d.Length > 2 ? d[2] : "";
+                    ActionControl.ControlPNLType = (GameActionPanel)Enum.Parse(typeof(GameActionPanel), d[1]);
                 }
                 if (e.command != "MOVEPLAYERACTION" || e.playerSeatNo != objGameTablesViewModel.MySeatNo)
                     return Task.CompletedTask;

@@ -19,12 +19,14 @@ namespace ZenraVel.Views.Lobby
             Children.Add(homeLobby);
             Children.Add(new NewGameLobby { Title = "Cash Games" });
             Children.Add(new NewTourneyLobby { Title = "Tournaments" });
+            Children.Add(new ActiveTablePage { Title = "Active" });
             Children.Add(menuTab);
             previousPage = homeLobby;
             CurrentPageChanged += OnCurrentPageChanged;
             MessagingCenter.Subscribe<App>(this, "SETCASHGAMEPAGE", (sender) => ShowPage<NewGameLobby>());
             MessagingCenter.Subscribe<App>(this, "SETTURNIESPAGE", (sender) => ShowPage<NewTourneyLobby>());
             MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (sender, IsShow) => ModCommon.ImplemultiTable.ShowGameTable(Navigation, IsShow));
+            MessagingCenter.Subscribe<App, string>(this, "CloseTableFromActiveList", (sender, TableID) => System.Linq.Enumerable.FirstOrDefault(ModCommon.ActiveGameList.Values, t => t.ActiveTableID == TableID)?.CloseFromActiveList());
         }
 
         void ShowPage<T>() where T : Page

@@ -27,7 +27,8 @@ namespace ZenraVel.Views.GameTables.SubViews
         Image ImgSeatHere, ImgAvatar;
         StackLayout PlayerPanel, CardSet;
         CSTImageChip BetChip;
-        int playerSeatPosition;
+        View ChatBubble;
+        int playerSeatPosition, ChatCount;
 
         public int PlayerSeatPosition
         {
@@ -109,6 +110,9 @@ namespace ZenraVel.Views.GameTables.SubViews
                     case "MOVEPLAYERACTION":
                         OBJPlayerModel.PlayerAction = "";
                         break;
+                    case "CHAT":
+                        ShowChatBubble(e.objCommandDetails[1]);
+                        break;
                     case "EMPTYSEAT":
                         OBJPlayerModel = new PlayerModel();
                         BindingContext = OBJPlayerModel;
@@ -123,6 +127,24 @@ namespace ZenraVel.Views.GameTables.SubViews
                 ModCommon.TraceLog("Error CSTPlayerControl NotifyPlayerControl " + e.command + " " + ex.Message);
             }
             return Task.CompletedTask;
+        }
+
+        // CHAT [1] = sender>text: the speaker's bubble over the seat for 5 s (the left one on seats 6-10); a muted player's is dropped.
+        void ShowChatBubble(string Chat)
+        {
+            if (SettingsImplementationChanges.ObjPlayerNote.TryGetValue(OBJPlayerModel.PlayerId, out var Note) && Note.IsMutePlayer)
+                return;
+            bool IsLeft = PlayerSeatPosition > 5;
+            if (ChatBubble == null)
+            {
+                ChatBubble = IsLeft ? new CSTBubbleChatLeft() : (View)new CSTChatBubble();
+                ChatBubble.TranslationY = -70; // above the avatar
+                Children.Add(ChatBubble);
+            }
+            ChatBubble.SetValue(IsLeft ? CSTBubbleChatLeft.LeftPlayerChatTextProperty : CSTChatBubble.PlayerChatTextProperty, Chat.Split('>')[1].Replace("//n", "\n"));
+            ChatBubble.IsVisible = true;
+            int No = ++ChatCount;
+            Device.StartTimer(TimeSpan.FromSeconds(5), () => { if (No == ChatCount) ChatBubble.IsVisible = false; return false; });
         }
 
         void SetCards(string[] Cards)

@@ -1,6 +1,7 @@
 using System;
 using ZenraVel.UtilityClasses;
 using ZenraVel.Views.CocossharpGameTable;
+using POPUPPAGES = ZenraVel.Views.CocossharpGameTable.POPUPPAGES; // PopupCommandDelegate's namespace, as the event names it
 
 
 namespace ZenraVel.Views.GameTables.SubViews {

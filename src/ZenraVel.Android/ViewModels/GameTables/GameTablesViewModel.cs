@@ -30,6 +30,7 @@ namespace ZenraVel.ViewModels.GameTables
             isCloseApplication = true;
             try
             {
+                ReconnectSocketTimer?.Stop();
                 if (objAsyncSocketClient != null)
                 {
                     objAsyncSocketClient.ObjSocket.Disconnect(false);
@@ -171,7 +172,9 @@ namespace ZenraVel.ViewModels.GameTables
                     {
                         IPPort = new string[] { TourneyIP, TourneyPORT };
                     }
+                    int KeepAliveCounter = objAsyncSocketClient.KeepAliveCounter - 1;
                     objAsyncSocketClient = new AsyncSocketClient(IPAddress.Parse(IPPort[0]), Convert.ToInt32(IPPort[1]), true);
+                    objAsyncSocketClient.KeepAliveCounter = KeepAliveCounter;
                     objAsyncSocketClient.OnCommandReceived += async (reobj) => await ObjAsyncSocketClient_CommandReceivedAsync(reobj);
                     objAsyncSocketClient.OnDisconnected += ObjAsyncSocketClient_Disconnected;
                     objAsyncSocketClient.OnConnected += ObjAsyncSocketClient_OnConnected;
@@ -193,6 +196,12 @@ namespace ZenraVel.ViewModels.GameTables
                             objAsyncSocketClient.OnConnected -= ObjAsyncSocketClient_OnConnected;
                             objAsyncSocketClient.OnNetworkStateChange -= (obj1) => ObjAsyncSocketClient_OnNetworkStateChange(obj1);
                             objAsyncSocketClient.Disconnect();
+                            if (KeepAliveCounter == 0)
+                            {
+                                ReconnectSocketTimer.Stop();
+                                NoInternetConnection.Invoke(false);
+                                ServerNotReachable?.Invoke();
+                            }
                         }
                     }
                 }), false, IsTourney ? TourneyIP : ModCommon.GetServerIPPort((GameType)Convert.ToInt32(GameID))[0])

@@ -1,0 +1,52 @@
+using System.Threading;
+using Xunit;
+using ZenraVel.UtilityClasses;
+
+namespace ZenraVel.Tests
+{
+    // The active tables page (reopen, close) and a table whose server can't be reached.
+    public class ActiveTablesTests
+    {
+        static AppSession JoinAmber()
+        {
+            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
+            app.Tap("btncashgames");
+            app.Tap(app.WaitFor("\"Amber\""));
+            app.WaitFor("GameTable modal");
+            return app;
+        }
+
+        [Fact]
+        public void TheActiveListReopensATableAndItsCloseClosesIt()
+        {
+            using (var app = JoinAmber())
+            {
+                app.Tap("IconMainLobby_TableTab");
+                app.Tap("ActiveTablePage \"Active\"");
+                app.WaitFor("Label \"1/9\"");
+                app.Tap("Label \"Amber\"");
+                app.WaitFor("GameTable modal");
+                app.Tap("IconMainLobby_TableTab");
+                app.Tap(". BoxView"); // the close box over the table's close icon
+                app.WaitFor("\"No active tables\"");
+                Assert.Empty(ModCommon.ActiveGameList);
+            }
+        }
+
+        [Fact]
+        public void AnUnreachableServerShowsCloseGameTableViewWhoseOkClosesTheTable()
+        {
+            using (var app = JoinAmber())
+            {
+                app.Server.SetLobbyDown(true);
+                app.WaitFor("NoInternetPopup popup");
+                Thread.Sleep(28000); // the reconnect timer's five tries, 5 s apart, all fail
+                app.Server.SetLobbyDown(false);
+                app.WaitFor("Could not connect to server!!");
+                app.Tap("ImgExit");
+                app.WaitFor("MainTabPage");
+                Assert.Empty(ModCommon.ActiveGameList);
+            }
+        }
+    }
+}
