@@ -111,7 +111,7 @@ namespace GameServer
             Later(t, 500, NextStreet);
         }
 
-        // The second board: the cards out before the all-in and its own; half the pot goes by it (the odd cent stays for the first).
+        // The second board: the cards out before the all-in and its own; half of each pot goes by it (PayPots).
         void RunSecondBoard(GameTable t, List<Seat> live)
         {
             if (!t.RunTwice) return;
@@ -121,17 +121,9 @@ namespace GameServer
             (t.RunTwice, t.ShowCards) = (false, true);
             t.Board.Clear();
             t.Board.AddRange(t.Board2); // the winner's text names the hand on this board
-            long best = live.Max(x => Best(x.Cards, t.Board));
-            var winners = live.Where(x => Best(x.Cards, t.Board) == best).ToList();
-            double half = Math.Floor(t.Pot * 50) / 100, share = Math.Floor(half * 100 / winners.Count) / 100;
+            double half = Math.Floor(t.Pot * 50) / 100;
+            PayPots(t, live, half, " on the second board");
             t.Pot -= half;
-            foreach (var w in winners)
-            {
-                double won = w == winners[0] ? half - share * (winners.Count - 1) : share;
-                w.Stack += won;
-                Broadcast(t, v => $"MESSAGE\t0\t{w.Name} wins {Money(won)} on the second board");
-                SendWinner(t, w, won);
-            }
             t.Board.Clear();
             t.Board.AddRange(board1);
         }

@@ -17,7 +17,7 @@ namespace GameServer
         {
             public User User; // null: a house player from the data file, who checks, else calls
             public string Name, Avatar;
-            public double Stack, Bet, Reload;
+            public double Stack, Bet, Reload, Put; // Put: all the seat put in this hand
             public readonly List<int> Cards = new List<int>();
             public bool InHand, Folded, Acted, SitOut, Shown;
         }
@@ -215,6 +215,7 @@ namespace GameServer
             amount = Math.Min(s.Stack, amount);
             s.Stack -= amount;
             s.Bet += amount;
+            s.Put += amount;
         }
 
         // A shuffled deck, the button to the next player, the blinds, the hole cards; then the first to act.
@@ -227,7 +228,7 @@ namespace GameServer
                 if (s.Stack < MinStack(t)) s.SitOut = true;
                 s.InHand = !s.SitOut && s.Owe == 0;
                 s.Folded = s.Acted = s.Shown = false;
-                s.Bet = 0;
+                s.Bet = s.Put = 0;
                 s.Cards.Clear();
             }
             if (t.Seats.Count(s => s != null && s.InHand) < 2) { BroadcastTable(t); return; }
@@ -290,7 +291,7 @@ namespace GameServer
             var live = t.Seats.Where(x => x != null && Live(x)).ToList();
             if (OfferRunTwice(t, live)) return;
             if (t.Board.Count == 5) RunSecondBoard(t, live);
-            if (t.Board.Count == 5) { t.ShowCards = true; long best = live.Max(x => Best(x.Cards, t.Board)); EndHand(t, live.Where(x => Best(x.Cards, t.Board) == best).ToList()); return; }
+            if (t.Board.Count == 5) { t.ShowCards = true; EndHand(t, live); return; }
             for (int k = t.Board.Count == 0 ? 3 : 1; k > 0; k--) { t.Board.Add(t.Deck[0]); t.Deck.RemoveAt(0); }
             BroadcastTable(t);
             if (live.Count(CanAct) < 2) { Later(t, 1000, NextStreet); return; }
@@ -298,24 +299,44 @@ namespace GameServer
             Prompt(t);
         }
 
-        // The pot is shared by the winners (the odd cent to the first); the next hand starts a little later.
-        void EndHand(GameTable t, List<Seat> winners)
+        // The pots go to the live seats (PayPots); the next hand starts a little later.
+        void EndHand(GameTable t, List<Seat> live)
         {
             foreach (var s in t.Seats.Where(s => s != null)) { t.Pot += s.Bet; s.Bet = 0; }
-            double share = Math.Floor(t.Pot * 100 / winners.Count) / 100;
-            foreach (var w in winners)
-            {
-                double won = w == winners[0] ? t.Pot - share * (winners.Count - 1) : share;
-                w.Stack += won;
-                Broadcast(t, v => $"MESSAGE\t0\t{w.Name} wins {Money(won)}");
-                SendWinner(t, w, won);
-            }
-            RecordHand(t, winners);
+            RecordHand(t, PayPots(t, live, t.Pot, ""));
             t.Pot = 0;
             t.InHand = false;
             BroadcastTable(t);
             TourneyHandEnded(t);
             StartHandSoon(t, 3000);
+        }
+
+        // Pays `amount` of the pot (all, or the second board's half) by what each seat put in this hand: from the least live stake
+        // up, each pot goes to the best live hand(s) among the seats that put in that much (ties share, the odd cent to the first);
+        // folded chips stay in the pots they fed, dead blinds and chips of seats gone in the main pot. One text per winner.
+        List<Seat> PayPots(GameTable t, List<Seat> live, double amount, string note)
+        {
+            var seats = t.Seats.Where(s => s != null).ToList();
+            var rank = live.ToDictionary(s => s, s => live.Count > 1 ? Best(s.Cards, t.Board) : 0);
+            var won = new Dictionary<Seat, double>();
+            double scale = amount / t.Pot, below = 0, left = amount, extra = t.Pot - seats.Sum(s => s.Put);
+            foreach (double level in live.Select(s => s.Put).Distinct().OrderBy(x => x))
+            {
+                var inIt = live.Where(s => s.Put >= level).ToList();
+                var best = inIt.Where(s => rank[s] == inIt.Max(x => rank[x])).ToList();
+                double pot = level == live.Max(s => s.Put) ? left : Math.Round((seats.Sum(s => Math.Min(s.Put, level) - Math.Min(s.Put, below)) + extra) * scale, 2);
+                double share = Math.Floor(pot * 100 / best.Count) / 100;
+                foreach (var w in best) won[w] = won.GetValueOrDefault(w) + (w == best[0] ? pot - share * (best.Count - 1) : share);
+                (below, left, extra) = (level, left - pot, 0);
+            }
+            foreach (var s in seats) s.Put *= 1 - scale;
+            foreach (var (w, sum) in won)
+            {
+                w.Stack += sum;
+                Broadcast(t, v => $"MESSAGE\t0\t{w.Name} wins {Money(sum)}{note}");
+                SendWinner(t, w, sum);
+            }
+            return won.Keys.ToList();
         }
 
         // The best five-card hand: any five of hole and board, or (Omaha) two of the hole cards and three of the board.

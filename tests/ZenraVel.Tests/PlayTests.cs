@@ -93,8 +93,8 @@ namespace ZenraVel.Tests
             }
         }
 
-        // Alice at Amber's seat 3 over the table server's line protocol; gives the line that first starts with one of the words.
-        static System.Func<string, string[], string> SeatOverSocket(GameServer.Server server)
+        // Alice (or another) at Amber's seat 3 over the table server's line protocol; gives the line that first starts with one of the words.
+        static System.Func<string, string[], string> SeatOverSocket(GameServer.Server server, string me = "alice@zenravel.test", int id = 101, int seat = 3, int chips = 40)
         {
             var tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
             var reader = new System.IO.StreamReader(tcp.GetStream());
@@ -102,13 +102,13 @@ namespace ZenraVel.Tests
             tcp.ReceiveTimeout = 10000;
             System.Func<string, string[], string> send = (line, until) =>
             {
-                if (line != null) writer.WriteLine(line.Replace("ME", "alice@zenravel.test"));
+                if (line != null) writer.WriteLine(line.Replace("ME", me));
                 for (string l; (l = reader.ReadLine()) != null;)
                     if (until.Any(u => l.StartsWith(u))) return l;
                 return null;
             };
-            send("JOINTBL\tME\t1\t1\t\t\t9\t\t101", new[] { "MAINPOT" });
-            send("SEATONTABLE\tME\t40\t3", new[] { "SETMYASEATNUMBER" });
+            send("JOINTBL\tME\t1\t1\t\t\t9\t\t" + id, new[] { "MAINPOT" });
+            send($"SEATONTABLE\tME\t{chips}\t{seat}", new[] { "SETMYASEATNUMBER" });
             return send;
         }
 
@@ -144,6 +144,33 @@ namespace ZenraVel.Tests
                     send(l.Contains("F,L") ? "CALL\tME" : "CHECK\tME", new[] { "CALLOUT\t3" });
                 Assert.EndsWith("wins 2.00 with Straight Flush", l);
                 Assert.EndsWith("wins 2.00 with Straight Flush", send(null, new[] { "WINNINGTEXT" }));
+            }
+        }
+
+        [Fact]
+        public void AShortAllInWinsOnlyTheMainPotTheSidePotGoesToTheBestOfTheOthers()
+        {
+            using (var server = GameServerHost.Start())
+            {
+                var alice = SeatOverSocket(server); // 40 chips
+                var carol = SeatOverSocket(server, "carol@zenravel.test", 103, 5, 50);
+                carol("POSTBB\tME", new[] { "SETDETAILS\t5" }); // the newcomer's big blind: dealt into the first hand
+                alice(null, new[] { "MOVEPLAYERACTION\t1" }); // Hugo (150) acts first, then calls all
+                var table = ((System.Collections.IDictionary)server.GetType().GetField("gameTables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server))[1];
+                table.GetType().GetField("Deck").SetValue(table, new System.Collections.Generic.List<int> { 0, 18, 33, 48, 15 }); // 2c 7d 9h Js 4d
+                var seats = (System.Array)table.GetType().GetField("Seats").GetValue(table);
+                foreach (var (n, a, b) in new[] { (1, 10, 23), (3, 12, 25), (5, 11, 24) }) // Hugo QQ, Alice AA, Carol KK
+                {
+                    var cards = (System.Collections.Generic.List<int>)seats.GetValue(n).GetType().GetField("Cards").GetValue(seats.GetValue(n));
+                    cards.Clear();
+                    cards.AddRange(new[] { a, b });
+                }
+                alice(null, new[] { "MOVEPLAYERACTION\t3" });
+                alice("ALLIN\tME", new[] { "CALLOUT\t3" });
+                carol(null, new[] { "MOVEPLAYERACTION\t5" });
+                carol("ALLIN\tME", new[] { "CALLOUT\t5" });
+                Assert.StartsWith("WINNINGTEXT\t3\t120.00\tAlice wins 120.00 with One Pair", alice(null, new[] { "WINNINGTEXT" }));
+                Assert.StartsWith("WINNINGTEXT\t5\t20.00\tCarol wins 20.00 with One Pair", alice(null, new[] { "WINNINGTEXT" }));
             }
         }
     }
