@@ -26,7 +26,7 @@ namespace GameServer
         static JArray Registered(JObject t) => (JArray)t["Registered"];
         static bool IsIn(JObject t, User u) => u != null && Registered(t).Any(r => (int)r == u.UserId);
         static double Fee(JObject t) => TNum(t, "BuyIn") + TNum(t, "Fee");
-        static double PrizePool(JObject t) => System.Math.Max(TNum(t, "Guarantee"), TNum(t, "BuyIn") * Registered(t).Count);
+        static double PrizePool(JObject t) => System.Math.Max(TNum(t, "Guarantee"), TNum(t, "BuyIn") * Registered(t).Count + TNum(t, "Pool")); // the rebuys and add-ons too
         static JObject Paid(JObject t) => (JObject)(t["Paid"] ?? (t["Paid"] = new JObject()));
         IEnumerable<JObject> Tickets(User u, JObject t) =>
             data.Tickets.OfType<JObject>().Where(k => u != null && t != null && (int)k["UserId"] == u.UserId && (int)k["TourID"] == (int)t["TourID"]);

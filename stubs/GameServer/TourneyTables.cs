@@ -55,8 +55,9 @@ namespace GameServer
             t.BigBlind = 2 * t.SmallBlind;
         }
 
-        // A stack below the big blind plays all-in at a tournament; only an empty one sits out.
-        double MinStack(GameTable t) => tourneyOf.ContainsKey(t) ? 0.01 : t.BigBlind;
+        // A stack below the big blind plays all-in at a tournament; only an empty one sits out; on the add-on break no hand starts.
+        double MinStack(GameTable t) => !tourneyOf.ContainsKey(t) ? t.BigBlind : OnBreak(t) ? double.MaxValue : 0.01;
+        bool OnBreak(GameTable t) => offers.Any(o => o.Key.Item1 == t && o.Value.Kind == "Add on" && o.Value.Until > DateTime.UtcNow);
 
         // After each hand: the chips are kept, the level may go up (the add-on at the first break), stacks at or below the start are
         // offered a rebuy, empty stacks without an offer are out (in the order they fell) and paid; two or three left are offered a deal.
@@ -82,18 +83,19 @@ namespace GameServer
             if (left.Count == 1 && last != null && !offers.Keys.Any(k => k.Item1 == t && offers[k].Until > DateTime.UtcNow))
                 Eliminate(t, tour, last);
             else if (left.Count is 2 or 3 && Flag(tour, "IsDeal") && !dealYes.ContainsKey(tour)) OfferDeal(t, tour);
-            if (offers.Keys.Any(k => k.Item1 == t) && t.Seats.Count(s => s != null && s.Stack + s.Reload > 0) < 2)
+            if (OnBreak(t) && level == 1) Broadcast(t, v => "MESSAGE\t0\tWait for ADDON time to finish");
+            if (offers.Keys.Any(k => k.Item1 == t) && (OnBreak(t) || t.Seats.Count(s => s != null && s.Stack + s.Reload > 0) < 2))
                 Later(t, OfferSeconds * 1000 + 100, x => { TourneyHandEnded(x, false); StartHandSoon(x, 1000); });
         }
 
         // TOURNEYREBUY\t0\t<Rebuy|Add on>\t<seconds>\t<eligible balance>\t<cost>\t<chips>\t<rebuys left>\t<rebuy over>
-        void Offer(GameTable t, JObject tour, User u, string kind)
+        void Offer(GameTable t, JObject tour, User u, string kind, int seconds = OfferSeconds)
         {
-            offers[(t, u)] = (kind, DateTime.UtcNow.AddSeconds(OfferSeconds));
+            offers[(t, u)] = (kind, DateTime.UtcNow.AddSeconds(seconds));
             double cost = kind == "Rebuy" ? TNum(tour, "RebuyCost") : TNum(tour, "AddOnCost");
             int left = (int)TNum(tour, "ReBuys") - (int)(tour["Rebuys"]?[u.UserId.ToString(CultureInfo.InvariantCulture)] ?? 0);
             foreach (var c in t.Watchers.Where(c => c.User == u && !c.Closed))
-                Send(c, string.Join("\t", "TOURNEYREBUY", 0, kind, OfferSeconds, Money(u.RealBalance), Money(cost), Money(StartChips(tour)), left, left <= 0 && kind == "Rebuy"));
+                Send(c, string.Join("\t", "TOURNEYREBUY", 0, kind, seconds, Money(u.RealBalance), Money(cost), Money(StartChips(tour)), left, left <= 0 && kind == "Rebuy"));
         }
 
         // REBUYBREAK1/2 (one or two rebuys) and ADDON: paid from the balance, the chips go on the stack (after the hand if in one).
@@ -124,8 +126,7 @@ namespace GameServer
         {
             if (tableOf.TryGetValue(c, out var t) && tourneyOf.TryGetValue(t, out var tour) && offers.TryGetValue((t, c.User), out var o) && o.Kind == "Add on")
             {
-                Offer(t, tour, c.User, "Add on");
-                offers[(t, c.User)] = ("Add on", DateTime.UtcNow.AddSeconds(60));
+                Offer(t, tour, c.User, "Add on", 60);
             }
         }
 
@@ -136,7 +137,7 @@ namespace GameServer
             string uid = s.User.UserId.ToString(CultureInfo.InvariantCulture);
             int place = tour["Chips"].Children<JProperty>().Count(p => (double)p.Value > 0 && p.Name != uid) + 1;
             var payouts = tour["Payouts"]?.Select(p => (double)p).ToList() ?? new List<double> { 50, 30, 20 };
-            double prize = place <= payouts.Count ? Math.Round((PrizePool(tour) + TNum(tour, "Pool")) * payouts[place - 1] / 100, 2) : 0;
+            double prize = place <= payouts.Count ? Math.Round(PrizePool(tour) * payouts[place - 1] / 100, 2) : 0;
             Finish(t, tour, s, place, prize);
         }
 
@@ -167,7 +168,7 @@ namespace GameServer
 
         double DealShare(GameTable t, JObject tour, Seat s)
         {
-            double rest = PrizePool(tour) + TNum(tour, "Pool") - TNum(tour, "PaidOut");
+            double rest = PrizePool(tour) - TNum(tour, "PaidOut");
             return Math.Round(rest * s.Stack / t.Seats.Where(x => x != null).Sum(x => x.Stack), 2);
         }
 
@@ -196,7 +197,7 @@ namespace GameServer
                 ["Gametype"] = (int)tour["GameID"] == 1 ? "Texas Hold'em" : "Omaha", ["Limit"] = "No Limit", ["MoveTime"] = data.TurnSeconds + " sec",
                 ["BonusTime"] = "0 sec", ["CurrentLevel"] = $"{level} ({Money(SmallBlindAt(tour, level))}/{Money(2 * SmallBlindAt(tour, level))})",
                 ["NextLevel"] = $"{level + 1} ({Money(SmallBlindAt(tour, level + 1))}/{Money(2 * SmallBlindAt(tour, level + 1))})", ["CurrentPlacesPaid"] = paid.ToString(CultureInfo.InvariantCulture),
-                ["TotalPrize"] = Money(PrizePool(tour) + TNum(tour, "Pool")), ["LargestStack"] = Money(stacks.DefaultIfEmpty(0).Max()), ["AverageStack"] = Money(stacks.DefaultIfEmpty(0).Average())
+                ["TotalPrize"] = Money(PrizePool(tour)), ["LargestStack"] = Money(stacks.DefaultIfEmpty(0).Max()), ["AverageStack"] = Money(stacks.DefaultIfEmpty(0).Average())
             };
         }
     }

@@ -3,13 +3,13 @@ using Xunit;
 
 namespace ZenraVel.Tests
 {
-    // A sit-and-go at the table: its information, the deal, a rebuy, and the finished notice with the prize paid.
+    // A sit-and-go at the table: its information, the deal, a rebuy, the add-on, and the finished notice with the prize paid.
     public class TourneyTableTests
     {
-        // Alice registers for a two-seat sit-and-go Carol is in: it starts, and she joins its table.
-        static AppSession OpenTourneyTable(string name)
+        // Alice (or another) registers for a two-seat sit-and-go Carol (or Bob) is in: it starts, and she joins its table.
+        static AppSession OpenTourneyTable(string name, string email = "alice@zenravel.test", string password = "alice123")
         {
-            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
+            var app = AppSession.SignIn(email, password);
             app.Tap("\"Tournaments\"");
             app.WaitFor("\"" + name + "\"");
             app.Tap("\"" + name + "\"");
@@ -54,6 +54,35 @@ namespace ZenraVel.Tests
                 app.Tap("ImgRebuy1");
                 app.WaitFor("\"40.00\"");
                 Assert.Equal(2489.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
+            }
+        }
+
+        // At the first break the add-on is offered; the game waits for it; its cost counts in the prize pool.
+        [Fact]
+        public void TheAddOnAtTheBreakAddsTheChipsTakesTheCostAndGrowsThePrizePool()
+        {
+            using (var app = OpenTourneyTable("Add-on Sit & Go"))
+            {
+                WaitLong(app, "\"Do you want to buy add on 20.00 chips for 1000.00?\"");
+                app.Tap("ImgAddOn");
+                app.WaitFor("\"50.00\"");
+                Assert.Equal(1494.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
+                app.Tap("IconMainLobby_TableTab");
+                app.Tap("\"Add-on Sit & Go\"");
+                app.WaitFor("\"Prize pool: 1010.00\"");
+            }
+        }
+
+        [Fact]
+        public void TheAddOnIsRefusedWhenTheBalanceIsTooLow()
+        {
+            using (var app = OpenTourneyTable("Add-on Sit & Go", "carol@zenravel.test", "carol123"))
+            {
+                WaitLong(app, "ImgAddOn");
+                app.Tap("ImgAddOn");
+                app.WaitFor("You do not have enough chips for ADD ON.");
+                Assert.True(Shows(app, "ImgAddOn"));
+                Assert.Equal(794.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
             }
         }
 

@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.Views.Cashier;
 using ZenraVel.Views.CocossharpGameTable.POPUPPAGES;
 using ZenraVel.Views.GameTables.SubViews;
 
@@ -25,7 +26,8 @@ namespace ZenraVel.Views.GameTables
             ObjTourneyWinnerPanel = new TourneyWinnerPanel { IsVisible = false };
             ObjTournamentWinnerView = new TournamentWinnerView { IsVisible = false };
             ObjTourneyDealView.PopupCommand += ObjTableCreditForm_PopupCommand;
-            ObjTourneyAddOnRebuyView.PopupCommand += ObjTableCreditForm_PopupCommand;
+            // Deposit opens the cashier over the table, the offer staying open; every answer goes to the table server.
+            ObjTourneyAddOnRebuyView.PopupCommand += (ObjCommand) => { if (ObjCommand[0] == "DEPOSIT") Navigation.PushModalAsync(new CashierHomePage("DEPOSIT")); ObjTableCreditForm_PopupCommand(ObjCommand); };
             foreach (View ObjView in new View[] { ObjTourneyDealView, ObjTourneyAddOnRebuyView, ObjTourneyWinnerPanel, ObjTournamentWinnerView })
             {
                 Grid.SetRowSpan(ObjView, 2);
