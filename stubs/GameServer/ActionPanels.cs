@@ -96,14 +96,14 @@ namespace GameServer
             (t.RitPending, t.RitFrom) = (live.Where(s => s.User != null).Select(s => s.User).ToHashSet(), t.Board.Count);
             if (t.RitPending.Count == 0) return false;
             foreach (var s in live.Where(s => s.User != null)) Panel(t, Array.IndexOf(t.Seats, s), "RITPANEL");
-            Later(t, 10000, x => { x.RitPending.Clear(); NextStreet(x); });
+            Later(t, 10000, x => { if (!x.InHand) return; x.RitPending.Clear(); NextStreet(x); });
             return true;
         }
 
         // ACCEPT | REJECT\t<email>: a no runs the board once; when all said yes it runs twice.
         void RunTwiceAnswer(Client c, string[] f)
         {
-            if (!tableOf.TryGetValue(c, out var t) || t.RitPending?.Contains(c.User) != true) return;
+            if (!tableOf.TryGetValue(c, out var t) || !t.InHand || t.RitPending?.Contains(c.User) != true) return;
             if (f[0] == "ACCEPT") t.RitPending.Remove(c.User); else t.RitPending.Clear();
             if (t.RitPending.Count > 0) return;
             t.RunTwice = f[0] == "ACCEPT";
@@ -132,6 +132,7 @@ namespace GameServer
         // table is full, else no panel.
         void WaitListPanels(GameTable t)
         {
+            if (tourneyOf.ContainsKey(t)) return;
             t.WaitList.RemoveAll(u => Watching(t, u) == null);
             bool full = t.Seats.Skip(1).All(s => s != null);
             foreach (var c in t.Watchers.Where(w => w.User != null && SeatOf(t, w.User) == 0).ToList())
@@ -144,7 +145,7 @@ namespace GameServer
         // JOINWAITLIST | UNJOINWAITLIST\t<email>: a watcher of a full table joins or leaves its wait list.
         void JoinWaitList(Client c, string[] f)
         {
-            if (!tableOf.TryGetValue(c, out var t) || SeatOf(t, c.User) > 0) return;
+            if (!tableOf.TryGetValue(c, out var t) || tourneyOf.ContainsKey(t) || SeatOf(t, c.User) > 0) return;
             t.WaitList.Remove(c.User);
             if (f[0] == "JOINWAITLIST" && t.Seats.Skip(1).All(s => s != null)) t.WaitList.Add(c.User);
             WaitListPanels(t);

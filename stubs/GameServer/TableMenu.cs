@@ -28,7 +28,7 @@ namespace GameServer
             tableOf.Remove(c);
             t.Watchers.Remove(c);
             int n = SeatOf(t, c.User);
-            if (n == 0) return;
+            if (n == 0 || tourneyOf.ContainsKey(t)) return; // a tournament seat stays, its chips in the tournament
             var s = t.Seats[n];
             if (t.InHand && Live(s))
             {

@@ -231,6 +231,8 @@ namespace GameServer
                 s.Bet = s.Put = 0;
                 s.Cards.Clear();
             }
+            if (t.Seats.Count(s => s != null && s.InHand) < 2) // with fewer than two to deal, nobody owes a blind to come in
+                foreach (var s in t.Seats.Where(s => s != null && !s.SitOut && s.Owe > 0)) (s.Owe, s.InHand) = (0, true);
             if (t.Seats.Count(s => s != null && s.InHand) < 2) { BroadcastTable(t); return; }
             t.InHand = true;
             t.ShowCards = false;

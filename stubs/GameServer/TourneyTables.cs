@@ -13,6 +13,7 @@ namespace GameServer
         const int OfferSeconds = 30;
         readonly Dictionary<GameTable, JObject> tourneyOf = new Dictionary<GameTable, JObject>();
         readonly Dictionary<(GameTable, User), (string Kind, DateTime Until)> offers = new Dictionary<(GameTable, User), (string, DateTime)>();
+        readonly HashSet<(GameTable, User)> deposited = new HashSet<(GameTable, User)>();
         readonly Dictionary<JObject, HashSet<User>> dealYes = new Dictionary<JObject, HashSet<User>>();
 
         void AddTourneyTableCommands()
@@ -115,16 +116,17 @@ namespace GameServer
             tour["Pool"] = TNum(tour, "Pool") + cost;
             Pay(t, c.User, -cost);
             t.Seats[n].Reload += times * StartChips(tour);
-            if (!t.InHand) ApplyReload(t, t.Seats[n]);
+            if (!t.InHand) { ApplyReload(t, t.Seats[n]); t.Seats[n].SitOut = false; }
             Broadcast(t, v => $"MESSAGE\t0\t{c.User.UserName} takes the {kind.ToLowerInvariant()}: {Money(times * StartChips(tour))} chips");
             Broadcast(t, v => SeatLine(t, n, v));
             StartHandSoon(t, 1000);
         }
 
-        // DEPOSIT: the player goes to add funds; the add-on waits for him a minute more.
+        // DEPOSIT: the player goes to add funds; the open add-on waits for him a minute more, once.
         void Deposit(Client c, string[] f)
         {
-            if (tableOf.TryGetValue(c, out var t) && tourneyOf.TryGetValue(t, out var tour) && offers.TryGetValue((t, c.User), out var o) && o.Kind == "Add on")
+            if (tableOf.TryGetValue(c, out var t) && tourneyOf.TryGetValue(t, out var tour) && offers.TryGetValue((t, c.User), out var o) && o.Kind == "Add on"
+                && o.Until > DateTime.UtcNow && deposited.Add((t, c.User)))
             {
                 Offer(t, tour, c.User, "Add on", 60);
             }

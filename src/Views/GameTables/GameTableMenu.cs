@@ -205,7 +205,11 @@ namespace ZenraVel.Views.GameTables
             {
                 App.BroadcastMessage.StartGamePlay.TableID = objTable.tableid;
                 App.currentGameId = (GameType)Convert.ToInt32(objTable.GameID);
-                await App.TableInfoPopupVM.GetTableDetails(objTable.tableid, (int)App.currentGameId);
+                if (!await App.TableInfoPopupVM.GetTableDetails(objTable.tableid, (int)App.currentGameId))
+                {
+                    await App.AlertPopup.ShowAlert("Alert", "Unable to connect to server!", Constants.AppEnums.AlertButtonType.Ok);
+                    return;
+                }
                 await PopupNavigation.Instance.PushAsync(new GameTableInfoPopup { BindingContext = App.TableInfoPopupVM });
             }
             catch (Exception ex)

@@ -141,7 +141,7 @@ namespace ZenraVel.Views.GameTables.SubViews
                 ChatBubble.TranslationY = -70; // above the avatar
                 Children.Add(ChatBubble);
             }
-            ChatBubble.SetValue(IsLeft ? CSTBubbleChatLeft.LeftPlayerChatTextProperty : CSTChatBubble.PlayerChatTextProperty, Chat.Split('>')[1].Replace("//n", "\n"));
+            ChatBubble.SetValue(IsLeft ? CSTBubbleChatLeft.LeftPlayerChatTextProperty : CSTChatBubble.PlayerChatTextProperty, Chat.Substring(Chat.IndexOf('>') + 1).Replace("//n", "\n"));
             ChatBubble.IsVisible = true;
             int No = ++ChatCount;
             Device.StartTimer(TimeSpan.FromSeconds(5), () => { if (No == ChatCount) ChatBubble.IsVisible = false; return false; });
