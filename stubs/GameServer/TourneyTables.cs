@@ -85,6 +85,8 @@ namespace GameServer
                 Eliminate(t, tour, last);
             else if (left.Count is 2 or 3 && Flag(tour, "IsDeal") && !dealYes.ContainsKey(tour)) OfferDeal(t, tour);
             if (OnBreak(t) && level == 1) Broadcast(t, v => "MESSAGE\t0\tWait for ADDON time to finish");
+            else if (t.Seats.Count(s => s != null && s.Stack + s.Reload > 0) < 2 && offers.Any(o => o.Key.Item1 == t && o.Value.Kind == "Rebuy" && o.Value.Until > DateTime.UtcNow))
+                Broadcast(t, v => "MESSAGE\t0\tWait for REBUY time to finish"); // a busted player's rebuy holds the table
             if (offers.Keys.Any(k => k.Item1 == t) && (OnBreak(t) || t.Seats.Count(s => s != null && s.Stack + s.Reload > 0) < 2))
                 Later(t, OfferSeconds * 1000 + 100, x => { TourneyHandEnded(x, false); StartHandSoon(x, 1000); });
         }
