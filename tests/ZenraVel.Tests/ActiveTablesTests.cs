@@ -7,19 +7,10 @@ namespace ZenraVel.Tests
     // The active tables page (reopen, close) and a table whose server can't be reached.
     public class ActiveTablesTests
     {
-        static AppSession JoinAmber()
-        {
-            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"Amber\""));
-            app.WaitFor("GameTable modal");
-            return app;
-        }
-
         [Fact]
         public void TheActiveListReopensATableAndItsCloseClosesIt()
         {
-            using (var app = JoinAmber())
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Tap("IconMainLobby_TableTab");
                 app.Tap("ActiveTablePage \"Active\"");
@@ -36,7 +27,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void AnUnreachableServerShowsCloseGameTableViewWhoseOkClosesTheTable()
         {
-            using (var app = JoinAmber())
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Server.SetLobbyDown(true);
                 app.WaitFor("NoInternetPopup popup");

@@ -53,6 +53,29 @@ namespace ZenraVel.Tests
 
         public void Tap(string text) => Phone.Tap(Line(text));
 
+        // A table button (an action, a bet bar preset, a panel's): its line comes two above its text.
+        public void Press(string text) => Phone.Tap(Line("Label \"" + text + "\"") - 2);
+
+        public bool Shows(string text) => Phone.Screen().Any(l => l.Contains(text));
+
+        // Cash Games, then the table by its name: its GameTable opens.
+        public AppSession OpenTable(string table)
+        {
+            Tap("btncashgames");
+            Tap(WaitFor("\"" + table + "\""));
+            WaitFor("GameTable modal");
+            WaitFor("Label \"" + table + "\"");
+            return this;
+        }
+
+        // The seat's "seat here", then the buy-in form's button (btnMin, btnMax...).
+        public void TakeSeat(int seat, string button)
+        {
+            Tap(WaitFor("imgSeatHere" + seat));
+            WaitFor("CreditForm popup");
+            Tap(button);
+        }
+
         // Waits until a screen line (the header included) contains one of the texts; gives the one it found.
         public string WaitFor(params string[] texts)
         {

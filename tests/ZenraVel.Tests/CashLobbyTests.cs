@@ -16,8 +16,6 @@ namespace ZenraVel.Tests
             return app;
         }
 
-        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
-
         [Fact]
         public void AGameTypeTabAndHideEmptyTablesChangeTheRows()
         {
@@ -25,12 +23,12 @@ namespace ZenraVel.Tests
             {
                 app.Tap("GameLobbyBtnPLOOff");
                 app.WaitFor("GameLobbyBtnPLOOn");
-                Assert.True(Shows(app, "\"Birch\"") && !Shows(app, "\"Amber\"") && !Shows(app, "\"Cedar\""));
+                Assert.True(app.Shows("\"Birch\"") && !app.Shows("\"Amber\"") && !app.Shows("\"Cedar\""));
                 app.Tap("GameLobbyBtnAllOff");
                 app.WaitFor("\"Cedar\"");
                 app.Tap("\"Hide Empty Tables\"");
-                Assert.True(app.Phone.Until(() => !Shows(app, "\"Birch\"")));
-                Assert.True(Shows(app, "\"Amber\"") && Shows(app, "\"1/9\""));
+                Assert.True(app.Phone.Until(() => !app.Shows("\"Birch\"")));
+                Assert.True(app.Shows("\"Amber\"") && app.Shows("\"1/9\""));
             }
         }
 

@@ -6,29 +6,10 @@ namespace ZenraVel.Tests
     // The game table: join, take a seat with a buy-in, see the hand dealt; CreditForm's limits.
     public class GameTableTests
     {
-        // Signs in and joins the table from the cash lobby.
-        static AppSession Join(string email, string password, string table)
-        {
-            var app = AppSession.SignIn(email, password);
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"" + table + "\""));
-            app.WaitFor("GameTable modal");
-            app.WaitFor("Label \"" + table + "\"");
-            return app;
-        }
-
-        static void TakeSeat(AppSession app, int seat, string button)
-        {
-            app.WaitFor("imgSeatHere" + seat);
-            app.Tap("imgSeatHere" + seat);
-            app.WaitFor("CreditForm popup");
-            app.Tap(button);
-        }
-
         [Fact]
         public void JoinShowsTheSeatedPlayerAndABuyInSeatsMeAndLowersTheBalance()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.WaitFor("Label \"Hugo\"");
                 Assert.Equal(8, app.Phone.Screen().Count(l => l.Contains("[SeatHere]")));
@@ -46,7 +27,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void TheTableLogoOpensTheSponsorPageOnlyWhileSponsorLinksAreOn()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Tap("[TableLogo]");
                 app.WaitFor("Label lblHeader \"Sponser\"");
@@ -60,9 +41,9 @@ namespace ZenraVel.Tests
         [Fact]
         public void ADealtHandShowsMyCardsTheOthersBacksTheDealerChipAndTheFlop()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
-                TakeSeat(app, 3, "btnMin"); // the seat's SETDETAILS closes the form
+                app.TakeSeat(3, "btnMin"); // the seat's SETDETAILS closes the form
                 app.WaitFor("Image [backcard1]");
                 var screen = app.Phone.Screen().ToList();
                 int me = screen.FindIndex(l => l.Contains("imgPlayer3")), hugo = screen.FindIndex(l => l.Contains("imgPlayer1"));
@@ -78,7 +59,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void AReloadAddsChipsToMySeat()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Dune"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Dune"))
             {
                 app.Tap(app.WaitFor("imgSeatHere2"));
                 app.Phone.Slide(app.Line(app.WaitFor("BlindsRangeSlider")), 100);
@@ -97,9 +78,9 @@ namespace ZenraVel.Tests
         [InlineData("carol@zenravel.test", "carol123", "Fir", "Not enough Chips.")] // a reload with all 800 at the table
         public void CreditFormLimitsGiveTheirToasts(string email, string password, string table, string toast)
         {
-            using (var app = Join(email, password, table))
+            using (var app = AppSession.SignIn(email, password).OpenTable(table))
             {
-                TakeSeat(app, 1, "btnMax");
+                app.TakeSeat(1, "btnMax");
                 if (table != "Elm")
                 {
                     app.Tap(app.WaitFor("imgPlayer1"));

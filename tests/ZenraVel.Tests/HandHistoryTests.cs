@@ -6,8 +6,6 @@ namespace ZenraVel.Tests
     // The hand history at the table (the last hand's rounds, the list of hands) and the hand replayer (search, replay).
     public class HandHistoryTests
     {
-        static void Press(AppSession app, string text) => app.Phone.Tap(app.Line("Label \"" + text + "\"") - 2);
-
         static void OpenMenu(AppSession app, string icon)
         {
             app.Tap(app.WaitFor("slider_panel_btn.png"));
@@ -18,21 +16,19 @@ namespace ZenraVel.Tests
         static AppSession PlayAHand(bool openHistoryFirst = false)
         {
             var app = AppSession.SignIn("alice@zenravel.test", "alice123");
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"Amber\""));
-            app.Tap(app.WaitFor("imgSeatHere3"));
-            app.Tap(app.WaitFor("btnMin"));
+            app.OpenTable("Amber");
+            app.TakeSeat(3, "btnMin");
             if (openHistoryFirst)
             {
                 OpenMenu(app, "slider_icon_hand_details.png");
                 app.WaitFor("\"No Hands Played\""); // the first hand is still in play
                 app.Tap("RoundedBoxView");
             }
-            Press(app, app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
+            app.Press(app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
             for (int street = 0; street < 3; street++)
             {
                 app.WaitFor("Label \"Bet\"");
-                Press(app, "Check");
+                app.Press("Check");
             }
             app.WaitFor("wins");
             return app;

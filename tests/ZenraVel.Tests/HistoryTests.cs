@@ -7,19 +7,10 @@ namespace ZenraVel.Tests
     // The table's profiles: another player's note, mute and report; my profile's stats and avatar; the hands played.
     public class HistoryTests
     {
-        static AppSession Join(string email, string password, string table)
-        {
-            var app = AppSession.SignIn(email, password);
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"" + table + "\""));
-            app.WaitFor("GameTable modal");
-            return app;
-        }
-
         [Fact]
         public void AColourNoteAndMuteAreKeptForTheNextOpeningAndAReportReachesTheServer()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Tap(app.WaitFor("imgPlayer1")); // Hugo's seat
                 app.WaitFor("ShowOtherProfileData popup");
@@ -40,10 +31,9 @@ namespace ZenraVel.Tests
         [Fact]
         public void MyProfileSetsADefaultAvatarShownAtMySeatAndThrowsAnEmojiAtTheTable()
         {
-            using (var app = Join("alice@zenravel.test", "alice123", "Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
-                app.Tap(app.WaitFor("imgSeatHere3"));
-                app.Tap(app.WaitFor("btnMin"));
+                app.TakeSeat(3, "btnMin");
                 app.WaitFor("imgPlayer3 [Avatar_3]");
                 app.Tap("slider_panel_btn.png");
                 app.Tap(app.WaitFor("slider_icon_stats.png"));

@@ -9,23 +9,15 @@ namespace ZenraVel.Tests
         // Alice sits at Amber (Hugo, a house player who checks or calls, holds seat 1) and the first hand is dealt.
         static AppSession SeatAlice()
         {
-            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"Amber\""));
-            app.WaitFor("imgSeatHere3");
-            app.Tap("imgSeatHere3");
-            app.WaitFor("CreditForm popup");
-            app.Tap("btnMin");
+            var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber");
+            app.TakeSeat(3, "btnMin");
             return app;
         }
-
-        // A table button (an action or a bet bar preset): its line comes two above its text.
-        static void Press(AppSession app, string text) => app.Phone.Tap(app.Line("Label \"" + text + "\"") - 2);
 
         // Calls or checks the pre-flop round; then it is my turn on the flop, where nobody has bet.
         static void ToFlopBet(AppSession app)
         {
-            Press(app, app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
+            app.Press(app.WaitFor("Label \"Call\"", "Label \"Raise\"") == "Label \"Call\"" ? "Call" : "Check");
             app.WaitFor("Label \"Bet\"");
         }
 
@@ -35,15 +27,15 @@ namespace ZenraVel.Tests
             using (var app = SeatAlice())
             {
                 ToFlopBet(app);
-                Press(app, "3/4 Pt"); // 3/4 of the pot of 4.00
+                app.Press("3/4 Pt"); // 3/4 of the pot of 4.00
                 var screen = app.Phone.Screen().ToList();
                 Assert.EndsWith("Label \"3\"", screen[screen.FindIndex(l => l.EndsWith("Label \"Bet\"")) + 1]);
-                Press(app, "Bet"); // Hugo calls: the pot is 10.00
+                app.Press("Bet"); // Hugo calls: the pot is 10.00
                 app.WaitFor("Label \"calls\""); // Hugo's seat shows his action
                 for (int street = 0; street < 2; street++)
                 {
                     app.WaitFor("Label \"Bet\"");
-                    Press(app, "Check");
+                    app.Press("Check");
                 }
                 app.WaitFor("wins 10.00 with", "wins 5.00 with");
             }
@@ -67,11 +59,11 @@ namespace ZenraVel.Tests
             using (var app = SeatAlice())
             {
                 ToFlopBet(app);
-                Press(app, "Fold");
+                app.Press("Fold");
                 app.WaitFor("FoldCheckPopup popup");
                 app.Tap("ImgCancel");
                 app.WaitFor("Label \"Bet\"");
-                Press(app, "Fold");
+                app.Press("Fold");
                 app.WaitFor("FoldCheckPopup popup");
                 app.Tap("ImgConfirm");
                 app.WaitFor("Hugo wins");
@@ -87,29 +79,10 @@ namespace ZenraVel.Tests
                 var table = ZenraVel.UtilityClasses.ModCommon.ActiveGameList.Values.First();
                 table.objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute("SITOUT\talice@zenravel.test\n"); // the slide menu's sit out
                 app.WaitFor("Label \"I am back\"");
-                Press(app, "I am back");
+                app.Press("I am back");
                 app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // dealt into the next hand
                 Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("I am back"));
             }
-        }
-
-        // Alice (or another) at Amber's seat 3 over the table server's line protocol; gives the line that first starts with one of the words.
-        static System.Func<string, string[], string> SeatOverSocket(GameServer.Server server, string me = "alice@zenravel.test", int id = 101, int seat = 3, int chips = 40)
-        {
-            var tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort);
-            var reader = new System.IO.StreamReader(tcp.GetStream());
-            var writer = new System.IO.StreamWriter(tcp.GetStream()) { AutoFlush = true };
-            tcp.ReceiveTimeout = 10000;
-            System.Func<string, string[], string> send = (line, until) =>
-            {
-                if (line != null) writer.WriteLine(line.Replace("ME", me));
-                for (string l; (l = reader.ReadLine()) != null;)
-                    if (until.Any(u => l.StartsWith(u))) return l;
-                return null;
-            };
-            send("JOINTBL\tME\t1\t1\t\t\t9\t\t" + id, new[] { "MAINPOT" });
-            send($"SEATONTABLE\tME\t{chips}\t{seat}", new[] { "SETMYASEATNUMBER" });
-            return send;
         }
 
         [Fact]
@@ -117,7 +90,7 @@ namespace ZenraVel.Tests
         {
             using (var server = GameServerHost.Start())
             {
-                var send = SeatOverSocket(server);
+                var send = GameServerHost.SeatOverSocket(server, "alice@zenravel.test", 101, 1, 3, 40);
                 if (send(null, new[] { "MOVEPLAYERACTION\t1", "MOVEPLAYERACTION\t3" }).StartsWith("MOVEPLAYERACTION\t1"))
                 {
                     Assert.Equal("MESSAGE\t0\tIt is not your turn", send("RAISE\tME\t10", new[] { "MESSAGE\t0\tIt", "MESSAGE\t0\tHugo" }));
@@ -133,7 +106,7 @@ namespace ZenraVel.Tests
         {
             using (var server = GameServerHost.Start())
             {
-                var send = SeatOverSocket(server);
+                var send = GameServerHost.SeatOverSocket(server, "alice@zenravel.test", 101, 1, 3, 40);
                 send(null, new[] { "MOVEPLAYERACTION" });
                 // The board the deck deals next: a royal flush, which both players play.
                 var tables = (System.Collections.IDictionary)server.GetType().GetField("gameTables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
@@ -152,8 +125,8 @@ namespace ZenraVel.Tests
         {
             using (var server = GameServerHost.Start())
             {
-                var alice = SeatOverSocket(server); // 40 chips
-                var carol = SeatOverSocket(server, "carol@zenravel.test", 103, 5, 50);
+                var alice = GameServerHost.SeatOverSocket(server, "alice@zenravel.test", 101, 1, 3, 40); // 40 chips
+                var carol = GameServerHost.SeatOverSocket(server, "carol@zenravel.test", 103, 1, 5, 50);
                 carol("POSTBB\tME", new[] { "SETDETAILS\t5" }); // the newcomer's big blind: dealt into the first hand
                 alice(null, new[] { "MOVEPLAYERACTION\t1" }); // Hugo (150) acts first, then calls all
                 var table = ((System.Collections.IDictionary)server.GetType().GetField("gameTables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server))[1];

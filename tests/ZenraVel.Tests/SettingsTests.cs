@@ -84,12 +84,10 @@ namespace ZenraVel.Tests
                 lock (CrossSimpleAudioPlayer.Played) CrossSimpleAudioPlayer.Played.Clear();
                 app.Tap("ImgClosePopup");
                 app.Tap("HomeLobby \"Home\"");
-                app.Tap("btncashgames");
-                app.Tap(app.WaitFor("\"Amber\""));
-                app.Tap(app.WaitFor("imgSeatHere3"));
-                app.Tap(app.WaitFor("btnMin"));
+                app.OpenTable("Amber");
+                app.TakeSeat(3, "btnMin");
                 app.WaitFor("Label \"Raise\""); // my turn (Hugo called my big blind): fold, and confirm it
-                app.Phone.Tap(app.Line("Label \"Fold\"") - 2);
+                app.Press("Fold");
                 app.Tap(app.WaitFor("ImgConfirm"));
                 app.WaitFor("Hugo wins");
                 lock (CrossSimpleAudioPlayer.Played)
@@ -113,11 +111,9 @@ namespace ZenraVel.Tests
                 app.Tap("[Icon_PopupPageClose]");
                 app.Tap("ImgClosePopup");
                 app.Tap("HomeLobby \"Home\"");
-                app.Tap("btncashgames");
-                app.Tap(app.WaitFor("\"Amber\""));
+                app.OpenTable("Amber");
                 app.WaitFor("[GameTable3]");
-                app.Tap(app.WaitFor("imgSeatHere3"));
-                app.Tap(app.WaitFor("btnMin"));
+                app.TakeSeat(3, "btnMin");
                 app.WaitFor("Image [backcard2]");
                 app.WaitFor("Image [f_");
             }

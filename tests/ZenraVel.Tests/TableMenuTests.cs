@@ -9,15 +9,6 @@ namespace ZenraVel.Tests
     // At the table: chat, leaving, switching tables, the slide menu, a dropped connection.
     public class TableMenuTests
     {
-        static AppSession Join(string table)
-        {
-            var app = AppSession.SignIn("alice@zenravel.test", "alice123");
-            app.Tap("btncashgames");
-            app.Tap(app.WaitFor("\"" + table + "\""));
-            app.WaitFor("Label \"" + table + "\"");
-            return app;
-        }
-
         // Carol takes seat 2 of the table the app has open, through her own table connection.
         static StreamWriter SeatCarol(AppSession app, TcpClient carol)
         {
@@ -30,7 +21,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void ChatGoesToEveryoneAtTheTableAndComesBack()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
             {
                 var writer = SeatCarol(app, carol);
@@ -58,7 +49,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void APlayerLeavingShowsATimedNoticeAtTheTable()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
             {
                 SeatCarol(app, carol).Write("EXITTABLE\n");
@@ -70,11 +61,9 @@ namespace ZenraVel.Tests
         [Fact]
         public void LeavingTheTableEmptiesTheSeatAndReturnsTheChips()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
-                app.Tap("imgSeatHere3");
-                app.WaitFor("CreditForm popup");
-                app.Tap("btnMin");
+                app.TakeSeat(3, "btnMin");
                 app.WaitFor("Label \"Alice\"");
                 app.Tap("IconCross_TableTab");
                 app.WaitFor("You are in the middle of a hand", "Are you sure want to leave the table.");
@@ -87,7 +76,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void TheTabBarSwitchesBetweenTwoOpenTables()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Tap("IconMainLobby_TableTab");
                 app.Tap(app.WaitFor("\"Birch\""));
@@ -102,7 +91,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void TheSlideMenuOpensTheSettings()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Tap("slider_panel_btn.png");
                 app.Tap("slider_icon_settings.png");
@@ -112,7 +101,7 @@ namespace ZenraVel.Tests
 
         static AppSession OpenTableInfo()
         {
-            var app = Join("Amber");
+            var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber");
             app.Tap("slider_panel_btn.png");
             app.Tap("slider_icon_info.png");
             app.WaitFor("GameTableInfoPopup popup");
@@ -147,7 +136,7 @@ namespace ZenraVel.Tests
         [Fact]
         public void ADroppedTableConnectionShowsTheOverlayAndRejoins()
         {
-            using (var app = Join("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Server.SetLobbyDown(true);
                 app.WaitFor("NoInternetPopup popup");

@@ -7,8 +7,6 @@ namespace ZenraVel.Tests
     // Tournaments: the lobby tab, the details page, registering and its refusals, unregistering, bounty info, running tournaments.
     public class TournamentTests
     {
-        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
-
         static AppSession OpenTourney(string email, string password, string name)
         {
             var app = AppSession.SignIn(email, password);
@@ -27,17 +25,17 @@ namespace ZenraVel.Tests
                 app.Tap("btnTournies");
                 app.WaitFor("\"Sunday Starter\"");
                 app.Tap("BtnOmaha_Over");
-                Assert.True(Shows(app, "\"Omaha Sprint\"") && Shows(app, "\"Freeroll Friday\"") && !Shows(app, "\"Sunday Starter\""));
+                Assert.True(app.Shows("\"Omaha Sprint\"") && app.Shows("\"Freeroll Friday\"") && !app.Shows("\"Sunday Starter\""));
                 app.Tap("BtnFilter");
                 app.Tap("\"Sit & Go\"");
-                Assert.True(Shows(app, "ImgNoDataFound") && !Shows(app, "\"Omaha Sprint\""));
+                Assert.True(app.Shows("ImgNoDataFound") && !app.Shows("\"Omaha Sprint\""));
                 app.Tap("BtnAllGames_Over");
-                Assert.True(Shows(app, "\"Heads-up Sit & Go\"") && !Shows(app, "\"Sunday Starter\""));
+                Assert.True(app.Shows("\"Heads-up Sit & Go\"") && !app.Shows("\"Sunday Starter\""));
                 app.Tap("BtnFilter");
                 app.Tap("\"All\"");
                 app.Tap("\"Nightly Hold'em\"");
                 app.WaitFor("\"Status: Running\"");
-                Assert.True(Shows(app, "\"50301\"") && Shows(app, "\"Level 1\"") && Shows(app, "\"Table ID : 50301\"") && !Shows(app, "BtnRegister"));
+                Assert.True(app.Shows("\"50301\"") && app.Shows("\"Level 1\"") && app.Shows("\"Table ID : 50301\"") && !app.Shows("BtnRegister"));
             }
         }
 
@@ -51,12 +49,12 @@ namespace ZenraVel.Tests
                 app.Tap("BtnOk");
                 app.WaitFor("\"You are registered\"");
                 app.WaitFor("lblBalance \"2,489.00\"");
-                Assert.True(Shows(app, "\"Alice\"") && Shows(app, "\"Players: 2/90\""));
+                Assert.True(app.Shows("\"Alice\"") && app.Shows("\"Players: 2/90\""));
                 app.Tap("BtnUnregister");
                 app.Tap("lblBtnConfirm");
                 app.WaitFor("lblBalance \"2,500.00\"");
                 app.WaitFor("BtnRegister");
-                Assert.False(Shows(app, "\"Alice\""));
+                Assert.False(app.Shows("\"Alice\""));
             }
         }
 
@@ -86,7 +84,7 @@ namespace ZenraVel.Tests
                 app.Phone.Pick(app.Line("TicketPicker"), 0);
                 app.Tap("BtnOk");
                 app.WaitFor("\"You are registered\"");
-                Assert.True(Shows(app, "lblBalance \"2,500.00\""));
+                Assert.True(app.Shows("lblBalance \"2,500.00\""));
                 app.Tap("BtnUnregister");
                 app.Tap("lblBtnConfirm");
                 app.WaitFor("BtnRegister");
@@ -122,7 +120,7 @@ namespace ZenraVel.Tests
                 app.Tap("BtnBountyInfo");
                 app.WaitFor("BountyTournamentInfo popup");
                 app.WaitFor("\"KNOCKOUT\"");
-                Assert.True(Shows(app, "\"Bounty Pool\"") && Shows(app, "\"20.00\"") && Shows(app, "\"Knock a player out to win the bounty on his head.\""));
+                Assert.True(app.Shows("\"Bounty Pool\"") && app.Shows("\"20.00\"") && app.Shows("\"Knock a player out to win the bounty on his head.\""));
                 app.Tap("lblOK");
                 app.WaitFor("TournamentGameDetails modal");
             }

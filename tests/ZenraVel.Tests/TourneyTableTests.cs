@@ -24,8 +24,6 @@ namespace ZenraVel.Tests
             return app;
         }
 
-        static bool Shows(AppSession app, string text) => app.Phone.Screen().Any(l => l.Contains(text));
-
         static string WaitLong(AppSession app, string text)
         {
             for (int i = 0; ; i++)
@@ -40,7 +38,7 @@ namespace ZenraVel.Tests
                 app.Tap("slider_panel_btn.png");
                 app.Tap("slider_icon_info.png");
                 app.WaitFor("\"Average Stack : \"");
-                Assert.True(Shows(app, "\"510\"") && Shows(app, "\"Texas Hold'em\"") && Shows(app, "\"1 (10.00/20.00)\"") && Shows(app, "\"2 (20.00/40.00)\""));
+                Assert.True(app.Shows("\"510\"") && app.Shows("\"Texas Hold'em\"") && app.Shows("\"1 (10.00/20.00)\"") && app.Shows("\"2 (20.00/40.00)\""));
             }
         }
 
@@ -50,7 +48,7 @@ namespace ZenraVel.Tests
             using (var app = OpenTourneyTable("Rebuy Sit & Go"))
             {
                 WaitLong(app, "ImgRebuy1");
-                Assert.True(Shows(app, "lblRebuyCostValue \"5.00\"") && Shows(app, "lblChipsToAddValue \"20.00\""));
+                Assert.True(app.Shows("lblRebuyCostValue \"5.00\"") && app.Shows("lblChipsToAddValue \"20.00\""));
                 app.Tap("ImgRebuy1");
                 app.WaitFor("\"40.00\"");
                 Assert.Equal(2489.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
@@ -81,7 +79,7 @@ namespace ZenraVel.Tests
                 WaitLong(app, "ImgAddOn");
                 app.Tap("ImgAddOn");
                 app.WaitFor("You do not have enough chips for ADD ON.");
-                Assert.True(Shows(app, "ImgAddOn"));
+                Assert.True(app.Shows("ImgAddOn"));
                 Assert.Equal(794.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
             }
         }
@@ -92,7 +90,7 @@ namespace ZenraVel.Tests
             using (var app = OpenTourneyTable("Heads-up Sit & Go"))
             {
                 WaitLong(app, "ImgAccept");
-                Assert.True(Shows(app, "\"alice@zenravel.test\"") && Shows(app, "\"carol@zenravel.test\""));
+                Assert.True(app.Shows("\"alice@zenravel.test\"") && app.Shows("\"carol@zenravel.test\""));
                 app.Tap("ImgAccept");
                 app.WaitFor("which has been deposited in your account.");
                 Assert.True(app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip) > 2494.5);
@@ -105,8 +103,8 @@ namespace ZenraVel.Tests
             using (var app = OpenTourneyTable("Turbo Shootout"))
             {
                 WaitLong(app, "which has been deposited in your account.");
-                bool first = Shows(app, "You placed 1st in the tournament and won 7.00");
-                Assert.True(first || Shows(app, "You placed 2nd in the tournament and won 3.00"));
+                bool first = app.Shows("You placed 1st in the tournament and won 7.00");
+                Assert.True(first || app.Shows("You placed 2nd in the tournament and won 3.00"));
                 Assert.Equal(first ? 2501.5 : 2497.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
             }
         }
