@@ -13,7 +13,8 @@ namespace ZenraVel.Tests
             return server;
         }
 
-        // A player over the table server's line protocol, seated at a table; gives the first line that starts with one of the words.
+        // A player over the table server's line protocol, seated at a table; gives the first line that starts with one of the words
+        // (none asked: it only writes).
         public static Func<string, string[], string> SeatOverSocket(GameServer.Server server, string email, int id, int table, int seat, int chips)
         {
             var tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.TcpPort) { ReceiveTimeout = 20000 };
@@ -22,6 +23,7 @@ namespace ZenraVel.Tests
             Func<string, string[], string> send = (line, until) =>
             {
                 if (line != null) writer.WriteLine(line.Replace("ME", email));
+                if (until == null) return null;
                 for (string l; (l = reader.ReadLine()) != null;)
                     if (until.Any(l.StartsWith)) return l;
                 return null;

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using Xunit;
 
 namespace ZenraVel.Tests
@@ -9,31 +7,18 @@ namespace ZenraVel.Tests
     // At the table: chat, leaving, switching tables, the slide menu, a dropped connection.
     public class TableMenuTests
     {
-        // Carol takes seat 2 of the table the app has open, through her own table connection.
-        static StreamWriter SeatCarol(AppSession app, TcpClient carol)
-        {
-            var writer = new StreamWriter(carol.GetStream()) { AutoFlush = true };
-            writer.Write("JOINTBL\tcarol@zenravel.test\t1\t1\t1\t1\t9\t127.0.0.1\t103\nSEATONTABLE\tcarol@zenravel.test\t40\t2\n");
-            app.WaitFor("Label \"Carol\"");
-            return writer;
-        }
-
         [Fact]
         public void ChatGoesToEveryoneAtTheTableAndComesBack()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
-            using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
             {
-                var writer = SeatCarol(app, carol);
-                var reader = new StreamReader(carol.GetStream());
-                carol.ReceiveTimeout = 10000;
-                string line;
+                var carol = GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 1, 2, 40);
+                app.WaitFor("Label \"Carol\"");
                 app.Tap("chat.png");
                 app.Phone.Type(app.Line("TxtMessage"), "hello carol" + new string('!', 60));
                 app.Tap("iconsend.png");
-                while (!(line = reader.ReadLine()).StartsWith("CHAT")) { }
-                Assert.Equal("CHAT\t0\talice@zenravel.test>hello carol" + new string('!', 54), line); // cut at 65 characters
-                writer.Write("SENDCHAT\thi alice\n");
+                Assert.Equal("CHAT\t0\talice@zenravel.test>hello carol" + new string('!', 54), carol(null, new[] { "CHAT" })); // cut at 65 characters
+                carol("SENDCHAT\thi alice", null);
                 app.WaitFor("\"hi alice\"");
                 app.Tap("Dealer Chat");
                 app.WaitFor("\"Carol : hi alice\"");
@@ -50,9 +35,8 @@ namespace ZenraVel.Tests
         public void APlayerLeavingShowsATimedNoticeAtTheTable()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
-            using (var carol = new TcpClient("127.0.0.1", app.Server.TcpPort))
             {
-                SeatCarol(app, carol).Write("EXITTABLE\n");
+                GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 1, 2, 40)("EXITTABLE\tME", null);
                 app.WaitFor("\"Carol left the table.\"");
                 Assert.True(app.Phone.Until(() => !app.Phone.Screen().Any(l => l.Contains("left the table"))));
             }
