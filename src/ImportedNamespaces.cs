@@ -23,6 +23,7 @@ namespace ZenraVel.Localization { }
 namespace ZenraVel.Views.PopupLayout { }
 namespace Plugin.Share { }
 namespace Plugin.Share.Abstractions { }
+namespace TouchTracking { }
 // Classes that first-commit files import with "using static" although none of their members is used.
 namespace ZenraVel { static class CommonClass { } static class GlobalResource { } }
 namespace TouchEffect.Forms { }

@@ -18,14 +18,13 @@ namespace ZenraVel.Models
     public class PlayerModel : BaseViewModel
     {
         string playerName, playerDisplayName, playerImageURL;
-        double playerChips, playerBet;
+        double playerChips;
         bool isDealer;
         public int PlayerId { get; set; }
         public string PlayerName { get { return playerName; } set { SetProperty(ref playerName, value); } }
         public string PlayerDisplayName { get { return playerDisplayName; } set { SetProperty(ref playerDisplayName, value); } }
         public string PlayerImageURL { get { return playerImageURL; } set { SetProperty(ref playerImageURL, value); } }
         public double PlayerChips { get { return playerChips; } set { SetProperty(ref playerChips, value); } }
-        public double PlayerBet { get { return playerBet; } set { SetProperty(ref playerBet, value); } }
         public bool IsDealer { get { return isDealer; } set { SetProperty(ref isDealer, value); } }
         string playerAction;
         public string PlayerAction { get { return playerAction; } set { SetProperty(ref playerAction, value); } } // the last action (CALLOUT)

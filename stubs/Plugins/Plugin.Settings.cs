@@ -11,7 +11,6 @@ namespace Plugin.Settings.Abstractions
         T GetValueOrDefault<T>(string key, T defaultValue, string fileName = null);
         bool AddOrUpdateValue<T>(string key, T value, string fileName = null);
         void Remove(string key, string fileName = null);
-        bool Contains(string key, string fileName = null);
     }
 }
 
@@ -50,7 +49,6 @@ namespace Plugin.Settings
                 lock (this) { var all = Read(); all.Remove(key); File.WriteAllText(Path, JsonConvert.SerializeObject(all)); }
             }
 
-            public bool Contains(string key, string fileName = null) { lock (this) return Read().ContainsKey(key); }
         }
     }
 }

@@ -138,15 +138,6 @@ namespace Xamarin.Forms
             OnPropertyChanged(property.PropertyName);
         }
 
-        public void ClearValue(BindableProperty property)
-        {
-            if (!slots.TryGetValue(property, out var slot)) return;
-            var old = slot.Value;
-            slots.Remove(property);
-            var now = GetValue(property);
-            if (!Equals(old, now)) { property.Changed?.Invoke(this, old, now); OnPropertyChanged(property.PropertyName); }
-        }
-
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             var slot = GetSlot(targetProperty, true);
@@ -160,7 +151,6 @@ namespace Xamarin.Forms
             if (slots.TryGetValue(property, out var slot) && slot.Binding != null) { slot.Binding.Unapply(); slot.Binding = null; }
         }
 
-        public BindingBase GetBinding(BindableProperty property) => slots.TryGetValue(property, out var s) ? s.Binding?.Binding : null;
 
         internal void SetDynamicResourceKey(BindableProperty property, string key)
         {

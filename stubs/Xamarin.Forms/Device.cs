@@ -9,17 +9,13 @@ using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
 {
-    public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
     public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
 
     public static class Device
     {
         public const string iOS = "iOS";
         public const string Android = "Android";
-        public const string UWP = "UWP";
         public static string RuntimePlatform => Android;
-        public static TargetIdiom Idiom => TargetIdiom.Phone;
-        public static bool IsInvokeRequired => !MainLoop.IsMainThread;
 
         public static void BeginInvokeOnMainThread(Action action) => MainLoop.Post(action);
 
@@ -51,10 +47,7 @@ namespace Xamarin.Forms
         public static readonly Easing SinInOut = new Easing(x => -Math.Cos(Math.PI * x) / 2 + .5);
         public static readonly Easing CubicIn = new Easing(x => x * x * x);
         public static readonly Easing CubicOut = new Easing(x => Math.Pow(x - 1, 3) + 1);
-        public static readonly Easing CubicInOut = new Easing(x => x < .5 ? 4 * x * x * x : Math.Pow(2 * x - 2, 3) / 2 + 1);
         public static readonly Easing BounceOut = new Easing(x => x);
-        public static readonly Easing BounceIn = new Easing(x => x);
-        public static readonly Easing SpringIn = new Easing(x => x * x * (2.7 * x - 1.7));
         public static readonly Easing SpringOut = new Easing(x => (x - 1) * (x - 1) * (2.7 * (x - 1) + 1.7) + 1);
     }
 
@@ -74,7 +67,6 @@ namespace Xamarin.Forms
 
         public void Add(double beginAt, double finishAt, Animation animation) => children.Add(animation);
         public Animation Insert(double beginAt, double finishAt, Animation animation) { children.Add(animation); return this; }
-        public Animation WithConcurrent(Animation animation, double beginAt = 0, double finishAt = 1) { children.Add(animation); return this; }
 
         internal void RunToEnd()
         {
@@ -111,19 +103,15 @@ namespace Xamarin.Forms
             => new Animation(callback).Commit(self, name, rate, length, easing, finished, repeat);
 
         public static bool AbortAnimation(this IAnimatable self, string handle) => false;
-        public static bool AnimationIsRunning(this IAnimatable self, string handle) => false;
     }
 
     public static class ViewExtensions
     {
-        public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null) { view.Opacity = opacity; return Task.FromResult(false); }
         public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.Scale = scale; return Task.FromResult(false); }
-        public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.Rotation = rotation; return Task.FromResult(false); }
         public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing easing = null)
         {
             view.TranslationX = x; view.TranslationY = y; return Task.FromResult(false);
         }
-        public static void CancelAnimations(this VisualElement view) { }
     }
 }
 

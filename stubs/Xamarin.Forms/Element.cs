@@ -16,8 +16,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty StyleIdProperty = BindableProperty.Create(nameof(StyleId), typeof(string), typeof(Element));
         public string StyleId { get => (string)GetValue(StyleIdProperty); set => SetValue(StyleIdProperty, value); }
-        public string ClassId { get; set; }
-        public string AutomationId { get; set; }
 
         // What the element holds, in order (the device reads the screen through it).
         public IReadOnlyList<Element> LogicalChildren => logicalChildren;
@@ -234,12 +232,6 @@ namespace Xamarin.Forms
 
         internal Page TopPage => modalStack.Count > 0 ? modalStack[modalStack.Count - 1] : mainPage;
 
-        protected virtual void OnStart() { }
-        protected virtual void OnSleep() { }
-        protected virtual void OnResume() { }
-        public void SendStart() => OnStart();
-        public void SendSleep() => OnSleep();
-        public void SendResume() => OnResume();
     }
 
     public static class DependencyService

@@ -15,9 +15,6 @@ namespace Xamarin.Forms
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
         public bool CascadeInputTransparent { get; set; } = true;
-        public void ForceLayout() { }
-        public void RaiseChild(View view) { }
-        public void LowerChild(View view) { }
     }
 
     [ContentProperty(nameof(Children))]
@@ -48,7 +45,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HasShadowProperty = BindableProperty.Create(nameof(HasShadow), typeof(bool), typeof(Frame), true);
         public Frame() { Padding = new Thickness(20); }
         public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
-        public Color OutlineColor { get => BorderColor; set => BorderColor = value; }
         public float CornerRadius { get => (float)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
         public bool HasShadow { get => (bool)GetValue(HasShadowProperty); set => SetValue(HasShadowProperty, value); }
     }
@@ -165,22 +161,7 @@ namespace Xamarin.Forms
             {
                 SetColumn(view, left); SetRow(view, top); SetColumnSpan(view, Math.Max(1, right - left)); SetRowSpan(view, Math.Max(1, bottom - top)); inner.Add(view);
             }
-            public void AddHorizontal(View view) { SetColumn(view, inner.Count); inner.Add(view); }
-            public void AddVertical(View view) { SetRow(view, inner.Count); inner.Add(view); }
         }
-    }
-
-    [Flags]
-    public enum AbsoluteLayoutFlags { None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8, PositionProportional = 3, SizeProportional = 12, All = -1 }
-
-    public class AbsoluteLayout : Layout<View>
-    {
-        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), new Rectangle(0, 0, -1, -1));
-        public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
-        public static void SetLayoutBounds(BindableObject b, Rectangle bounds) => b.SetValue(LayoutBoundsProperty, bounds);
-        public static void SetLayoutFlags(BindableObject b, AbsoluteLayoutFlags flags) => b.SetValue(LayoutFlagsProperty, flags);
-        public static Rectangle GetLayoutBounds(BindableObject b) => (Rectangle)b.GetValue(LayoutBoundsProperty);
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject b) => (AbsoluteLayoutFlags)b.GetValue(LayoutFlagsProperty);
     }
 
     // A constraint is kept and worked out on request: nothing is laid out.
@@ -205,10 +186,6 @@ namespace Xamarin.Forms
         public new RelativeChildren Children => relativeChildren ?? (relativeChildren = new RelativeChildren(base.Children));
         RelativeChildren relativeChildren;
 
-        public static Constraint GetXConstraint(BindableObject b) => (Constraint)b.GetValue(XConstraintProperty);
-        public static Constraint GetYConstraint(BindableObject b) => (Constraint)b.GetValue(YConstraintProperty);
-        public static Constraint GetWidthConstraint(BindableObject b) => (Constraint)b.GetValue(WidthConstraintProperty);
-        public static Constraint GetHeightConstraint(BindableObject b) => (Constraint)b.GetValue(HeightConstraintProperty);
         public static void SetXConstraint(BindableObject b, Constraint c) => b.SetValue(XConstraintProperty, c);
         public static void SetYConstraint(BindableObject b, Constraint c) => b.SetValue(YConstraintProperty, c);
         public static void SetWidthConstraint(BindableObject b, Constraint c) => b.SetValue(WidthConstraintProperty, c);
@@ -268,7 +245,6 @@ namespace Xamarin.Forms
         protected virtual void OnDisappearing() => Disappearing?.Invoke(this, EventArgs.Empty);
         internal void SendTapped() => OnTapped();
         internal void SendAppearing() => OnAppearing();
-        public void ForceUpdateSize() { }
     }
 
     [ContentProperty(nameof(View))]
@@ -346,13 +322,11 @@ namespace Xamarin.Forms
             get => header;
             set { RemoveLogicalChild(header as Element); header = value; if (value is Element e) { logicalChildren.Insert(0, e); e.Parent = this; } }
         }
-        public object Footer { get; set; }
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
         public event EventHandler<ItemVisibilityEventArgs> ItemAppearing;
         public event EventHandler Refreshing;
         public void BeginRefresh() { IsRefreshing = true; Refreshing?.Invoke(this, EventArgs.Empty); RefreshCommand?.Execute(null); }
-        public void EndRefresh() => IsRefreshing = false;
         public void ScrollTo(object item, ScrollToPosition position, bool animated) { }
 
         void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)

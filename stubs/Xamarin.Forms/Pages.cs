@@ -71,8 +71,6 @@ namespace Xamarin.Forms
         public Task DisplayAlert(string title, string message, string cancel) => Alerts.Show(title, message, cancel);
         public Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
             => Alerts.Show(title, message, accept, cancel).ContinueWith(t => t.Result == accept, TaskScheduler.Default);
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-            => Alerts.Show(title, null, new[] { destruction }.Concat(buttons).Concat(new[] { cancel }).Where(b => b != null).ToArray());
     }
 
     public class ToolbarItem : Element
@@ -128,20 +126,16 @@ namespace Xamarin.Forms
     public class NavigationPage : Page
     {
         public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
         public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(NavigationPage), Color.Default);
         public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage), Color.Default);
         internal readonly List<Page> stack = new List<Page>();
 
         public NavigationPage() { }
         public NavigationPage(Page root) { Push(root); }
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
         public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static void SetHasBackButton(BindableObject page, bool value) => page.SetValue(HasBackButtonProperty, value);
         public Color BarBackgroundColor { get => (Color)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
         public Color BarTextColor { get => (Color)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
         public Page CurrentPage => stack.LastOrDefault();
-        public Page RootPage => stack.FirstOrDefault();
         public event EventHandler<NavigationEventArgs> Pushed;
         public event EventHandler<NavigationEventArgs> Popped;
 
@@ -208,8 +202,6 @@ namespace Xamarin.Forms
     {
         public Color BarBackgroundColor { get; set; }
         public Color BarTextColor { get; set; }
-        public Color SelectedTabColor { get; set; }
-        public Color UnselectedTabColor { get; set; }
     }
 
     // INavigation for a page: pushes go to the navigation page that holds it; modal pages stand on the application.

@@ -35,14 +35,11 @@ namespace Xamarin.Forms
         public Color(double r, double g, double b) : this(r, g, b, 1) { }
         public Color(double value) : this(value, value, value, 1) { }
         static double Clamp(double v) => Math.Max(0, Math.Min(1, v));
-        public bool IsDefault => isDefault;
         public static Color Default => new Color(true);
         public static Color FromRgb(int r, int g, int b) => new Color(r / 255.0, g / 255.0, b / 255.0);
         public static Color FromRgba(int r, int g, int b, int a) => new Color(r / 255.0, g / 255.0, b / 255.0, a / 255.0);
         public static Color FromRgb(double r, double g, double b) => new Color(r, g, b);
         public static Color FromRgba(double r, double g, double b, double a) => new Color(r, g, b, a);
-        public Color MultiplyAlpha(double alpha) => new Color(R, G, B, A * alpha);
-        public Color WithAlpha(double alpha) => new Color(R, G, B, alpha);
 
         public static Color FromHex(string hex)
         {
@@ -61,33 +58,20 @@ namespace Xamarin.Forms
         public static bool operator !=(Color a, Color b) => !a.Equals(b);
 
         public static readonly Color Transparent = FromRgba(255, 255, 255, 0);
-        public static readonly Color Accent = FromRgb(0x33, 0x99, 0xFF);
         public static readonly Color Black = FromRgb(0, 0, 0);
         public static readonly Color White = FromRgb(255, 255, 255);
         public static readonly Color Red = FromRgb(255, 0, 0);
         public static readonly Color Green = FromRgb(0, 128, 0);
-        public static readonly Color Lime = FromRgb(0, 255, 0);
         public static readonly Color Blue = FromRgb(0, 0, 255);
         public static readonly Color Yellow = FromRgb(255, 255, 0);
         public static readonly Color Gray = FromRgb(128, 128, 128);
-        public static readonly Color LightGray = FromRgb(211, 211, 211);
-        public static readonly Color DarkGray = FromRgb(169, 169, 169);
         public static readonly Color DarkSlateGray = FromRgb(47, 79, 79);
-        public static readonly Color Silver = FromRgb(192, 192, 192);
         public static readonly Color Orange = FromRgb(255, 165, 0);
         public static readonly Color Gold = FromRgb(255, 215, 0);
-        public static readonly Color Goldenrod = FromRgb(218, 165, 32);
-        public static readonly Color Purple = FromRgb(128, 0, 128);
         public static readonly Color Aqua = FromRgb(0, 255, 255);
-        public static readonly Color Navy = FromRgb(0, 0, 128);
-        public static readonly Color Maroon = FromRgb(128, 0, 0);
         public static readonly Color FloralWhite = FromRgb(255, 250, 240);
         public static readonly Color WhiteSmoke = FromRgb(245, 245, 245);
         public static readonly Color Pink = FromRgb(255, 192, 203);
-        public static readonly Color DarkRed = FromRgb(139, 0, 0);
-        public static readonly Color DarkGreen = FromRgb(0, 100, 0);
-        public static readonly Color Brown = FromRgb(165, 42, 42);
-        public static readonly Color Beige = FromRgb(245, 245, 220);
     }
 
     public sealed class ColorTypeConverter : TypeConverter
@@ -115,8 +99,6 @@ namespace Xamarin.Forms
         public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
         public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
         public Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public double HorizontalThickness => Left + Right;
-        public double VerticalThickness => Top + Bottom;
         public static implicit operator Thickness(double uniformSize) => new Thickness(uniformSize);
         public override string ToString() => $"{Left},{Top},{Right},{Bottom}";
     }
@@ -139,7 +121,6 @@ namespace Xamarin.Forms
         public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
         public double Value { get; }
         public GridUnitType GridUnitType { get; }
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
         public bool IsAuto => GridUnitType == GridUnitType.Auto;
         public bool IsStar => GridUnitType == GridUnitType.Star;
         public static GridLength Auto => new GridLength(1, GridUnitType.Auto);
@@ -243,11 +224,6 @@ namespace Xamarin.Forms
             => typeof(Easing).GetField(value.Trim().Replace("Easing.", ""), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null);
     }
 
-    public sealed class UriTypeConverter : TypeConverter
-    {
-        public override object ConvertFromInvariantString(string value) => string.IsNullOrWhiteSpace(value) ? null : new Uri(value, UriKind.RelativeOrAbsolute);
-    }
-
     public enum Aspect { AspectFit, AspectFill, Fill }
 
     [TypeConverter(typeof(ImageSourceConverter))]
@@ -256,7 +232,6 @@ namespace Xamarin.Forms
         public static ImageSource FromFile(string file) => new FileImageSource { File = file };
         public static ImageSource FromUri(Uri uri) => new UriImageSource { Uri = uri };
         public static ImageSource FromStream(Func<Stream> stream) => new StreamImageSource { Stream = _ => Task.FromResult(stream()) };
-        public static ImageSource FromResource(string resource, Assembly sourceAssembly = null) => new FileImageSource { File = resource };
         public static implicit operator ImageSource(string source) => Uri.TryCreate(source, UriKind.Absolute, out var uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
         public static implicit operator ImageSource(Uri uri) => FromUri(uri);
         public virtual bool IsEmpty => false;
@@ -278,7 +253,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty UriProperty = BindableProperty.Create(nameof(Uri), typeof(Uri), typeof(UriImageSource));
         public Uri Uri { get => (Uri)GetValue(UriProperty); set => SetValue(UriProperty, value); }
         public bool CachingEnabled { get; set; } = true;
-        public TimeSpan CacheValidity { get; set; }
         public override string ToString() => Uri?.ToString();
     }
 

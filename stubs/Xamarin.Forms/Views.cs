@@ -60,7 +60,6 @@ namespace Xamarin.Forms
         public double Height => (double)GetValue(HeightProperty) >= 0 ? (double)GetValue(HeightProperty) : HeightRequest;
         public double X => 0;
         public double Y => 0;
-        public Rectangle Bounds => new Rectangle(X, Y, Width, Height);
         public bool IsFocused { get; private set; }
         internal INavigation navigation;
 
@@ -219,7 +218,6 @@ namespace Xamarin.Forms
         public event EventHandler CanExecuteChanged;
         public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
         public void Execute(object parameter) => execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public sealed class Command<T> : Command
@@ -284,7 +282,6 @@ namespace Xamarin.Forms
         public Span() { GestureRecognizers = new ElementCollection<GestureRecognizer>(this); }
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        public Color ForegroundColor { get => TextColor; set => TextColor = value; }
         public Color BackgroundColor { get => (Color)GetValue(BackgroundColorProperty); set => SetValue(BackgroundColorProperty, value); }
         [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
@@ -302,7 +299,6 @@ namespace Xamarin.Forms
         public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
         public bool IsOpaque { get => (bool)GetValue(IsOpaqueProperty); set => SetValue(IsOpaqueProperty, value); }
-        public bool IsLoading => false;
     }
 
     public class Button : View
@@ -355,11 +351,9 @@ namespace Xamarin.Forms
         readonly string name;
         Keyboard(string name) { this.name = name; }
         public static Keyboard Default { get; } = new Keyboard("Default");
-        public static Keyboard Plain { get; } = new Keyboard("Plain");
         public static Keyboard Chat { get; } = new Keyboard("Chat");
         public static Keyboard Email { get; } = new Keyboard("Email");
         public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-        public static Keyboard Telephone { get; } = new Keyboard("Telephone");
         public static Keyboard Text { get; } = new Keyboard("Text");
         public static Keyboard Url { get; } = new Keyboard("Url");
         public override string ToString() => name;
@@ -475,7 +469,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ProgressColorProperty = BindableProperty.Create(nameof(ProgressColor), typeof(Color), typeof(ProgressBar), Color.Default);
         public double Progress { get => (double)GetValue(ProgressProperty); set => SetValue(ProgressProperty, value); }
         public Color ProgressColor { get => (Color)GetValue(ProgressColorProperty); set => SetValue(ProgressColorProperty, value); }
-        public Task<bool> ProgressTo(double value, uint length, Easing easing) { Progress = value; return Task.FromResult(false); }
     }
 
     public class ValueChangedEventArgs : EventArgs
@@ -497,9 +490,6 @@ namespace Xamarin.Forms
         public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
         public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
         public double Value { get => (double)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
-        public Color MinimumTrackColor { get; set; }
-        public Color MaximumTrackColor { get; set; }
-        public Color ThumbColor { get; set; }
         public event EventHandler<ValueChangedEventArgs> ValueChanged;
     }
 
@@ -514,7 +504,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((Switch)b).Toggled?.Invoke(b, new ToggledEventArgs((bool)n)));
         public bool IsToggled { get => (bool)GetValue(IsToggledProperty); set => SetValue(IsToggledProperty, value); }
-        public Color OnColor { get; set; }
         public event EventHandler<ToggledEventArgs> Toggled;
     }
 
@@ -578,7 +567,6 @@ namespace Xamarin.Forms
     public class HtmlWebViewSource : WebViewSource
     {
         public string Html { get; set; }
-        public string BaseUrl { get; set; }
         public override string ToString() => "html";
     }
 
@@ -609,12 +597,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(WebViewSource), typeof(WebView), null,
             propertyChanged: (b, o, n) => ((WebView)b).Load((WebViewSource)n));
         public WebViewSource Source { get => (WebViewSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
-        public bool CanGoBack => false;
         public event EventHandler<WebNavigatingEventArgs> Navigating;
         public event EventHandler<WebNavigatedEventArgs> Navigated;
-        public void GoBack() { }
-        public void Eval(string script) { }
-        public Task<string> EvaluateJavaScriptAsync(string script) => Task.FromResult<string>(null);
 
         void Load(WebViewSource source)
         {

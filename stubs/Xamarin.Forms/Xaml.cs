@@ -583,7 +583,6 @@ namespace Xamarin.Forms
     {
         public T Android { get; set; }
         public T iOS { get; set; }
-        public T WinPhone { get; set; }
         public T Default { get; set; }
         public IList<On> Platforms { get; } = new List<On>();
         object IOnPlatform.Value => (T)this;

@@ -35,7 +35,7 @@ namespace ZenraVel.Views.GameTableVisualizer
             MainPot = (CSTImageChip)At(new CSTImageChip { PlayerChipSource = "Chip" }, 0, -80);
         }
 
-        // Side pots: the stand-in hands have one pot; each winner's share shows by the pot.
+        // At the hand's end, the pot that its winners took shows beside the main pot.
         public void PlayerSidePots()
         {
             SidePot1 = (CSTImageChip)At(new CSTImageChip { PlayerChipSource = "Chip", IsVisible = false }, 60, -80);

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenraVel.Views.GlobalTournaments
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BountyTournamentInfo : PopupPage
     {
         public BountyTournamentInfo()
