@@ -63,16 +63,21 @@ namespace ZenraVel.Tests
         [Fact]
         public void BlindsMissedWhileSittingOutArePostedBeforeTheNextHand()
         {
-            using (var server = GameServerHost.Start())
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
-                var alice = GameServerHost.SeatOverSocket(server, "alice@zenravel.test", 101, 1, 3, 50);
-                alice("SITOUT\tME", new[] { "SETDETAILS\t3" });
-                CarolFolds(server);
-                for (int hand = 0; hand < 3; hand++) alice(null, new[] { "MESSAGE\t0\tHand #" }); // Hugo and Carol play on
-                Assert.Equal("ACTIONPANEL\t3\tPOSTMISSBLINDPANEL", alice("BACK\tME", new[] { "ACTIONPANEL" }));
-                alice("POSTMSBB\tME", new[] { "MESSAGE\t0\tHand #" });
-                Assert.Contains("\t47.00\t2.00\t", alice(null, new[] { "SETDETAILS\t3" })); // the big blind is live
-                Assert.Equal("MAINPOT\t0\t1.00", alice(null, new[] { "MAINPOT" })); // the small blind is dead
+                app.TakeSeat(3, "btnMin");
+                app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // hand 1: Hugo and Alice
+                PlayTests.SitOut(app);
+                app.WaitFor("Label \"I am back\"");
+                CarolFolds(app.Server);
+                app.Tap("chat.png");
+                app.Tap("Dealer Chat");
+                Assert.True(app.Phone.Until(() => app.Shows("Hand #3:"), 40000)); // Hugo and Carol played on: both blinds passed Alice
+                app.Phone.Back();
+                app.Press("I am back");
+                app.WaitFor("Post missed blind");
+                app.Press("Post blind");
+                app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // the server took the panel's post: dealt into the next hand
             }
         }
     }

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ZenraVel.Tests
 {
     // The app from its start on the device against a fresh GameServer, with fresh settings; lines are found by their text.

@@ -17,14 +17,17 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void AGameTypeTabAndHideEmptyTablesChangeTheRows()
+        public void AGameTypeTabTheFiltersResetAndHideEmptyTablesChangeTheRows()
         {
             using (var app = OpenCashLobby())
             {
                 app.Tap("GameLobbyBtnPLOOff");
                 app.WaitFor("GameLobbyBtnPLOOn");
                 Assert.True(app.Shows("\"Birch\"") && !app.Shows("\"Amber\"") && !app.Shows("\"Cedar\""));
-                app.Tap("GameLobbyBtnAllOff");
+                app.Tap("GameLobbyBtnFilter"); // the filter panel: the icon legend, each icon beside its label
+                app.WaitFor("\"ICON LEGEND\"");
+                Assert.Equal(app.Line("Label \"Bounty\"") + 1, app.Line("Icon_Bounty"));
+                app.Tap("\"Reset\""); // every game type again
                 app.WaitFor("\"Cedar\"");
                 app.Tap("\"Hide Empty Tables\"");
                 Assert.True(app.Phone.Until(() => !app.Shows("\"Birch\"")));
