@@ -70,7 +70,7 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void WithdrawRefusesAZeroEligibleAmountThenSendsOneThePendingRequestCancels()
+        public void WithdrawRefusesAZeroEligibleAmountAndAWrongPasswordThenSendsOneThePendingRequestCancels()
         {
             using (var app = OpenCashier())
             {
@@ -79,13 +79,18 @@ namespace ZenraVel.Tests
                 TapRow(app, "\"Bank Name: First Bank\"");
                 app.WaitFor("\"40012345678\"");
                 Type(app, "Withdraw amount", "20");
-                Type(app, "txtWithdrawPassword", "alice123");
+                Type(app, "txtWithdrawPassword", "alice");
                 app.Tap("SubmitImage BtnWithdrawMoney");
                 app.WaitFor("\"Eligible Withdraw Amount: 0\"");
                 app.Tap("SubmitImage BtnYes");
                 app.WaitFor("Toast \"Eligible withdraw amount must be greater than zero!!\"");
                 app.Tap("SubmitImage BtnNo");
                 Type(app, "txtWithdrawAmount", "500");
+                app.Tap("SubmitImage BtnWithdrawMoney");
+                app.WaitFor("\"Eligible Withdraw Amount: 475\"");
+                app.Tap("SubmitImage BtnYes");
+                app.WaitFor("Label lblWithdrawMsg \"Wrong password\"");
+                Type(app, "txtWithdrawPassword", "alice123");
                 app.Tap("SubmitImage BtnWithdrawMoney");
                 app.WaitFor("\"Eligible Withdraw Amount: 475\"");
                 app.Tap("SubmitImage BtnYes");

@@ -210,6 +210,8 @@ namespace ZenraVel.ViewModels.Cashier
             var obj = await Post("WithdrwalAmountCurrencyConvert", new { Email, Password, Amount = WithdrawAmount, BankID = WithdrawBankID, AccountNo = WithdrawAccountNo, WalletID = UserWalletID });
             if ((int)obj["ResultFlag"] == 1 && !string.IsNullOrWhiteSpace(UserWalletID))
                 App.objMainUserViewModel.UserWalletID = UserWalletID;
+            if ((int)obj["ResultFlag"] != 1)
+                IsAllowWithdraw = true;
             await GetPendingWithdrawRequest();
             IsShowPendingWithdrawReqBtn = IsPendingReqTransExists;
             Password = "";
