@@ -202,7 +202,7 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void HindiChosenAtSignInShowsAtOnceAndEnglishChosenInSettingsAfterTheRestart()
+        public void HindiChosenAtSignInShowsAtOnceInTheCashierTooAndEnglishChosenInSettingsAfterTheRestart()
         {
             using (var app = AppSession.Start())
             {
@@ -211,6 +211,12 @@ namespace ZenraVel.Tests
                 app.Tap("lblConfirm");
                 app.WaitFor("Label lblLanguage \"भाषा\"");
                 app.LogIn("alice@zenravel.test", "alice123");
+                app.Tap("ContentPage \"Menu\"");
+                app.Tap("\"Cashier\"");
+                app.Tap(app.WaitFor("\"Deposit note\""));
+                app.WaitFor("Label lblDepoNote \"नोट\"");
+                app.Phone.Back();
+                app.Phone.Back();
                 OpenSettings(app);
                 Tap(app, "ViewCell", "\"भाषा\"");
                 app.Tap("\"English\"");
