@@ -100,7 +100,7 @@ namespace GameServer
             Broadcast(t, v => "MAINPOT\t0\t" + Money(t.Pot));
         }
 
-        // JOINTBL\t<email>\t<GameID>\t<tableid>\t<MoneyType>\t<StakeType>\t<Maxplayers>\t<IP>\t<UserId>: the table's seats, board and pot.
+        // JOINTBL\t<email>\t<GameID>\t<tableid>\t<MoneyType>\t<StakeType>\t<Maxplayers>\t<IP>\t<UserId>: my seat (0: a watcher), the table's seats, board and pot.
         void JoinTable(Client c, string[] f)
         {
             var u = FindUser(Field(f, 1));
@@ -113,7 +113,7 @@ namespace GameServer
             c.User = u;
             tableOf[c] = t;
             if (!t.Watchers.Contains(c)) t.Watchers.Add(c);
-            if (SeatOf(t, u) > 0) Send(c, "SETMYASEATNUMBER\t" + SeatOf(t, u));
+            Send(c, "SETMYASEATNUMBER\t" + SeatOf(t, u));
             for (int n = 1; n <= t.MaxPlayers; n++) Send(c, SeatLine(t, n, u));
             Send(c, "TABLECARDS\t0\t" + string.Join(" ", t.Board));
             Send(c, "MAINPOT\t0\t" + Money(t.Pot));

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ZenraVel.Tests
 {
-    // The game table: join, take a seat with a buy-in, see the hand dealt; CreditForm's limits.
+    // The game table: join, take a seat with a buy-in, stand up and sit again, see the hand dealt; CreditForm's limits.
     public class GameTableTests
     {
         [Fact]
@@ -21,6 +21,22 @@ namespace ZenraVel.Tests
                 app.WaitFor("Label \"98.00\""); // 100 less the big blind of the first hand
                 app.Phone.Back();
                 app.WaitFor("Label lblBalance \"2,400.00\"");
+            }
+        }
+
+        [Fact]
+        public void AfterStandingUpABuyInSeatsMeAgain()
+        {
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
+            {
+                app.TakeSeat(3, "btnMin");
+                app.WaitFor("imgPlayer3");
+                app.Tap("slider_panel_btn.png");
+                app.Tap("slider_icon_sitout.png");
+                app.WaitFor("Label \"Standup\"");
+                app.Press("Standup");
+                app.TakeSeat(3, "btnMin"); // a buy-in, not a reload of the seat I left
+                app.WaitFor("imgPlayer3");
             }
         }
 

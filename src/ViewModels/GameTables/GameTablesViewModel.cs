@@ -73,6 +73,8 @@ namespace ZenraVel.ViewModels.GameTables
                         if (f[0] == "SETMYASEATNUMBER")
                             MySeatNo = seat;
                         UpdateGameTableAllCommands?.Invoke(new CmdEventArgs(seat, f[0], details));
+                        if (f[0] == "EMPTYSEAT" && seat == MySeatNo) // my seat was freed (I stood up): I join again, as a watcher
+                            SocketReconnectForStandUp();
                         PlayTableSounds(f[0], details);
                     }
                     catch (Exception ex)
