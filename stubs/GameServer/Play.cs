@@ -22,20 +22,26 @@ namespace GameServer
 
         System.Collections.Generic.List<Client> ClientsOf(GameTable t, Seat s) => t.Watchers.Where(w => s?.User != null && w.User == s.User).ToList();
 
+        sealed partial class GameTable
+        {
+            public System.Threading.Timer TurnTimer; // the turn offered last is open while this is the table's timer
+        }
+
         // MOVEPLAYERACTION\t<seat>\t<actions F,K,B | F,K,R | F,L,R | F,L>\t<call,least,most raise-to>\t<pot>\t<pre-flop>\t<big blind>\t<all-in to>;
-        // the others still to act get PREPLAY\t<seat>\t<turn>\t<to call>\t<all-in to>.
-        void PromptPlayers(GameTable t)
+        // the others still to act get PREPLAY\t<seat>\t<turn>\t<to call>\t<all-in to>. To: only to him (who joins while the turn is open).
+        void PromptPlayers(GameTable t, Client to = null)
         {
             var s = t.Seats[t.Turn];
             bool check = s.Bet >= t.CurrentBet, raise = s.Stack > t.CurrentBet - s.Bet;
             double all = s.Stack + s.Bet, pot = t.Pot + t.Seats.Where(x => x != null).Sum(x => x.Bet);
             string type = check ? (t.CurrentBet == 0 ? "F,K,B" : "F,K,R") : raise ? "F,L,R" : "F,L";
             var values = (check ? new double[0] : new[] { Math.Min(t.CurrentBet - s.Bet, s.Stack) }).Concat(raise ? new[] { Math.Min(MinRaiseTo(t), all), all } : new double[0]);
-            Broadcast(t, v => string.Join("\t", "MOVEPLAYERACTION", t.Turn, type, string.Join(",", values.Select(Money)), Money(pot),
-                (t.Board.Count == 0).ToString().ToLowerInvariant(), Money(t.BigBlind), Money(all)));
+            string offer = string.Join("\t", "MOVEPLAYERACTION", t.Turn, type, string.Join(",", values.Select(Money)), Money(pot),
+                (t.Board.Count == 0).ToString().ToLowerInvariant(), Money(t.BigBlind), Money(all));
+            if (to == null) { t.TurnTimer = t.Timer; Broadcast(t, v => offer); } else Send(to, offer);
             for (int n = 1; n <= t.MaxPlayers; n++)
                 if (n != t.Turn && t.Seats[n] is Seat p && CanAct(p))
-                    foreach (var w in ClientsOf(t, p)) Send(w, string.Join("\t", "PREPLAY", n, t.Turn, Money(Math.Min(t.CurrentBet - p.Bet, p.Stack)), Money(p.Stack + p.Bet)));
+                    foreach (var w in ClientsOf(t, p).Where(w => to == null || w == to)) Send(w, string.Join("\t", "PREPLAY", n, t.Turn, Money(Math.Min(t.CurrentBet - p.Bet, p.Stack)), Money(p.Stack + p.Bet)));
         }
 
         // FOLD|CHECK|CALL|BET|RAISE|ALLIN\t<email>\t<raise-to amount>: only on the player's turn, and a bet or raise at least the minimum.

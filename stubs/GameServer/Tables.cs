@@ -100,7 +100,8 @@ namespace GameServer
             Broadcast(t, v => "MAINPOT\t0\t" + Money(t.Pot));
         }
 
-        // JOINTBL\t<email>\t<GameID>\t<tableid>\t<MoneyType>\t<StakeType>\t<Maxplayers>\t<IP>\t<UserId>: my seat (0: a watcher), the table's seats, board and pot.
+        // JOINTBL\t<email>\t<GameID>\t<tableid>\t<MoneyType>\t<StakeType>\t<Maxplayers>\t<IP>\t<UserId>: my seat (0: a watcher), the table's
+        // seats, board and pot, and the turn offer that is open.
         void JoinTable(Client c, string[] f)
         {
             var u = FindUser(Field(f, 1));
@@ -117,6 +118,7 @@ namespace GameServer
             for (int n = 1; n <= t.MaxPlayers; n++) Send(c, SeatLine(t, n, u));
             Send(c, "TABLECARDS\t0\t" + string.Join(" ", t.Board));
             Send(c, "MAINPOT\t0\t" + Money(t.Pot));
+            if (t.InHand && t.Timer == t.TurnTimer) PromptPlayers(t, c);
             WaitListPanels(t);
         }
 

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ZenraVel.Tests
 {
-    // The game table: join, take a seat with a buy-in, stand up and sit again, see the hand dealt; CreditForm's limits.
+    // The game table: join, take a seat with a buy-in, stand up and sit again, see the hand dealt, open it during my turn; CreditForm's limits.
     public class GameTableTests
     {
         [Fact]
@@ -69,6 +69,21 @@ namespace ZenraVel.Tests
                 Assert.Contains("[DealerChip]", screen[hugo + 3]);
                 app.WaitFor("CSTImageFrame [d_"); // my time runs out: I check, and the flop comes
                 Assert.Equal(3, app.Phone.Screen().Count(l => l.Contains("CSTImageFrame [d_")));
+            }
+        }
+
+        [Fact]
+        public void OpeningTheTableDuringMyTurnShowsMyButtons()
+        {
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123"))
+            {
+                var alice = GameServerHost.SeatOverSocket(app.Server, "alice@zenravel.test", 101, 1, 3, 40); // seated from another phone
+                app.Tap("btncashgames");
+                string amber = app.WaitFor("\"Amber\"");
+                alice(null, new[] { "MOVEPLAYERACTION\t3" });
+                app.Tap(amber);
+                app.WaitFor("Label \"Fold\"");
+                Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("CSTImageFrame [d_")); // still my turn before the flop
             }
         }
 
