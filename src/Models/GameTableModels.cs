@@ -32,18 +32,20 @@ namespace ZenraVel.Models
     }
 
     // My hole cards at one table, for the multi-table tab bar.
-    public class PlayerCards
+    public class PlayerCards : BaseViewModel
     {
+        string playerCard1, playerCard2, playerCard3, playerCard4, playerCard5, playerCard6, playerCard7;
+        bool isSelected;
         public int TableID { get; set; }
-        public string PlayerCard1 { get; set; }
-        public string PlayerCard2 { get; set; }
-        public string PlayerCard3 { get; set; }
-        public string PlayerCard4 { get; set; }
-        public string PlayerCard5 { get; set; }
-        public string PlayerCard6 { get; set; }
-        public string PlayerCard7 { get; set; }
+        public string PlayerCard1 { get { return playerCard1; } set { SetProperty(ref playerCard1, value); } }
+        public string PlayerCard2 { get { return playerCard2; } set { SetProperty(ref playerCard2, value); } }
+        public string PlayerCard3 { get { return playerCard3; } set { SetProperty(ref playerCard3, value); } }
+        public string PlayerCard4 { get { return playerCard4; } set { SetProperty(ref playerCard4, value); } }
+        public string PlayerCard5 { get { return playerCard5; } set { SetProperty(ref playerCard5, value); } }
+        public string PlayerCard6 { get { return playerCard6; } set { SetProperty(ref playerCard6, value); } }
+        public string PlayerCard7 { get { return playerCard7; } set { SetProperty(ref playerCard7, value); } }
         public string HighLightCard { get; set; }
-        public bool IsSelected { get; set; }
+        public bool IsSelected { get { return isSelected; } set { SetProperty(ref isSelected, value); } } // the bell: my turn at this table
     }
 
     // What the player keeps about another player (mute and notes).

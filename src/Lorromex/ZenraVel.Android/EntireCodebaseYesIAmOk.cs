@@ -85,6 +85,8 @@ namespace ZenraVel.Views.GameTables {
                                             CurrentHandDeatials.MyCard7 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[6]));
                                         }
                                     }
+                                } else {
+                                    ObjPlayerCards.PlayerCard1 = ObjPlayerCards.PlayerCard2 = ObjPlayerCards.PlayerCard3 = ObjPlayerCards.PlayerCard4 = ObjPlayerCards.PlayerCard5 = ObjPlayerCards.PlayerCard6 = ObjPlayerCards.PlayerCard7 = null;
                                 }
                             } catch (System.Exception g) {
                                 ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  SETDETAILS " + ((object)g.Message).ToString() + g.StackTrace);
@@ -126,7 +128,7 @@ namespace ZenraVel.Views.GameTables {
                     case "MOVEPLAYERACTION":
                         try {
                             if (ObjPlayerCards != null && ObjPlayerCards.HighLightCard != ZenraVel.Models.GameTableCard.HIGHTLIGHT) {
-                                ObjPlayerCards.IsSelected = true;
+                                ObjPlayerCards.IsSelected = objGameTablesViewModel.MySeatNo == e.playerSeatNo;
                             }
                             if (((Xamarin.Forms.VisualElement)slideUp).IsVisible) {
                                 ShowBottomMenuAnimation(false);

@@ -38,6 +38,8 @@ namespace ZenraVel.Views.GameTables
                     ActionControl.JoinWaitListText = d.Length > 2 ? d[2] : "";
                     ActionControl.ControlPNLType = (GameActionPanel)Enum.Parse(typeof(GameActionPanel), d[1]);
                 }
+                if ((e.command == "CALLOUT" || e.command == "HIDECARDSFOLD") && e.playerSeatNo == objGameTablesViewModel.MySeatNo)
+                    ObjPlayerCards.IsSelected = false; // my turn ended: the tab's bell stops
                 if (e.command != "MOVEPLAYERACTION" || e.playerSeatNo != objGameTablesViewModel.MySeatNo)
                     return Task.CompletedTask;
                 if (ActionControl.ControlPNLType == GameActionPanel.WININGPANEL)
