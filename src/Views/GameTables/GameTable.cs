@@ -54,6 +54,7 @@ namespace ZenraVel.Views.GameTables
         public bool IsTourney;
         bool IsRITTable, IsOmahaTable, IsOmahaTourney, IsOmahaTable5, IsOmahaTable6, IsOmahaTable7, IsActionTaken;
         double defualtCardYLocation;
+        int DealerSeatNo;
         bool disposed;
         SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
         #endregion
@@ -281,10 +282,19 @@ namespace ZenraVel.Views.GameTables
         #endregion
 
         #region Player Controls
+        // The dealer chip moving to another seat is a new hand dealt: the last hand's actions and its Show/Muck panel go.
         public void SetDealerChip(int SeatNo)
         {
+            bool IsNewHand = SeatNo != DealerSeatNo;
+            DealerSeatNo = SeatNo;
             foreach (var ObjPlayer in new[] { Player1, Player2, Player3, Player4, Player5, Player6, Player7, Player8, Player9, Player10 })
+            {
                 ObjPlayer.OBJPlayerModel.IsDealer = ObjPlayer.PlayerSeatPosition == SeatNo;
+                if (IsNewHand)
+                    ObjPlayer.OBJPlayerModel.PlayerAction = "";
+            }
+            if (IsNewHand && ActionControl.ControlPNLType == GameActionPanel.SHOWMUCKPANEL)
+                ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
         }
 
         PlayerModel GetPlayerComponent(int SeatNo)
