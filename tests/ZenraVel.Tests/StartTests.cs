@@ -23,6 +23,10 @@ namespace ZenraVel.Tests
                 app.WaitFor("MainTabPage > HomeLobby");
                 app.WaitFor("Label lblBalance \"2,500.00\"");
                 Assert.Contains(app.Phone.Screen(), l => l.Contains("Image btncashgames"));
+                app.Tap("Image [gift]");
+                app.WaitFor("WV_AppGift = http://127.0.0.1:" + app.Server.HttpPort + "/app/rewards.asp");
+                Assert.Contains(app.Phone.Screen(), l => l.Contains("lblNotifiHeader \"Rewards\""));
+                Assert.Equal(3, ZenraVel.UtilityClasses.SettingsImplementationChanges.GiftVersionCode); // the server's rewards version
             }
         }
 

@@ -20,7 +20,8 @@ namespace ZenraVel.ViewModels.Login
         public event Action<string> DisplayAdminMessages;
 
         public int UserId { get; set; }
-        public string UserName { get; set; }
+        string userName;
+        public string UserName { get { return userName; } set { SetProperty(ref userName, value); } }
         public int SkinID { get; set; }
         public string Password { get; set; }
         public bool IsPlayMoneyUser { get; set; }
