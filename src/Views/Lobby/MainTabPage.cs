@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.UtilityClasses;
 using ZenraVel.Views.CommanPages;
 using ZenraVel.Views.Home;
+using ZenraVel.Views.IPhone;
+using ZenraVel.Views.Menu;
 
 namespace ZenraVel.Views.Lobby
 {
@@ -50,6 +53,8 @@ namespace ZenraVel.Views.Lobby
             return true;
         }
 
+        static bool IsMenuOpen(Element e) => e is MenuOption || e is IPhoneMenuOption ? ((View)e).IsVisible : e.LogicalChildren.Any(IsMenuOpen);
+
         void OnCurrentPageChanged(object sender, EventArgs e)
         {
             try
@@ -59,8 +64,11 @@ namespace ZenraVel.Views.Lobby
                     previousPage = CurrentPage;
                     return;
                 }
+                // The page's OnAppearing hides its menu: a press on an open menu leaves it so, on a closed one opens it.
+                bool WasMenuOpen = IsMenuOpen(previousPage);
                 CurrentPage = previousPage;
-                MessagingCenter.Send((App)Application.Current, "SetMenuOptionTabActive");
+                if (!WasMenuOpen)
+                    MessagingCenter.Send((App)Application.Current, "SetMenuOptionTabActive");
             }
             catch (Exception ex)
             {
