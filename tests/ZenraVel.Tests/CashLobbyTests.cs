@@ -29,6 +29,10 @@ namespace ZenraVel.Tests
                 app.Tap("\"Hide Empty Tables\"");
                 Assert.True(app.Phone.Until(() => !app.Shows("\"Birch\"")));
                 Assert.True(app.Shows("\"Amber\"") && app.Shows("\"1/9\""));
+                GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 2, 1, 200); // Birch
+                app.Phone.Slide(app.Line("ListView"), 200);
+                app.WaitFor("\"Birch\"");
+                Assert.True(app.Shows("\"1/6\""));
             }
         }
 

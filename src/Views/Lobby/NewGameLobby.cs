@@ -39,8 +39,8 @@ namespace ZenraVel.Views.Lobby
         public NewGameLobby()
         {
             BindingContext = vm;
-            InitializeComponent();
             vm.FlowListRefreshCommand = new Command(() => { LoadLobbydata(); vm.IsRefreshing = false; });
+            InitializeComponent();
             var BtnHILOGames = new Image { VerticalOptions = LayoutOptions.Center, HeightRequest = 35, WidthRequest = 85, Aspect = Aspect.Fill };
             BtnHILOGames.SetBinding(Image.SourceProperty, "ImageHILOSource");
             var GestureBtnHILO = new TapGestureRecognizer();
