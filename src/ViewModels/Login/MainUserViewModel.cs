@@ -95,14 +95,18 @@ namespace ZenraVel.ViewModels.Login
                     if (App.objMainUserViewModel != this || objAsyncSocketClient == null || objAsyncSocketClient.Connected || (ObjNoInternetPopup != null && ObjNoInternetPopup.IsPageOpen))
                         return;
                     ObjNoInternetPopup = new NoInternetPopup { IsPageOpen = true };
-                    await PopupNavigation.Instance.PushAsync(ObjNoInternetPopup);
                     while (App.objMainUserViewModel == this && objAsyncSocketClient != null && !objAsyncSocketClient.Connected)
                     {
+                        // An open game table shows its own connection views: the popup waits until the lobby is in front.
+                        if (!ModCommon.IsGameTableOpen && !PopupNavigation.Instance.PopupStack.Contains(ObjNoInternetPopup))
+                            await PopupNavigation.Instance.PushAsync(ObjNoInternetPopup);
                         await Task.Delay(2000);
                         if (objAsyncSocketClient != null)
                             await Task.Run(() => ConnectLobby(LobbyServer));
                     }
-                    await PopupNavigation.Instance.RemovePageAsync(ObjNoInternetPopup);
+                    if (PopupNavigation.Instance.PopupStack.Contains(ObjNoInternetPopup))
+                        await PopupNavigation.Instance.RemovePageAsync(ObjNoInternetPopup);
+                    ObjNoInternetPopup.IsPageOpen = false;
                 }
                 catch (Exception ex)
                 {
