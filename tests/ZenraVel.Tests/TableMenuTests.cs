@@ -123,9 +123,9 @@ namespace ZenraVel.Tests
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Server.SetLobbyDown(true);
-                app.WaitFor("NoInternetPopup popup");
-                app.Server.SetLobbyDown(false);
                 app.WaitFor("Trying to reconnect please wait!");
+                Assert.False(app.Phone.Until(() => app.Shows("NoInternetPopup popup"), 2500)); // the lobby's popup stays off the table
+                app.Server.SetLobbyDown(false);
                 Assert.True(app.Phone.Until(() => !app.Phone.Screen().Any(l => l.Contains("Trying to reconnect"))));
                 Assert.Contains(app.Phone.Screen(), l => l.Contains("Label \"Hugo\""));
             }
