@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 using ZenraVel.UtilityClasses;
 
@@ -30,13 +29,12 @@ namespace ZenraVel.Tests
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
                 app.Server.SetLobbyDown(true);
-                app.WaitFor("NoInternetPopup popup");
-                Thread.Sleep(28000); // the reconnect timer's five tries, 5 s apart, all fail
-                app.Server.SetLobbyDown(false);
-                app.WaitFor("Could not connect to server!!");
+                Assert.True(app.Phone.Until(() => app.Shows("Could not connect to server!!"), 40000)); // the reconnect timer's five tries, 5 s apart, all fail
                 app.Tap("ImgExit");
-                app.WaitFor("MainTabPage");
+                app.WaitFor("NoInternetPopup popup"); // the lobby, in front again, shows its own
                 Assert.Empty(ModCommon.ActiveGameList);
+                app.Server.SetLobbyDown(false);
+                Assert.True(app.Phone.Until(() => app.Phone.Screen()[0].StartsWith("MainTabPage")));
             }
         }
     }
