@@ -17,7 +17,7 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
-        public void AGameTypeTabTheFiltersResetAndHideEmptyTablesChangeTheRows()
+        public void AGameTypeTabTheFiltersResetHideEmptyTablesAndAPullDownChangeTheRows()
         {
             using (var app = OpenCashLobby())
             {
