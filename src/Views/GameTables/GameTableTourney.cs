@@ -58,9 +58,9 @@ namespace ZenraVel.Views.GameTables
                         ObjTourneyAddOnRebuyView.IsVisible = true;
                         break;
                     case "TOURNEYWINNER":
-                        ObjTourneyWinnerPanel.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture) > 0 ? d[2] : "0", d[4]);
+                        ObjTourneyWinnerPanel.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture) > 0 ? d[2] : "0", d[3]);
                         ObjTourneyWinnerPanel.IsVisible = true;
-                        ObjTournamentWinnerView.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture), d[5]);
+                        ObjTournamentWinnerView.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture), d[4]);
                         ObjTournamentWinnerView.IsVisible = true;
                         ObjTourneyDealView.ClosePopup();
                         ObjTourneyAddOnRebuyView.ClosePopup();
