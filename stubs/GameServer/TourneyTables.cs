@@ -15,6 +15,7 @@ namespace GameServer
         readonly Dictionary<(GameTable, User), (string Kind, DateTime Until)> offers = new Dictionary<(GameTable, User), (string, DateTime)>();
         readonly HashSet<(GameTable, User)> deposited = new HashSet<(GameTable, User)>();
         readonly Dictionary<JObject, HashSet<User>> dealYes = new Dictionary<JObject, HashSet<User>>();
+        readonly Dictionary<JObject, (List<(Seat Seat, double Share)> Shares, DateTime At)> deals = new Dictionary<JObject, (List<(Seat, double)>, DateTime)>();
 
         void AddTourneyTableCommands()
         {
@@ -165,10 +166,13 @@ namespace GameServer
         {
             dealYes[tour] = new HashSet<User>();
             var players = t.Seats.Where(s => s != null && s.Stack > 0).OrderByDescending(s => s.Stack).ToList();
-            string deal = string.Join("|", players.Select((s, i) => $"{i + 1}]{s.User.UserEmail}-{Money(DealShare(t, tour, s))}"));
+            deals[tour] = (players.Select(s => (s, DealShare(t, tour, s))).ToList(), DateTime.UtcNow);
             foreach (var s in players) offers[(t, s.User)] = ("Deal", DateTime.UtcNow.AddSeconds(OfferSeconds));
-            Broadcast(t, v => string.Join("\t", "TOURNEYDEAL", 0, deal, OfferSeconds, 0, 0));
+            Broadcast(t, v => DealLine(tour, 0));
         }
+
+        string DealLine(JObject tour, int elapsed) => string.Join("\t", "TOURNEYDEAL", 0,
+            string.Join("|", deals[tour].Shares.Select((x, i) => $"{i + 1}]{x.Seat.User.UserEmail}-{Money(x.Share)}")), OfferSeconds, elapsed, dealYes[tour].Count);
 
         double DealShare(GameTable t, JObject tour, Seat s)
         {
@@ -176,17 +180,26 @@ namespace GameServer
             return Math.Round(rest * s.Stack / t.Seats.Where(x => x != null).Sum(x => x.Stack), 2);
         }
 
-        // ICMACCEPT / ICMDECLINED: once every player at the table who is connected said yes, each is paid his share and the tournament ends.
+        // ICMACCEPT / ICMDECLINED: a decline ends the offer on every phone (no time left); each yes updates the ready count of those still
+        // to answer; once every player at the table who is connected said yes, the hand in play stops, each is paid the share offered and
+        // the tournament ends.
         void DealAnswer(Client c, bool yes)
         {
             if (!tableOf.TryGetValue(c, out var t) || !tourneyOf.TryGetValue(t, out var tour) || !offers.TryGetValue((t, c.User), out var o) || o.Kind != "Deal" || o.Until < DateTime.UtcNow) return;
             offers.Remove((t, c.User));
-            if (!yes) { t.Seats.Where(s => s != null).ToList().ForEach(s => offers.Remove((t, s.User))); Broadcast(t, v => $"MESSAGE\t0\t{c.User.UserName} declines the deal"); return; }
+            if (!yes) { t.Seats.Where(s => s != null).ToList().ForEach(s => offers.Remove((t, s.User))); Broadcast(t, v => DealLine(tour, OfferSeconds)); Broadcast(t, v => $"MESSAGE\t0\t{c.User.UserName} declines the deal"); return; }
             dealYes[tour].Add(c.User);
-            if (t.Watchers.Any(w => !w.Closed && SeatOf(t, w.User) > 0 && !dealYes[tour].Contains(w.User))) return;
-            var shares = t.Seats.Where(s => s != null && s.Stack > 0).OrderBy(s => s.Stack).ToDictionary(s => s, s => DealShare(t, tour, s));
-            foreach (var s in shares.Keys.ToList())
-                Finish(t, tour, s, t.Seats.Count(x => x != null && x.Stack > 0), shares[s]);
+            if (t.Watchers.Any(w => !w.Closed && SeatOf(t, w.User) > 0 && !dealYes[tour].Contains(w.User)))
+            {
+                foreach (var w in t.Watchers.Where(w => !w.Closed && offers.TryGetValue((t, w.User), out var x) && x.Kind == "Deal"))
+                    Send(w, DealLine(tour, (int)(DateTime.UtcNow - deals[tour].At).TotalSeconds));
+                return;
+            }
+            t.Timer?.Dispose();
+            t.InHand = false;
+            var shares = deals[tour].Shares.Where(x => t.Seats.Contains(x.Seat)).ToList();
+            for (int i = shares.Count - 1; i >= 0; i--)
+                Finish(t, tour, shares[i].Seat, i + 1, shares[i].Share);
         }
 
         // The table's TourneyInfo rows.

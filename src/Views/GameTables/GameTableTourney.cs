@@ -46,6 +46,7 @@ namespace ZenraVel.Views.GameTables
                 {
                     case "TOURNEYDEAL":
                         ObjTourneyDealView.ReadyToDeal = d[4];
+                        if (d[2] == d[3]) { ObjTourneyDealView.ClosePopup(); break; } // no time left: the deal is off
                         ObjTourneyDealView.LoadTourneyDealInfo(d[1], Convert.ToInt32(d[2]), Convert.ToInt32(d[3]));
                         ObjTourneyDealView.IsVisible = true;
                         break;

@@ -99,6 +99,7 @@ namespace ZenraVel.Views.GameTables.SubViews
                     string stimerDuration = t.ToString(@"hh\:mm\:ss");
                     tint = TimeSpan.ParseExact(stimerDuration, "hh\\:mm\\:ss", System.Globalization.CultureInfo.InvariantCulture);
                     DealPopupOpenTimer.Interval = 1000;
+                    DealPopupOpenTimer.Elapsed -= UpdateTime;
                     DealPopupOpenTimer.Elapsed += UpdateTime;
                     DealPopupOpenTimer.Start();
                 }
