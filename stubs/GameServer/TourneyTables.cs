@@ -211,7 +211,7 @@ namespace GameServer
             int level = Level(tour), paid = Math.Min(stacks.Count, tour["Payouts"]?.Count() ?? 3);
             return new JObject
             {
-                ["Gametype"] = (int)tour["GameID"] == 1 ? "Texas Hold'em" : "Omaha", ["Limit"] = "No Limit", ["MoveTime"] = data.TurnSeconds + " sec",
+                ["Gametype"] = (int)tour["GameID"] == 1 ? "Texas Hold'em" : "Omaha", ["Limit"] = (int)tour["GameID"] == 1 ? "No Limit" : "Pot Limit", ["MoveTime"] = data.TurnSeconds + " sec",
                 ["BonusTime"] = "0 sec", ["CurrentLevel"] = $"{level} ({Money(SmallBlindAt(tour, level))}/{Money(2 * SmallBlindAt(tour, level))})",
                 ["NextLevel"] = $"{level + 1} ({Money(SmallBlindAt(tour, level + 1))}/{Money(2 * SmallBlindAt(tour, level + 1))})", ["CurrentPlacesPaid"] = paid.ToString(CultureInfo.InvariantCulture),
                 ["TotalPrize"] = Money(PrizePool(tour)), ["LargestStack"] = Money(stacks.DefaultIfEmpty(0).Max()), ["AverageStack"] = Money(stacks.DefaultIfEmpty(0).Average())

@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.ViewModels.Tournament;
 using ZenraVel.Views.Cashier;
 using ZenraVel.Views.CocossharpGameTable.POPUPPAGES;
 using ZenraVel.Views.GameTables.SubViews;
@@ -75,14 +76,16 @@ namespace ZenraVel.Views.GameTables
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
-        // The slide menu's INFO at a tournament table.
-        public void ShowTourneyInfo()
+        // The slide menu's INFO at a tournament table; My Position is the player's rank in the tournament's player list.
+        public async void ShowTourneyInfo()
         {
             try
             {
                 if (ObjTourneyInfo != null && ObjTourneyInfo.IsPageOpen)
                     return;
                 ObjTourneyInfo = new TourneyInfo { TourneyId = objTable.TourneyID, IsPageOpen = true };
+                TourneyPlayerData ObjMe = (await new TournamentViewModel(Convert.ToInt32(objTable.TourneyID)).GetTournamentInfo())?.PlayersList?.Find(p => p.Players == App.objMainUserViewModel.UserName);
+                ObjTourneyInfo.MyRank = ObjMe == null ? null : "Rank " + ObjMe.Sr;
                 PopupNavigation.Instance.PushAsync(ObjTourneyInfo);
             }
             catch (Exception ex)
