@@ -29,6 +29,7 @@ namespace GameServer
             }
             c.User = u;
             u.SignedIn = true;
+            RunningTourneys(c);
         }
 
         // CREDITINFO → CREDITINFO\t<RealBalance>\t<PlayBalance>\t<TourneyChips>\t<VIPPoints>

@@ -81,6 +81,7 @@ namespace GameServer
             lock (sync) { stopped = true; open = new List<Client>(clients); }
             try { http?.Close(); } catch (ObjectDisposedException) { }
             tcp?.Stop();
+            startTimer?.Dispose();
             foreach (var c in open) Close(c);
         }
 

@@ -17,6 +17,17 @@ namespace GameServer
             api["GetTourTicketList"] = a => new JObject { ["Tickets"] = new JArray(Tickets(ApiUser(a), Tourney(Str(a, "TourId"))).Select(k => new JObject { ["TicketNo"] = k["TicketNo"] })) };
             commands["REGISTERPLAYER"] = RegisterPlayer;
             commands["UNREGISTERPLAYER"] = UnregisterPlayer;
+            startTimer = new System.Threading.Timer(_ => StartScheduled(), null, 1000, 1000);
+        }
+
+        System.Threading.Timer startTimer;
+
+        // A scheduled tournament starts at its start time (UTC) as a full sit-and-go does.
+        void StartScheduled()
+        {
+            lock (sync)
+                foreach (var t in data.Tournaments.OfType<JObject>().Where(t => !stopped && Text(t, "Status") == "Registering" && t["StartTime"] != null && (System.DateTime)t["StartTime"] <= System.DateTime.UtcNow).ToList())
+                    StartTourney(t);
         }
 
         User ApiUser(JObject a) => data.Users.FirstOrDefault(u => u.UserId.ToString(CultureInfo.InvariantCulture) == Str(a, "UserId"));
@@ -115,7 +126,16 @@ namespace GameServer
             t["Level"] = 1;
             t["Chips"] = new JObject(Registered(t).Select(r => new JProperty(r.ToString(), StartChips(t))));
             foreach (var c in clients.Where(x => x.User != null && IsIn(t, x.User) && !tableOf.ContainsKey(x)).ToList())
-                Send(c, "TOURNEYSTART\t" + t["TourID"] + "\t" + t["TourName"] + "\t" + ((int)t["GameID"] == 1 ? "GameType_NLH" : "GameType_PLO"));
+                TourneyStart(c, t);
+        }
+
+        void TourneyStart(Client c, JObject t) => Send(c, "TOURNEYSTART\t" + t["TourID"] + "\t" + t["TourName"] + "\t" + ((int)t["GameID"] == 1 ? "GameType_NLH" : "GameType_PLO"));
+
+        // At sign-in, TOURNEYSTART again for each running tournament the player is still in.
+        void RunningTourneys(Client c)
+        {
+            foreach (var t in data.Tournaments.OfType<JObject>().Where(t => Text(t, "Status") == "Running" && Chips(t, c.User) > 0))
+                TourneyStart(c, t);
         }
 
         // The tables seat nine in the order of registration.
