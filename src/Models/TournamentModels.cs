@@ -100,5 +100,6 @@ namespace ZenraVel.Models
     {
         public string TourId { get; set; }
         public int UserId { get; set; }
+        public int TableId { get; set; }
     }
 }

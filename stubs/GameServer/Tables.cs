@@ -126,6 +126,7 @@ namespace GameServer
         {
             if (!tableOf.TryGetValue(c, out var t) || !int.TryParse(Field(f, 2), out int n) || n < 1 || n > t.MaxPlayers) return;
             int mine = SeatOf(t, c.User);
+            if (mine == 0 && tourneyOf.ContainsKey(t)) { Send(c, "MESSAGE\t0\tYou are watching this tournament table"); return; }
             bool taken = t.Seats[n] != null || (t.Reserved.TryGetValue(n, out var r) && r.User != c.User && r.Until > DateTime.UtcNow);
             if (mine != n && (mine > 0 || taken)) { Send(c, "MESSAGE\t0\t" + (mine > 0 ? "You are seated already" : "This seat is taken")); return; }
             if (mine == 0) t.Reserved[n] = (c.User, DateTime.UtcNow.AddSeconds(ReserveSeconds));

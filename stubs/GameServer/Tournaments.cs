@@ -141,15 +141,17 @@ namespace GameServer
         // The tables seat nine in the order of registration.
         static int TourneyTableId(JObject t, int index) => (int)t["TourID"] * 100 + 1 + index / 9;
 
-        // The player's table in his running tournament, as the game table opens it: game 8/9 Texas, 10/11 Omaha (sit-and-go / scheduled).
+        // The player's table in his running tournament (or the TableId asked for, to watch), as the game table opens it: game 8/9 Texas,
+        // 10/11 Omaha (sit-and-go / scheduled).
         JObject RunningTourneyData(JObject a)
         {
             var t = Tourney(Str(a, "TourId"));
             var u = ApiUser(a);
-            if (t == null || Text(t, "Status") != "Running" || !IsIn(t, u)) return new JObject { ["tableid"] = 0 };
+            int.TryParse(Str(a, "TableId"), out int table);
+            if (t == null || Text(t, "Status") != "Running" || u == null || table == 0 && !IsIn(t, u)) return new JObject { ["tableid"] = 0 };
             return new JObject
             {
-                ["tableid"] = TourneyTableId(t, Registered(t).Select(r => (int)r).ToList().IndexOf(u.UserId)), ["TableName"] = t["TourName"],
+                ["tableid"] = table > 0 ? table : TourneyTableId(t, Registered(t).Select(r => (int)r).ToList().IndexOf(u.UserId)), ["TableName"] = t["TourName"],
                 ["GameID"] = (((int)t["GameID"] == 1 ? 8 : 10) + (Flag(t, "IsSTT") ? 0 : 1)).ToString(CultureInfo.InvariantCulture),
                 ["Maxplayers"] = System.Math.Min(9, (int)t["MaxPlayers"]), ["IsTourney"] = true, ["TourneyID"] = t["TourID"].ToString(),
                 ["TourneyIP"] = Host, ["TourneyPORT"] = TcpPort.ToString(CultureInfo.InvariantCulture)

@@ -91,6 +91,8 @@ namespace ZenraVel.Views.GameTables
                 if (System.Linq.Enumerable.Contains(Navigation.ModalStack, this))
                     Navigation.PopModalAsync();
                 MessagingCenter.Send((App)Application.Current, "UpdateTopCards");
+                if (IsTourney)
+                    MessagingCenter.Send((App)Application.Current, "RemoveTourneyWatcherTables", ActiveTableID); // a watched tournament leaves the Watcher tab
                 Dispose();
             }
             catch (Exception ex)

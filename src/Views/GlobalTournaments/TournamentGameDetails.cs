@@ -4,6 +4,7 @@ using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.ViewModels.CommanPages;
 using ZenraVel.ViewModels.Tournament;
 using ZenraVel.Views.ActionButton;
 using ZenraVel.Views.Lobby;
@@ -59,6 +60,7 @@ namespace ZenraVel.Views.GlobalTournaments
 
             var tableList = new ListView { HasUnevenRows = true, SeparatorVisibility = SeparatorVisibility.None, ItemTemplate = LoadDataTemplate() };
             tableList.SetBinding(ListView.ItemsSourceProperty, "Tables");
+            tableList.ItemTapped += OnTableTapped;
             var playerList = new ListView { HasUnevenRows = true, SeparatorVisibility = SeparatorVisibility.None, ItemTemplate = CreatePlayerCellTemplate() };
             playerList.SetBinding(ListView.ItemsSourceProperty, "PlayersList");
             details.Children.Add(DetailLabel(null, 16, "Tables"));
@@ -183,6 +185,23 @@ namespace ZenraVel.Views.GlobalTournaments
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error TournamentGameDetails OnBountyInfoClick " + ex.Message);
+            }
+        }
+
+        // A running tournament's table row opens that table; without a seat there the player watches it, and the tournament goes to the
+        // active tables' Watcher tab.
+        void OnTableTapped(object sender, ItemTappedEventArgs e)
+        {
+            try
+            {
+                var ObjRow = (TourneyTableData)e.Item;
+                new CommonPagesViewModel().GetRunningTourneyData(ObjTourneyInfo.Tournamentid.ToString(), ObjRow.TableID);
+                if (!ObjRow.IsPlayerSeated)
+                    MessagingCenter.Send((App)Application.Current, "AddTourneyWatcherTables", ObjTourneyInfo);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails OnTableTapped " + ex.Message);
             }
         }
 
