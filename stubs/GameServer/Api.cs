@@ -23,6 +23,7 @@ namespace GameServer
             if (email.Length == 0 || string.IsNullOrEmpty(password)) return new JObject { ["ResultFlag"] = 0, ["Message"] = "Please enter email and password" };
             var u = FindUser(email);
             if (u == null || u.Password != password) return new JObject { ["ResultFlag"] = 0, ["Message"] = "Invalid email or password" };
+            u.SignedIn = false; // a new sign-in: its lobby LOGIN comes next
             return new JObject
             {
                 ["ResultFlag"] = 1, ["Message"] = "", ["UserId"] = u.UserId, ["UserEmail"] = u.UserEmail, ["UserName"] = u.UserName, ["SkinID"] = u.SkinID,

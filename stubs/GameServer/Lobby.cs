@@ -28,8 +28,8 @@ namespace GameServer
                 return;
             }
             c.User = u;
+            if (!u.SignedIn) RunningTourneys(c); // a sign-in, not the lobby socket's reconnect
             u.SignedIn = true;
-            RunningTourneys(c);
         }
 
         // CREDITINFO → CREDITINFO\t<RealBalance>\t<PlayBalance>\t<TourneyChips>\t<VIPPoints>
