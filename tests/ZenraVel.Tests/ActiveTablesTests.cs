@@ -24,6 +24,29 @@ namespace ZenraVel.Tests
             }
         }
 
+        // A running tournament's table row opens the table to Bob, who has no seat there: he watches, the tournament is on the Watcher
+        // tab, whose row reopens the table; leaving the table takes it off.
+        [Fact]
+        public void AWatchedTournamentIsOnTheWatcherTabUntilItsTableIsLeft()
+        {
+            using (var app = AppSession.SignIn("bob@zenravel.test", "bob123"))
+            {
+                app.Tap("\"Tournaments\"");
+                app.Tap(app.WaitFor("\"Nightly Hold'em\""));
+                app.Tap(app.WaitFor("IconrightArrow"));
+                app.WaitFor("Label \"Carol\"");
+                app.Tap("IconMainLobby_TableTab");
+                app.Phone.Back();
+                app.Tap("ActiveTablePage \"Active\"");
+                app.Tap("lblWatcherTab");
+                app.Tap(app.WaitFor("Label \"Nightly Hold'em\""));
+                app.WaitFor("GameTable modal");
+                app.Tap("IconCross_TableTab");
+                app.Tap("ImgExit");
+                app.WaitFor("\"No active tables\"");
+            }
+        }
+
         [Fact]
         public void AnUnreachableServerShowsCloseGameTableViewWhoseOkClosesTheTable()
         {

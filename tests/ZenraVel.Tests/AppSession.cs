@@ -11,14 +11,15 @@ namespace ZenraVel.Tests
         public readonly GameServer.Server Server;
         public Phone.Phone Phone { get; private set; }
 
-        AppSession()
+        AppSession(string dataFile = null)
         {
             Environment.SetEnvironmentVariable("ZENRAVEL_SETTINGS", Path.Combine(Path.GetTempPath(), "zenravel-test-" + Guid.NewGuid() + ".json"));
-            Server = GameServerHost.Start();
+            Server = GameServerHost.Start(dataFile);
             Phone = global::Phone.Phone.Start(() => new App());
         }
 
-        public static AppSession Start() => new AppSession();
+        // dataFile: the server's data file instead of data.json.
+        public static AppSession Start(string dataFile = null) => new AppSession(dataFile);
 
         public static AppSession SignIn(string email, string password) => new AppSession().LogIn(email, password);
 
@@ -27,10 +28,9 @@ namespace ZenraVel.Tests
             Phone.Type(Line("txtEmail"), email);
             Phone.Type(Line("txtPassword"), password);
             Tap("btnLogin");
-            // A real-money player is greeted by the notifications popup: close it.
-            if (WaitFor("MainTabPage", "NotificationBaners popup") == "NotificationBaners popup")
+            // A real-money player is greeted by the notifications popup, a player in a running tournament by AutoPopupTournament: close them.
+            while (WaitFor("MainTabPage", "NotificationBaners popup", "AutoPopupTournament popup") != "MainTabPage")
                 Phone.Back();
-            WaitFor("MainTabPage");
             return this;
         }
 

@@ -6,9 +6,9 @@ namespace ZenraVel.Tests
 {
     public static class GameServerHost
     {
-        public static GameServer.Server Start()
+        public static GameServer.Server Start(string dataFile = null)
         {
-            var server = GameServer.Server.Start(null, 0, 0);
+            var server = GameServer.Server.Start(dataFile, 0, 0);
             Environment.SetEnvironmentVariable("ZENRAVEL_SERVER", "127.0.0.1:" + server.HttpPort);
             return server;
         }

@@ -131,6 +131,8 @@ namespace ZenraVel.Tests
                 app.Phone.Type(app.Line("txtEmail"), "alice@zenravel.test");
                 app.Phone.Type(app.Line("txtPassword"), "alice123");
                 app.Tap("btnLogin");
+                app.WaitFor("AutoPopupTournament popup"); // her running tournament
+                app.Phone.Back();
                 app.WaitFor("MainTabPage");
                 Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("NotificationBaners"));
             }

@@ -20,6 +20,8 @@ namespace ZenraVel.Tests
                 app.Tap("btnLogin");
                 app.WaitFor("NotificationBaners popup");
                 app.Phone.Back();
+                app.WaitFor("AutoPopupTournament popup"); // her running tournament
+                app.Phone.Back();
                 app.WaitFor("MainTabPage > HomeLobby");
                 app.WaitFor("Label lblBalance \"2,500.00\"");
                 Assert.Contains(app.Phone.Screen(), l => l.Contains("Image btncashgames"));

@@ -143,5 +143,31 @@ namespace ZenraVel.Tests
                 app.WaitFor("GameTable modal");
             }
         }
+
+        // Sunday Starter, due in a few seconds (Carol registered): Alice registers, it starts at its time, and both sit at its table.
+        [Fact]
+        public void AScheduledTournamentStartsAtItsTimeAndSeatsItsPlayers()
+        {
+            var data = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data.json")));
+            var start = System.DateTime.UtcNow.AddSeconds(15);
+            data["Tournaments"][0]["StartTime"] = start.ToString("s");
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, data.ToString());
+            using (var app = AppSession.Start(file).LogIn("alice@zenravel.test", "alice123"))
+            {
+                app.Tap("\"Tournaments\"");
+                app.Tap(app.WaitFor("\"Sunday Starter\""));
+                app.Tap(app.WaitFor("BtnRegister"));
+                app.Tap("BtnOk");
+                app.WaitFor("\"You are registered\"");
+                app.Phone.Until(() => System.DateTime.UtcNow > start, 20000);
+                app.WaitFor("AutoPopupTournament popup");
+                app.Tap("\"Sunday Starter\"");
+                app.WaitFor("[Tourney_TickOn]");
+                app.Tap("ImgJoin");
+                app.WaitFor("Label \"Carol\"");
+                Assert.True(app.Shows("GameTable modal") && app.Shows("Label \"Alice\""));
+            }
+        }
     }
 }

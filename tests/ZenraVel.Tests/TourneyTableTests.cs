@@ -39,6 +39,8 @@ namespace ZenraVel.Tests
                 app.Tap("slider_icon_info.png");
                 app.WaitFor("\"Average Stack : \"");
                 Assert.True(app.Shows("\"510\"") && app.Shows("\"Texas Hold'em\"") && app.Shows("\"1 (10.00/20.00)\"") && app.Shows("\"2 (20.00/40.00)\""));
+                var screen = app.Phone.Screen().ToList();
+                Assert.Matches("\"[12]\"", screen[screen.FindIndex(l => l.Contains("\"My Position : \"")) + 1]);
             }
         }
 
@@ -84,28 +86,35 @@ namespace ZenraVel.Tests
             }
         }
 
+        // The deal is offered after a hand; accepted once the next hand has its blinds in, it pays the share offered.
         [Fact]
-        public void AnAcceptedDealPaysEachHisShareAndEndsTheTournament()
+        public void ADealAcceptedDuringAHandPaysTheSharesOfferedAndEndsTheTournament()
         {
             using (var app = OpenTourneyTable("Heads-up Sit & Go"))
             {
                 WaitLong(app, "ImgAccept");
-                Assert.True(app.Shows("\"alice@zenravel.test\"") && app.Shows("\"carol@zenravel.test\""));
+                var screen = app.Phone.Screen().ToList();
+                Assert.Contains(screen, l => l.Contains("\"carol@zenravel.test\""));
+                double share = double.Parse(screen[screen.FindIndex(l => l.Contains("\"alice@zenravel.test\"")) + 1].Split('"')[1], System.Globalization.CultureInfo.InvariantCulture);
+                app.WaitFor("[Icon_PlayerChip]");
                 app.Tap("ImgAccept");
                 app.WaitFor("which has been deposited in your account.");
-                Assert.True(app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip) > 2494.5);
+                Assert.Equal(2494.5 + share, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip), 2);
             }
         }
 
+        // The Notice tells the place and the prize, the winner panel shows the place's trophy; OK closes the Notice.
         [Fact]
         public void TheFinishedTournamentShowsThePlaceAndThePrizePaidIntoTheBalance()
         {
             using (var app = OpenTourneyTable("Turbo Shootout"))
             {
-                WaitLong(app, "which has been deposited in your account.");
-                bool first = app.Shows("You placed 1st in the tournament and won 7.00");
-                Assert.True(first || app.Shows("You placed 2nd in the tournament and won 3.00"));
+                WaitLong(app, "lblTourneyWinPopupHeader \"Notice\"");
+                bool first = app.Shows("You placed 1st in the tournament and won 7 which");
+                Assert.True(first ? app.Shows("[TourneyWinner1.png]") : app.Shows("You placed 2nd in the tournament and won 3 which") && app.Shows("[TourneyWinner2.png]"));
                 Assert.Equal(first ? 2501.5 : 2497.5, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip));
+                app.Tap("ImgOk");
+                Assert.False(app.Shows("\"Notice\""));
             }
         }
     }
