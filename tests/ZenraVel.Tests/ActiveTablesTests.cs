@@ -34,7 +34,7 @@ namespace ZenraVel.Tests
                 app.Tap("\"Tournaments\"");
                 app.Tap(app.WaitFor("\"Nightly Hold'em\""));
                 app.Tap(app.WaitFor("IconrightArrow"));
-                app.WaitFor("Label \"Carol\"");
+                app.WaitFor("GameTable modal");
                 app.Tap("IconMainLobby_TableTab");
                 app.Phone.Back();
                 app.Tap("ActiveTablePage \"Active\"");
