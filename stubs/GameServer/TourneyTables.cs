@@ -168,7 +168,7 @@ namespace GameServer
             var players = t.Seats.Where(s => s != null && s.Stack > 0).OrderByDescending(s => s.Stack).ToList();
             deals[tour] = (players.Select(s => (s, DealShare(t, tour, s))).ToList(), DateTime.UtcNow);
             foreach (var s in players) offers[(t, s.User)] = ("Deal", DateTime.UtcNow.AddSeconds(OfferSeconds));
-            Broadcast(t, v => DealLine(tour, 0));
+            foreach (var w in t.Watchers.Where(w => !w.Closed && SeatOf(t, w.User) > 0)) Send(w, DealLine(tour, 0)); // not to who only watches
         }
 
         string DealLine(JObject tour, int elapsed) => string.Join("\t", "TOURNEYDEAL", 0,
