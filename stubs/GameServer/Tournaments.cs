@@ -26,7 +26,7 @@ namespace GameServer
         void StartScheduled()
         {
             lock (sync)
-                foreach (var t in data.Tournaments.OfType<JObject>().Where(t => !stopped && Text(t, "Status") == "Registering" && t["StartTime"] != null && (System.DateTime)t["StartTime"] <= System.DateTime.UtcNow).ToList())
+                foreach (var t in data.Tournaments.OfType<JObject>().Where(t => !stopped && Text(t, "Status") == "Registering" && (System.DateTime?)t["StartTime"] <= System.DateTime.UtcNow).ToList())
                     StartTourney(t);
         }
 
