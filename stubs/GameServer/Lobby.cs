@@ -28,6 +28,7 @@ namespace GameServer
                 return;
             }
             c.User = u;
+            if (!u.SignedIn) RunningTourneys(c); // a sign-in, not the lobby socket's reconnect
             u.SignedIn = true;
         }
 

@@ -17,6 +17,17 @@ namespace GameServer
             api["GetTourTicketList"] = a => new JObject { ["Tickets"] = new JArray(Tickets(ApiUser(a), Tourney(Str(a, "TourId"))).Select(k => new JObject { ["TicketNo"] = k["TicketNo"] })) };
             commands["REGISTERPLAYER"] = RegisterPlayer;
             commands["UNREGISTERPLAYER"] = UnregisterPlayer;
+            startTimer = new System.Threading.Timer(_ => StartScheduled(), null, 1000, 1000);
+        }
+
+        System.Threading.Timer startTimer;
+
+        // A scheduled tournament starts at its start time (UTC) as a full sit-and-go does.
+        void StartScheduled()
+        {
+            lock (sync)
+                foreach (var t in data.Tournaments.OfType<JObject>().Where(t => !stopped && Text(t, "Status") == "Registering" && (System.DateTime?)t["StartTime"] <= System.DateTime.UtcNow).ToList())
+                    StartTourney(t);
         }
 
         User ApiUser(JObject a) => data.Users.FirstOrDefault(u => u.UserId.ToString(CultureInfo.InvariantCulture) == Str(a, "UserId"));
@@ -115,21 +126,32 @@ namespace GameServer
             t["Level"] = 1;
             t["Chips"] = new JObject(Registered(t).Select(r => new JProperty(r.ToString(), StartChips(t))));
             foreach (var c in clients.Where(x => x.User != null && IsIn(t, x.User) && !tableOf.ContainsKey(x)).ToList())
-                Send(c, "TOURNEYSTART\t" + t["TourID"] + "\t" + t["TourName"] + "\t" + ((int)t["GameID"] == 1 ? "GameType_NLH" : "GameType_PLO"));
+                TourneyStart(c, t);
+        }
+
+        void TourneyStart(Client c, JObject t) => Send(c, "TOURNEYSTART\t" + t["TourID"] + "\t" + t["TourName"] + "\t" + ((int)t["GameID"] == 1 ? "GameType_NLH" : "GameType_PLO"));
+
+        // At sign-in, TOURNEYSTART again for each running tournament the player is still in.
+        void RunningTourneys(Client c)
+        {
+            foreach (var t in data.Tournaments.OfType<JObject>().Where(t => Text(t, "Status") == "Running" && Chips(t, c.User) > 0))
+                TourneyStart(c, t);
         }
 
         // The tables seat nine in the order of registration.
         static int TourneyTableId(JObject t, int index) => (int)t["TourID"] * 100 + 1 + index / 9;
 
-        // The player's table in his running tournament, as the game table opens it: game 8/9 Texas, 10/11 Omaha (sit-and-go / scheduled).
+        // The player's table in his running tournament (or the TableId asked for, to watch), as the game table opens it: game 8/9 Texas,
+        // 10/11 Omaha (sit-and-go / scheduled).
         JObject RunningTourneyData(JObject a)
         {
             var t = Tourney(Str(a, "TourId"));
             var u = ApiUser(a);
-            if (t == null || Text(t, "Status") != "Running" || !IsIn(t, u)) return new JObject { ["tableid"] = 0 };
+            int.TryParse(Str(a, "TableId"), out int table);
+            if (t == null || Text(t, "Status") != "Running" || u == null || table == 0 && !IsIn(t, u)) return new JObject { ["tableid"] = 0 };
             return new JObject
             {
-                ["tableid"] = TourneyTableId(t, Registered(t).Select(r => (int)r).ToList().IndexOf(u.UserId)), ["TableName"] = t["TourName"],
+                ["tableid"] = table > 0 ? table : TourneyTableId(t, Registered(t).Select(r => (int)r).ToList().IndexOf(u.UserId)), ["TableName"] = t["TourName"],
                 ["GameID"] = (((int)t["GameID"] == 1 ? 8 : 10) + (Flag(t, "IsSTT") ? 0 : 1)).ToString(CultureInfo.InvariantCulture),
                 ["Maxplayers"] = System.Math.Min(9, (int)t["MaxPlayers"]), ["IsTourney"] = true, ["TourneyID"] = t["TourID"].ToString(),
                 ["TourneyIP"] = Host, ["TourneyPORT"] = TcpPort.ToString(CultureInfo.InvariantCulture)

@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using ZenraVel.Models;
 using ZenraVel.UtilityClasses;
+using ZenraVel.ViewModels.Tournament;
 using ZenraVel.Views.Cashier;
 using ZenraVel.Views.CocossharpGameTable.POPUPPAGES;
 using ZenraVel.Views.GameTables.SubViews;
@@ -46,6 +47,7 @@ namespace ZenraVel.Views.GameTables
                 {
                     case "TOURNEYDEAL":
                         ObjTourneyDealView.ReadyToDeal = d[4];
+                        if (d[2] == d[3]) { ObjTourneyDealView.ClosePopup(); break; } // no time left: the deal is off
                         ObjTourneyDealView.LoadTourneyDealInfo(d[1], Convert.ToInt32(d[2]), Convert.ToInt32(d[3]));
                         ObjTourneyDealView.IsVisible = true;
                         break;
@@ -58,9 +60,9 @@ namespace ZenraVel.Views.GameTables
                         ObjTourneyAddOnRebuyView.IsVisible = true;
                         break;
                     case "TOURNEYWINNER":
-                        ObjTourneyWinnerPanel.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture) > 0 ? d[2] : "0", d[4]);
+                        ObjTourneyWinnerPanel.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture) > 0 ? d[2] : "0", d[3]);
                         ObjTourneyWinnerPanel.IsVisible = true;
-                        ObjTournamentWinnerView.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture), d[5]);
+                        ObjTournamentWinnerView.AddMessage(d[1], Convert.ToDouble(d[2], CultureInfo.InvariantCulture), d[4]);
                         ObjTournamentWinnerView.IsVisible = true;
                         ObjTourneyDealView.ClosePopup();
                         ObjTourneyAddOnRebuyView.ClosePopup();
@@ -74,14 +76,16 @@ namespace ZenraVel.Views.GameTables
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
-        // The slide menu's INFO at a tournament table.
-        public void ShowTourneyInfo()
+        // The slide menu's INFO at a tournament table; My Position is the player's rank in the tournament's player list.
+        public async void ShowTourneyInfo()
         {
             try
             {
                 if (ObjTourneyInfo != null && ObjTourneyInfo.IsPageOpen)
                     return;
                 ObjTourneyInfo = new TourneyInfo { TourneyId = objTable.TourneyID, IsPageOpen = true };
+                TourneyPlayerData ObjMe = (await new TournamentViewModel(Convert.ToInt32(objTable.TourneyID)).GetTournamentInfo())?.PlayersList?.Find(p => p.Players == App.objMainUserViewModel.UserName);
+                ObjTourneyInfo.MyRank = ObjMe == null ? null : "Rank " + ObjMe.Sr;
                 PopupNavigation.Instance.PushAsync(ObjTourneyInfo);
             }
             catch (Exception ex)
