@@ -43,7 +43,7 @@ namespace GameServer
     // A player the data file seats at a table, so one person can see a hand dealt; he checks, else calls.
     public sealed class HousePlayer
     {
-        public int TableId, Seat;
+        public int TableId, Seat, UserId;
         public string UserName, ProfileImage;
         public double Stack;
     }

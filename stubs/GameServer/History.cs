@@ -23,6 +23,8 @@ namespace GameServer
 
     public sealed partial class Server
     {
+        sealed partial class Seat { public int HouseUserId; } // a house player's own id (User is null)
+
         readonly Dictionary<GameTable, HandRecord> handInPlay = new Dictionary<GameTable, HandRecord>();
         int nextHandId = 1001;
         readonly Dictionary<int, byte[]> avatarImages = new Dictionary<int, byte[]>();
@@ -57,7 +59,7 @@ namespace GameServer
             var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == t.Id) ?? TourneyTableInfo(t);
             var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind };
             for (int n = 1; n <= t.MaxPlayers; n++)
-                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? 0, Name = s.Name, Cards = s.Cards.ToList() });
+                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? s.HouseUserId, Name = s.Name, Cards = s.Cards.ToList() });
             RecordAction(t, sb, "SB");
             RecordAction(t, bb, "BB");
         }

@@ -62,7 +62,7 @@ namespace GameServer
             };
             t.Seats = new Seat[t.MaxPlayers + 1];
             foreach (var h in data.HousePlayers.Where(h => h.TableId == id))
-                t.Seats[h.Seat] = new Seat { Name = h.UserName, Avatar = h.ProfileImage, Stack = h.Stack };
+                t.Seats[h.Seat] = new Seat { Name = h.UserName, Avatar = h.ProfileImage, Stack = h.Stack, HouseUserId = h.UserId };
             return gameTables[id] = t;
         }
 
@@ -84,7 +84,7 @@ namespace GameServer
             string cards = !s.InHand || s.Folded || s.Cards.Count == 0 ? "-2"
                 : s.User == viewer || t.ShowCards || s.Shown ? string.Join(" ", s.Cards) : string.Join(" ", s.Cards.Select(c => "-1"));
             return string.Join("\t", "SETDETAILS", n, s.User?.UserEmail ?? s.Name, s.Name, Money(s.Stack), Money(s.Bet), (n == t.Dealer).ToString().ToLowerInvariant(),
-                s.Avatar, cards, s.SitOut.ToString().ToLowerInvariant(), s.User?.UserId ?? 0);
+                s.Avatar, cards, s.SitOut.ToString().ToLowerInvariant(), s.User?.UserId ?? s.HouseUserId);
         }
 
         void Broadcast(GameTable t, Func<User, string> line)

@@ -22,7 +22,7 @@ namespace ZenraVel.Tests
                 app.Tap("Icon_PopupPageClose");
                 app.Tap(app.WaitFor("imgPlayer1"));
                 app.WaitFor("\"calls too much\"");
-                var note = SettingsImplementationChanges.ObjPlayerNote[0];
+                var note = SettingsImplementationChanges.ObjPlayerNote[201]; // Hugo's own id
                 Assert.True(note.IsMutePlayer);
                 Assert.Equal("#FFFDD835", note.PlayerColorCode);
             }
