@@ -68,7 +68,7 @@ namespace GameServer
         {
             if (!handInPlay.TryGetValue(t, out var h)) return;
             var s = t.Seats[n];
-            h.Actions.Add(new HandAction { GameStatus = Round(t), Seat = n, Name = s.Name, Action = action.ToUpperInvariant(), Amount = s.Bet, Credit = s.Stack });
+            h.Actions.Add(new HandAction { GameStatus = Round(t), Seat = n, Name = s.Name, Action = action.Split(' ')[0].ToUpperInvariant(), Amount = s.Bet, Credit = s.Stack });
             if (Round(t) == 0 && action != "SB" && action != "BB" && action != "checks" && action != "folds") h.Players.First(p => p.Seat == n).Voluntary = true;
         }
 
