@@ -39,7 +39,8 @@ namespace GameServer
             })) });
         }
 
-        // Rounds 0-3 with their actions (preflop shows the player's cards, later rounds the board so far, the round's amount the pot before it); round 4 the winners.
+        // Rounds 0-3 with their actions (preflop shows the player's cards, later rounds the board so far, the round's amount the pot before it); round 4 the winners
+        // and, shown down (two or more players to the river's end), the first winner's hand name, else the board.
         static JObject HandDetails(HandRecord h, HandPlayer me)
         {
             string Position(int seat) => h.Actions[0].Seat == seat ? "SB" : h.Actions[1].Seat == seat ? "BB" : "S" + seat;
@@ -52,10 +53,11 @@ namespace GameServer
             }).ToList();
             var wins = h.Winners.Select(n => new HandAction { Seat = n, Name = h.Players.First(p => p.Seat == n).Name, Action = "WINS", Amount = h.Pot / h.Winners.Count,
                 Credit = h.Actions.Last(x => x.Seat == n).Credit + h.Pot / h.Winners.Count });
-            rounds.Add(new JObject { ["GameStatus"] = 4, ["ActionValues"] = string.Join(",", h.Board), ["ActionAmount"] = h.Pot, ["GHH"] = new JArray(wins.Select(Row)) });
+            bool showdown = h.Board.Count == 5 && h.Players.Count(p => !h.Actions.Any(x => x.Seat == p.Seat && x.Action == "FOLDS")) > 1;
+            rounds.Add(new JObject { ["GameStatus"] = 4, ["ActionValues"] = showdown ? HandNames[(int)(Best(h.Players.First(p => p.Seat == h.Winners[0]).Cards, h.Board) / 759375)] : string.Join(",", h.Board), ["ActionAmount"] = h.Pot, ["GHH"] = new JArray(wins.Select(Row)) });
             return new JObject
             {
-                ["HHCurentHandNo"] = h.HandId, ["HHCurentHandStartDate"] = h.StartDate, ["HHCurentHandBlinds"] = h.SmallBlind + "/" + h.BigBlind,
+                ["HHCurentHandNo"] = h.HandId, ["HHCurentHandStartDate"] = h.StartDate, ["HHCurentHandBlinds"] = h.SmallBlind + "/" + h.BigBlind, ["HHTourId"] = h.TourId,
                 ["PlayerName"] = me.Name, ["Cards"] = new JArray(me.Cards), ["Board"] = new JArray(h.Board), ["Rounds"] = new JArray(rounds)
             };
         }

@@ -12,6 +12,7 @@ namespace GameServer
         public int HandId, TableId, GameID;
         public DateTime StartDate;
         public double SmallBlind, BigBlind, Pot;
+        public string TourId; // null at a cash table
         public List<HandPlayer> Players = new List<HandPlayer>();
         public List<HandAction> Actions = new List<HandAction>();
         public List<int> Board = new List<int>(), Winners = new List<int>(); // winners by seat
@@ -57,7 +58,9 @@ namespace GameServer
         void BeginHandRecord(GameTable t, int sb, int bb)
         {
             var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == t.Id) ?? TourneyTableInfo(t);
-            var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind };
+            tourneyOf.TryGetValue(t, out var tour);
+            var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind,
+                TourId = (string)tour?["TourID"] };
             for (int n = 1; n <= t.MaxPlayers; n++)
                 if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? s.HouseUserId, Name = s.Name, Cards = s.Cards.ToList() });
             RecordAction(t, sb, "SB");

@@ -51,6 +51,20 @@ namespace ZenraVel.Tests
             }
         }
 
+        // The turbo sit-and-go's blinds double each hand: a showdown comes soon; its hand names the tournament and the winning hand.
+        [Fact]
+        public void ATournamentHandShowsItsTourIdAndTheWinningHandsName()
+        {
+            using (var app = TourneyTableTests.OpenTourneyTable("Turbo Shootout"))
+            {
+                TourneyTableTests.WaitLong(app, " with ");
+                string hand = app.Phone.Screen().First(l => l.Contains(" with ")).Split(" with ")[1].Split('"')[0]; // the table's winner text
+                OpenMenu(app, "slider_icon_hand_details.png");
+                app.WaitFor("\"Tour ID:510\"");
+                app.WaitFor("\"" + hand + "\"");
+            }
+        }
+
         [Fact]
         public void ASearchedHandIsReplayedToItsEnd()
         {

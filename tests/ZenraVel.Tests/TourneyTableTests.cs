@@ -7,7 +7,7 @@ namespace ZenraVel.Tests
     public class TourneyTableTests
     {
         // Alice (or another) registers for a two-seat sit-and-go Carol (or Bob) is in: it starts, and she joins its table.
-        static AppSession OpenTourneyTable(string name, string email = "alice@zenravel.test", string password = "alice123")
+        internal static AppSession OpenTourneyTable(string name, string email = "alice@zenravel.test", string password = "alice123")
         {
             var app = AppSession.SignIn(email, password);
             app.Tap("\"Tournaments\"");
@@ -24,7 +24,7 @@ namespace ZenraVel.Tests
             return app;
         }
 
-        static string WaitLong(AppSession app, string text)
+        internal static string WaitLong(AppSession app, string text)
         {
             for (int i = 0; ; i++)
                 try { return app.WaitFor(text); } catch (System.TimeoutException) when (i < 5) { }
