@@ -116,8 +116,8 @@ namespace ZenraVel.ViewModels.GameTableVisualizer
         public double V_Pot => Pot;
         public HandVisualizerDataList ObjHandDetail => this;
         public bool HHFaceCardsVisibility => Players.Count > 0;
-        // The first winner's cards, where shown.
-        public string HHFaceCards => string.Join(",", Players.FirstOrDefault(p => WinnerSeats.Contains(p.Seat))?.Cards ?? new List<int>());
+        // The card before each player's own cards: none, each row shows only that player's cards.
+        public string HHFaceCards => "";
         public string V_OppName1 => Me?.Name;
         public string V_OppName2 => Opponent?.Name;
         public bool V_OppName1Visibility => Me != null;
