@@ -27,9 +27,10 @@ namespace GameServer
             {
                 bool Shown(HandPlayer p) => p.UserId == UserIdOf(a) || h.Board.Count == 5 && !h.Actions.Any(x => x.Seat == p.Seat && x.Action == "FOLDS");
                 var w = h.Players.First(p => p.Seat == h.Winners[0]);
+                var me = h.Players.First(p => p.UserId == UserIdOf(a));
                 return new JObject
                 {
-                    ["GameNumber"] = h.HandId, ["GameID"] = h.GameID, ["TableId"] = h.TableId, ["GameDate"] = h.StartDate, ["Pot"] = h.Pot, ["SmallBlind"] = h.SmallBlind, ["BigBlind"] = h.BigBlind,
+                    ["GameNumber"] = h.HandId, ["GameID"] = h.GameID, ["TableId"] = h.TableId, ["TableName"] = h.TableName, ["Level"] = h.Level, ["Rebuys"] = me.Rebuys, ["GameDate"] = h.StartDate, ["Pot"] = h.Pot, ["SmallBlind"] = h.SmallBlind, ["BigBlind"] = h.BigBlind,
                     ["Winner"] = string.Join(", ", h.Winners.Select(n => h.Players.First(p => p.Seat == n).Name)), ["WinnerSeats"] = new JArray(h.Winners),
                     ["HandStrength"] = Shown(w) && h.Board.Count == 5 ? HandNames[(int)(Best(w.Cards, h.Board) / 759375)] : "", ["Board"] = new JArray(h.Board),
                     ["Players"] = new JArray(h.Players.Select(p => new JObject { ["Seat"] = p.Seat, ["UserId"] = p.UserId, ["Name"] = p.Name, ["Cards"] = new JArray(Shown(p) ? p.Cards : new List<int>()),

@@ -12,13 +12,14 @@ namespace GameServer
         public int HandId, TableId, GameID;
         public DateTime StartDate;
         public double SmallBlind, BigBlind, Pot;
-        public string TourId; // null at a cash table
+        public string TableName, TourId; // TourId: null at a cash table
+        public int Level;
         public List<HandPlayer> Players = new List<HandPlayer>();
         public List<HandAction> Actions = new List<HandAction>();
         public List<int> Board = new List<int>(), Winners = new List<int>(); // winners by seat
     }
 
-    public sealed class HandPlayer { public int Seat, UserId; public string Name; public List<int> Cards; public bool Voluntary; }
+    public sealed class HandPlayer { public int Seat, UserId, Rebuys; public string Name; public List<int> Cards; public bool Voluntary; }
 
     public sealed class HandAction { public int GameStatus, Seat; public string Name, Action; public double Amount, Credit; }
 
@@ -60,9 +61,10 @@ namespace GameServer
             var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == t.Id) ?? TourneyTableInfo(t);
             tourneyOf.TryGetValue(t, out var tour);
             var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind,
-                TourId = (string)tour?["TourID"] };
+                TableName = (string)(info["TableName"] ?? tour["TourName"]), TourId = (string)tour?["TourID"], Level = tour == null ? 0 : Level(tour) };
             for (int n = 1; n <= t.MaxPlayers; n++)
-                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? s.HouseUserId, Name = s.Name, Cards = s.Cards.ToList() });
+                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? s.HouseUserId, Name = s.Name, Cards = s.Cards.ToList(),
+                    Rebuys = (int?)tour?["Rebuys"]?[(s.User?.UserId ?? 0).ToString(CultureInfo.InvariantCulture)] ?? 0 });
             RecordAction(t, sb, "SB");
             RecordAction(t, bb, "BB");
         }

@@ -60,6 +60,11 @@ namespace ZenraVel.ViewModels.GameTableVisualizer
         public string TableNameId { get; set; }
         public string Blinds { get; set; }
         public bool IsTourney { get; set; }
+        // A tournament hand's rank, rebuys and level; no sponsor logo comes with a hand (the table's logo shows).
+        public string SponserLogo { get; set; }
+        public string MyRank { get; set; }
+        public int RebuyCount { get; set; }
+        public string LevelTime { get; set; }
         public string HandNumber { get => handNumber; set => SetProperty(ref handNumber, value); }
     }
 
@@ -93,6 +98,9 @@ namespace ZenraVel.ViewModels.GameTableVisualizer
         public bool IsAnonymous { get; set; }
         public string GameID { get; set; }
         public int TableId { get; set; }
+        public string TableName { get; set; }
+        public int Level { get; set; }
+        public int Rebuys { get; set; }
         public DateTime GameDate { get; set; }
         public double Pot { get; set; }
         public double SmallBlind { get; set; }
@@ -118,6 +126,8 @@ namespace ZenraVel.ViewModels.GameTableVisualizer
         public bool HHFaceCardsVisibility => Players.Count > 0;
         // The card before each player's own cards: none, each row shows only that player's cards.
         public string HHFaceCards => "";
+        // My place by chips among the hand's players.
+        public string MyRank => "Rank " + (Players.Count(p => p.Stack > Me?.Stack) + 1) + "/" + Players.Count;
         public string V_OppName1 => Me?.Name;
         public string V_OppName2 => Opponent?.Name;
         public bool V_OppName1Visibility => Me != null;

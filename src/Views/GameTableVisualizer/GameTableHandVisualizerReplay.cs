@@ -129,7 +129,10 @@ namespace ZenraVel.Views.GameTableVisualizer
                 {
                     TableBackground = IsOmahaTable ? "OmahaTable" : "TexasTable",
                     IsTourney = IsTourney,
-                    TableNameId = "Table " + objTable.TableId,
+                    TableNameId = objTable.TableName,
+                    MyRank = IsTourney ? objTable.MyRank : null,
+                    RebuyCount = objTable.Rebuys,
+                    LevelTime = "Level " + objTable.Level,
                     Blinds = objTable.SmallBlind.ToString(CultureInfo.InvariantCulture) + "/" + objTable.BigBlind.ToString(CultureInfo.InvariantCulture),
                 };
                 BindingContext = objGameTablesViewModel;
