@@ -36,6 +36,8 @@ namespace ZenraVel
             ModCommon.IsGameTableOpen = ModCommon.IsActiveTableCall = false;
             // The texts come in the language chosen in the settings.
             CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
+            // The notes kept on other players.
+            SettingsImplementationChanges.ObjPlayerNote = ModCommon.DeserializeObject<System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails>>(SettingsImplementationChanges.PlayerNotes);
             InitializeComponent();
             MainPage = new LoginPage(new MainTabPage());
         }

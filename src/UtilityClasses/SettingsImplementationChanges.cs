@@ -73,7 +73,8 @@ namespace ZenraVel.UtilityClasses
         public static string PostRange3 { get => Get("75"); set => Set(value); }
         public static string PostRange4 { get => Get("100"); set => Set(value); }
 
-        // The player's notes about other players by user id (mute, colour tag, tag text).
+        // The player's notes about other players by user id (mute, colour tag, tag text): read from PlayerNotes at the app's start, saved there with each change.
         public static System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails> ObjPlayerNote = new System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails>();
+        public static string PlayerNotes { get => Get("{}"); set => Set(value); }
     }
 }

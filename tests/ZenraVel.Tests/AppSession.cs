@@ -38,6 +38,7 @@ namespace ZenraVel.Tests
         public AppSession Restart()
         {
             Phone.Dispose();
+            ZenraVel.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote.Clear(); // what the app held in memory ends with it
             Phone = global::Phone.Phone.Start(() => new App());
             return this;
         }

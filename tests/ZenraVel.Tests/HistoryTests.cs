@@ -8,7 +8,7 @@ namespace ZenraVel.Tests
     public class HistoryTests
     {
         [Fact]
-        public void AColourNoteAndMuteAreKeptForTheNextOpeningAndAReportReachesTheServer()
+        public void AColourNoteAndMuteAreKeptForTheNextOpeningAndAfterARestartAndAReportReachesTheServer()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
@@ -20,6 +20,10 @@ namespace ZenraVel.Tests
                 app.Tap("btnreportplayer");
                 app.WaitFor("Toast \"Your report was sent\"");
                 app.Tap("Icon_PopupPageClose");
+                app.Tap(app.WaitFor("imgPlayer1"));
+                app.WaitFor("\"calls too much\"");
+                app.Tap("Icon_PopupPageClose");
+                app.Restart().LogIn("alice@zenravel.test", "alice123").OpenTable("Amber");
                 app.Tap(app.WaitFor("imgPlayer1"));
                 app.WaitFor("\"calls too much\"");
                 var note = SettingsImplementationChanges.ObjPlayerNote[201]; // Hugo's own id

@@ -73,6 +73,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
             try
             {
                 SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId] = new PlayerNoteDetails { PlayerColorCode = vm.NoteColorCode ?? "", IsMutePlayer = vm.IsPlayerMute, PlayerTagText = vm.TagText ?? "" };
+                SettingsImplementationChanges.PlayerNotes = Newtonsoft.Json.JsonConvert.SerializeObject(SettingsImplementationChanges.ObjPlayerNote);
                 IsExists = true;
             }
             catch (Exception ex)
