@@ -12,17 +12,21 @@ namespace GameServer
         public int HandId, TableId, GameID;
         public DateTime StartDate;
         public double SmallBlind, BigBlind, Pot;
+        public string TableName, TourId; // TourId: null at a cash table
+        public int Level;
         public List<HandPlayer> Players = new List<HandPlayer>();
         public List<HandAction> Actions = new List<HandAction>();
         public List<int> Board = new List<int>(), Winners = new List<int>(); // winners by seat
     }
 
-    public sealed class HandPlayer { public int Seat, UserId; public string Name; public List<int> Cards; public bool Voluntary; }
+    public sealed class HandPlayer { public int Seat, UserId, Rebuys; public string Name; public List<int> Cards; public bool Voluntary; }
 
     public sealed class HandAction { public int GameStatus, Seat; public string Name, Action; public double Amount, Credit; }
 
     public sealed partial class Server
     {
+        sealed partial class Seat { public int HouseUserId; } // a house player's own id (User is null)
+
         readonly Dictionary<GameTable, HandRecord> handInPlay = new Dictionary<GameTable, HandRecord>();
         int nextHandId = 1001;
         readonly Dictionary<int, byte[]> avatarImages = new Dictionary<int, byte[]>();
@@ -55,9 +59,12 @@ namespace GameServer
         void BeginHandRecord(GameTable t, int sb, int bb)
         {
             var info = data.Tables.OfType<JObject>().FirstOrDefault(x => (int)x["TableId"] == t.Id) ?? TourneyTableInfo(t);
-            var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind };
+            tourneyOf.TryGetValue(t, out var tour);
+            var h = handInPlay[t] = new HandRecord { HandId = nextHandId++, TableId = t.Id, GameID = (int)info["GameID"], StartDate = DateTime.Now, SmallBlind = t.SmallBlind, BigBlind = t.BigBlind,
+                TableName = (string)(info["TableName"] ?? tour["TourName"]), TourId = (string)tour?["TourID"], Level = tour == null ? 0 : Level(tour) };
             for (int n = 1; n <= t.MaxPlayers; n++)
-                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? 0, Name = s.Name, Cards = s.Cards.ToList() });
+                if (t.Seats[n] is Seat s && s.InHand) h.Players.Add(new HandPlayer { Seat = n, UserId = s.User?.UserId ?? s.HouseUserId, Name = s.Name, Cards = s.Cards.ToList(),
+                    Rebuys = (int?)tour?["Rebuys"]?[(s.User?.UserId ?? 0).ToString(CultureInfo.InvariantCulture)] ?? 0 });
             RecordAction(t, sb, "SB");
             RecordAction(t, bb, "BB");
         }
@@ -66,7 +73,7 @@ namespace GameServer
         {
             if (!handInPlay.TryGetValue(t, out var h)) return;
             var s = t.Seats[n];
-            h.Actions.Add(new HandAction { GameStatus = Round(t), Seat = n, Name = s.Name, Action = action.ToUpperInvariant(), Amount = s.Bet, Credit = s.Stack });
+            h.Actions.Add(new HandAction { GameStatus = Round(t), Seat = n, Name = s.Name, Action = action.Split(' ')[0].ToUpperInvariant(), Amount = s.Bet, Credit = s.Stack });
             if (Round(t) == 0 && action != "SB" && action != "BB" && action != "checks" && action != "folds") h.Players.First(p => p.Seat == n).Voluntary = true;
         }
 

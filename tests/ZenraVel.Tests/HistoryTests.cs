@@ -8,7 +8,7 @@ namespace ZenraVel.Tests
     public class HistoryTests
     {
         [Fact]
-        public void AColourNoteAndMuteAreKeptForTheNextOpeningAndAReportReachesTheServer()
+        public void AColourNoteAndMuteAreKeptForTheNextOpeningAndAfterARestartAndAReportReachesTheServer()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
             {
@@ -22,7 +22,11 @@ namespace ZenraVel.Tests
                 app.Tap("Icon_PopupPageClose");
                 app.Tap(app.WaitFor("imgPlayer1"));
                 app.WaitFor("\"calls too much\"");
-                var note = SettingsImplementationChanges.ObjPlayerNote[0];
+                app.Tap("Icon_PopupPageClose");
+                app.Restart().LogIn("alice@zenravel.test", "alice123").OpenTable("Amber");
+                app.Tap(app.WaitFor("imgPlayer1"));
+                app.WaitFor("\"calls too much\"");
+                var note = SettingsImplementationChanges.ObjPlayerNote[201]; // Hugo's own id
                 Assert.True(note.IsMutePlayer);
                 Assert.Equal("#FFFDD835", note.PlayerColorCode);
             }
