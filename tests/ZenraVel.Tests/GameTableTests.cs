@@ -31,8 +31,7 @@ namespace ZenraVel.Tests
             {
                 app.TakeSeat(3, "btnMin");
                 app.WaitFor("imgPlayer3");
-                app.Tap("slider_panel_btn.png");
-                app.Tap("slider_icon_sitout.png");
+                PlayTests.SitOut(app);
                 app.WaitFor("Label \"Standup\"");
                 app.Press("Standup");
                 app.TakeSeat(3, "btnMin"); // a buy-in, not a reload of the seat I left

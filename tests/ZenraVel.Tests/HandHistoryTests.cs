@@ -58,10 +58,10 @@ namespace ZenraVel.Tests
             using (var app = TourneyTableTests.OpenTourneyTable("Turbo Shootout"))
             {
                 TourneyTableTests.WaitLong(app, " with ");
-                string hand = app.Phone.Screen().First(l => l.Contains(" with ")).Split(" with ")[1].Split('"')[0]; // the table's winner text
+                var hands = app.Phone.Screen().Where(l => l.Contains(" with ")).Select(l => "\"" + l.Split(" with ")[1].Split('"')[0] + "\"").ToArray(); // the table's winner texts
                 OpenMenu(app, "slider_icon_hand_details.png");
                 app.WaitFor("\"Tour ID:510\"");
-                app.WaitFor("\"" + hand + "\"");
+                app.WaitFor(hands);
             }
         }
 
