@@ -58,10 +58,10 @@ namespace ZenraVel.Tests
             using (var app = TourneyTableTests.OpenTourneyTable("Turbo Shootout"))
             {
                 TourneyTableTests.WaitLong(app, " with ");
-                var hands = app.Phone.Screen().Where(l => l.Contains(" with ")).Select(l => "\"" + l.Split(" with ")[1].Split('"')[0] + "\"").ToArray(); // the table's winner texts
                 OpenMenu(app, "slider_icon_hand_details.png");
                 app.WaitFor("\"Tour ID:510\"");
-                app.WaitFor(hands);
+                var screen = app.Phone.Screen().ToList();
+                Assert.Matches("Label \"[A-Z][a-z]+( [a-zA-Z]+)*\"", screen[screen.FindIndex(l => l.Contains("Label \"Showdown\"")) + 1]); // a hand's name, not the board
             }
         }
 

@@ -22,7 +22,8 @@ namespace ZenraVel.ViewModels.GameTables
         readonly ConcurrentQueue<string> MessageQueue = new ConcurrentQueue<string>();
         readonly CancellationTokenSource TokenSource = new CancellationTokenSource();
         SharedTimer ReconnectSocketTimer;
-        bool isCloseApplication, isStandup;
+        bool isCloseApplication;
+        internal bool isStandup; // I pressed Standup: my seat, once freed, rejoins the table as a watcher
 
         public int MySeatNo { get; set; }
         public int SeatNoForReserve { get; set; } = -1;
@@ -73,7 +74,7 @@ namespace ZenraVel.ViewModels.GameTables
                         if (f[0] == "SETMYASEATNUMBER")
                             MySeatNo = seat;
                         UpdateGameTableAllCommands?.Invoke(new CmdEventArgs(seat, f[0], details));
-                        if (f[0] == "EMPTYSEAT" && seat == MySeatNo) // my seat was freed (I stood up): I join again, as a watcher
+                        if (f[0] == "EMPTYSEAT" && seat == MySeatNo && isStandup) // my seat was freed (I stood up): I join again, as a watcher
                             SocketReconnectForStandUp();
                         PlayTableSounds(f[0], details);
                     }

@@ -105,6 +105,7 @@ namespace ZenraVel.Views.GameTables
         {
             try
             {
+                objGameTablesViewModel.isStandup |= ButtonType == "STANDUP";
                 ObjTableCreditForm_PopupCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail });
                 ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
             }
