@@ -67,7 +67,7 @@ namespace ZenraVel.Tests
             {
                 app.TakeSeat(3, "btnMin");
                 app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // hand 1: Hugo and Alice
-                PlayTests.SitOut(app);
+                app.SitOut();
                 app.WaitFor("Label \"I am back\"");
                 CarolFolds(app.Server);
                 app.Tap("chat.png");

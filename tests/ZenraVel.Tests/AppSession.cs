@@ -79,6 +79,13 @@ namespace ZenraVel.Tests
             Tap(button);
         }
 
+        // The table's slide menu, then its sit out.
+        public void SitOut()
+        {
+            Tap("slider_panel_btn.png");
+            Tap("slider_icon_sitout.png");
+        }
+
         // Waits until a screen line (the header included) contains one of the texts; gives the one it found.
         public string WaitFor(params string[] texts)
         {

@@ -31,7 +31,7 @@ namespace ZenraVel.Tests
             {
                 app.TakeSeat(3, "btnMin");
                 app.WaitFor("imgPlayer3");
-                PlayTests.SitOut(app);
+                app.SitOut();
                 app.WaitFor("Label \"Standup\"");
                 app.Press("Standup");
                 app.TakeSeat(3, "btnMin"); // a buy-in, not a reload of the seat I left

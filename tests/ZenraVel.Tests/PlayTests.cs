@@ -21,13 +21,6 @@ namespace ZenraVel.Tests
             app.WaitFor("Label \"Bet\"");
         }
 
-        // The slide menu's sit out.
-        public static void SitOut(AppSession app)
-        {
-            app.Tap("slider_panel_btn.png");
-            app.Tap("slider_icon_sitout.png");
-        }
-
         [Fact]
         public void AHandPlayedToTheEndPaysTheWinnerByRank()
         {
@@ -83,7 +76,7 @@ namespace ZenraVel.Tests
             using (var app = SeatAlice())
             {
                 app.WaitFor("Label \"Fold\"", "chkCHECKFOLD");
-                SitOut(app);
+                app.SitOut();
                 app.WaitFor("Label \"I am back\"");
                 app.Press("I am back");
                 app.WaitFor("Label \"Fold\"", "chkCHECKFOLD"); // dealt into the next hand
