@@ -21,7 +21,7 @@ namespace GameServer
             Broadcast(t, v => $"CHAT\t{n}\t{c.User.UserEmail}>{text}");
         }
 
-        // EXITTABLE: the player leaves; a hand he is in is folded, and his chips go back to his balance; the others get a 3 s notice.
+        // EXITTABLE: the player leaves; a hand he is in is folded (and ends when one live seat is left), and his chips go back to his balance; the others get a 3 s notice.
         void ExitTable(Client c, string[] f)
         {
             if (!tableOf.TryGetValue(c, out var t)) return;
@@ -33,7 +33,13 @@ namespace GameServer
             if (t.InHand && Live(s))
             {
                 if (t.Turn == n) Act(t, n, "folds");
-                else s.Folded = true;
+                else
+                {
+                    s.Folded = true;
+                    RecordAction(t, n, "folds");
+                    var live = t.Seats.Where(x => x != null && Live(x)).ToList();
+                    if (live.Count == 1) { t.Timer?.Dispose(); EndHand(t, live); }
+                }
             }
             t.Pot += s.Bet;
             t.Seats[n] = null;

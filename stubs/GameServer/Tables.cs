@@ -304,7 +304,8 @@ namespace GameServer
             Prompt(t);
         }
 
-        // The pots go to the live seats (PayPots); the next hand starts a little later.
+        // The pots go to the live seats (PayPots); the next hand starts a little later (at a cash table with fewer than two to deal,
+        // StartHand only clears the last hand's cards).
         void EndHand(GameTable t, List<Seat> live)
         {
             foreach (var s in t.Seats.Where(s => s != null)) { t.Pot += s.Bet; s.Bet = 0; }
@@ -313,7 +314,8 @@ namespace GameServer
             t.InHand = false;
             BroadcastTable(t);
             TourneyHandEnded(t);
-            StartHandSoon(t, 3000);
+            if (tourneyOf.ContainsKey(t)) StartHandSoon(t, 3000);
+            else Later(t, 3000, StartHand);
         }
 
         // Pays `amount` of the pot (all, or the second board's half) by what each seat put in this hand: from the least live stake

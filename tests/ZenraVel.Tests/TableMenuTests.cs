@@ -31,30 +31,48 @@ namespace ZenraVel.Tests
             }
         }
 
+        // Carol sits out and leaves in her turn: I win the hand, and with nobody to play the next one my cards go, so leaving
+        // speaks of no hand.
         [Fact]
         public void APlayerLeavingShowsATimedNoticeAtTheTable()
         {
-            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Dune"))
             {
-                GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 1, 2, 40)("EXITTABLE\tME", null);
+                var carol = GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 4, 1, 40);
+                app.TakeSeat(2, "btnMin");
+                carol(null, new[] { "MOVEPLAYERACTION\t1" });
+                carol("SITOUT\tME", null);
+                carol("EXITTABLE\tME", null);
                 app.WaitFor("\"Carol left the table.\"");
+                app.WaitFor("Label \"Muck\""); // I won, uncontested
                 Assert.True(app.Phone.Until(() => !app.Phone.Screen().Any(l => l.Contains("left the table"))));
+                Assert.True(app.Phone.Until(() => !app.Shows("[d_")));
+                app.Tap("IconCross_TableTab");
+                app.WaitFor("TableExitMessage \"Are you sure want to leave the table.");
             }
         }
 
+        // I leave in Carol's turn: the hand ends there and Carol wins it; once she has left too, the replayer still finds it.
         [Fact]
         public void LeavingTheTableEmptiesTheSeatAndReturnsTheChips()
         {
-            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Amber"))
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Dune"))
             {
-                app.TakeSeat(3, "btnMin");
-                app.WaitFor("Label \"Alice\"");
+                var carol = GameServerHost.SeatOverSocket(app.Server, "carol@zenravel.test", 103, 4, 1, 40);
+                app.TakeSeat(2, "btnMin");
+                app.WaitFor("chkCHECKFOLD"); // Carol, the small blind, acts first
                 app.Tap("IconCross_TableTab");
-                app.WaitFor("You are in the middle of a hand", "Are you sure want to leave the table.");
+                app.WaitFor("You are in the middle of a hand");
                 app.Tap("ImgExit");
                 app.WaitFor("MainTabPage");
-                app.WaitFor("Label lblBalance \"2,5", "Label lblBalance \"2,4");
-                Assert.DoesNotContain(app.Phone.Screen(), l => l.Contains("lblBalance \"2,400.00\""));
+                Assert.StartsWith("WINNINGTEXT\t1", carol(null, new[] { "WINNINGTEXT" }));
+                carol("EXITTABLE\tME", null);
+                app.WaitFor("Label lblBalance \"2,498.00\""); // my buy-in less the big blind
+                app.Tap("\"Amber\"");
+                app.Tap(app.WaitFor("slider_panel_btn.png"));
+                app.Tap(app.WaitFor("slider_icon_visualizer.png"));
+                app.Tap(app.WaitFor("btnSearch")); // all my hands
+                app.WaitFor("\"1001\"");
             }
         }
         [Fact]
