@@ -86,7 +86,8 @@ namespace ZenraVel.Tests
             }
         }
 
-        // The deal is offered after a hand; accepted once the next hand has its blinds in, it pays the share offered.
+        // The deal is offered after a hand; accepted during my turn in the next hand, it pays the share
+        // offered and ends the hand: leaving then speaks of no hand.
         [Fact]
         public void ADealAcceptedDuringAHandPaysTheSharesOfferedAndEndsTheTournament()
         {
@@ -96,9 +97,12 @@ namespace ZenraVel.Tests
                 var screen = app.Phone.Screen().ToList();
                 Assert.Contains(screen, l => l.Contains("\"carol@zenravel.test\""));
                 double share = double.Parse(screen[screen.FindIndex(l => l.Contains("\"alice@zenravel.test\"")) + 1].Split('"')[1], System.Globalization.CultureInfo.InvariantCulture);
-                app.WaitFor("[Icon_PlayerChip]");
+                app.WaitFor("Label \"Fold\""); // my turn
                 app.Tap("ImgAccept");
                 app.WaitFor("which has been deposited in your account.");
+                Assert.True(app.Phone.Until(() => !app.Shows("Label \"Fold\""))); // the hand is over
+                app.Tap("IconCross_TableTab");
+                app.WaitFor("TableExitMessage \"Are you sure want to leave the table."); // my seat and my cards are gone
                 Assert.Equal(2494.5 + share, app.Phone.Invoke(() => App.objMainUserViewModel.PlayerChip), 2);
             }
         }

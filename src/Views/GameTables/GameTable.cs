@@ -282,7 +282,7 @@ namespace ZenraVel.Views.GameTables
         #endregion
 
         #region Player Controls
-        // The dealer chip moving to another seat is a new hand dealt: the last hand's actions and its Show/Muck panel go.
+        // The dealer chip moving to another seat is a new hand dealt: the last hand's actions, its winner's text and its Show/Muck panel go.
         public void SetDealerChip(int SeatNo)
         {
             bool IsNewHand = SeatNo != DealerSeatNo;
@@ -293,7 +293,7 @@ namespace ZenraVel.Views.GameTables
                 if (IsNewHand)
                     ObjPlayer.OBJPlayerModel.PlayerAction = "";
             }
-            if (IsNewHand && ActionControl.ControlPNLType == GameActionPanel.SHOWMUCKPANEL)
+            if (IsNewHand && (ActionControl.ControlPNLType == GameActionPanel.SHOWMUCKPANEL || ActionControl.ControlPNLType == GameActionPanel.WININGPANEL))
                 ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
         }
 

@@ -40,6 +40,15 @@ namespace ZenraVel.Views.GameTables
                 }
                 if ((e.command == "CALLOUT" || e.command == "HIDECARDSFOLD") && e.playerSeatNo == objGameTablesViewModel.MySeatNo)
                     ObjPlayerCards.IsSelected = false; // my turn ended: the tab's bell stops
+                bool IsMySeatEmptied = e.command == "EMPTYSEAT" && e.playerSeatNo == objGameTablesViewModel.MySeatNo;
+                if (e.command == "WINNINGTEXT" || IsMySeatEmptied) // the hand is over for me: my turn's buttons go
+                {
+                    objBaseGameTableAction.NotifyPlayerControl(0, "HIDECONTROL", new[] { "" });
+                    ShowHideBetBar(false);
+                    ObjPlayerCards.IsSelected = false;
+                }
+                if (IsMySeatEmptied) // my seat is gone (a tournament's end): my cards with it
+                    ObjPlayerCards.PlayerCard1 = ObjPlayerCards.PlayerCard2 = ObjPlayerCards.PlayerCard3 = ObjPlayerCards.PlayerCard4 = ObjPlayerCards.PlayerCard5 = ObjPlayerCards.PlayerCard6 = ObjPlayerCards.PlayerCard7 = null;
                 if (e.command != "MOVEPLAYERACTION" || e.playerSeatNo != objGameTablesViewModel.MySeatNo)
                     return Task.CompletedTask;
                 if (ActionControl.ControlPNLType == GameActionPanel.WININGPANEL)
