@@ -96,6 +96,7 @@ namespace ZenraVel.Tests
                 app.Tap("SubmitImage BtnYes");
                 app.WaitFor("\"Withdraw request W1001 sent: 475.00 will be paid to First Bank\"");
                 app.WaitFor("Label lblBalance \"2,000.00\"");
+                app.WaitFor("\"Available credit: 2000.00\"");
                 app.Tap("SubmitImage BtnPendingRequest");
                 app.Tap("SubmitImage BtnCancelRequest");
                 app.WaitFor("Label lblBalance \"2,500.00\"");
@@ -158,16 +159,23 @@ namespace ZenraVel.Tests
                 Type(app, "path of an image file", big);
                 app.WaitFor("Toast \"Please Select Document less than 2 MB\"");
                 Assert.Contains(app.Phone.Screen(), l => l.Contains("KYCDocumentNationIdFront [AddFiles]"));
+                app.Tap("\"PAN and Aadhar cards\"");
+                app.Tap("Label \"Submit\"");
+                app.WaitFor("Toast \"Please add the front and back images\"");
+                foreach (var card in new[] { "\"Pan Card\"", "\"Aadhar Card\"" })
+                {
+                    app.Phone.Tap(app.Line(card) - 1);
+                    Type(app, "path of an image file", small);
+                }
+                app.Tap("Label \"Submit\"");
+                app.WaitFor("\"KYC status: Pending review\""); // the popup closed: the tab shows the new status
                 foreach (var side in new[] { "KYCDocumentNationIdFront", "KYCDocumentNationIdBack" })
                 {
                     app.Tap("Image " + side);
                     Type(app, "path of an image file", small);
                 }
                 app.Tap("SubmitImage BtnSaveKYC");
-                app.WaitFor("\"KYC status: Pending review\"");
-                app.Tap("\"PAN and Aadhar cards\"");
-                app.Tap("Label \"Submit\"");
-                app.WaitFor("Toast \"Please add the front and back images\"");
+                app.WaitFor("lblWithdrawMsg \"NationalID documents received");
             }
         }
 

@@ -90,7 +90,9 @@ namespace ZenraVel.Views.Cashier
 
         async void OnUploadKYCClick(object sender, EventArgs args)
         {
-            await PopupNavigation.Instance.PushAsync(new UploadKYCDocument(), true);
+            var ObjUploadKYCDocument = new UploadKYCDocument();
+            ObjUploadKYCDocument.PopupClose += OnCloseKYCPopup;
+            await PopupNavigation.Instance.PushAsync(ObjUploadKYCDocument, true);
         }
 
         async void OnWebPageClick(object sender, EventArgs args)

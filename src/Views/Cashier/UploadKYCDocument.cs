@@ -6,10 +6,12 @@ using Xamarin.Forms;
 using ZenraVel.NativeControls;
 using ZenraVel.UtilityClasses;
 using ZenraVel.ViewModels.Cashier;
+using ZenraVel.Views.CocossharpGameTable.POPUPPAGES;
 
 namespace ZenraVel.Views.Cashier
 {
     // The KYC popup: the PAN and Aadhar card images from the gallery, their numbers and the player's name; Submit sends them.
+    // Closing it tells the cashier (PopupClose), whose KYC tab then shows the status anew.
     public partial class UploadKYCDocument
     {
         Grid MainGrid;
@@ -18,6 +20,7 @@ namespace ZenraVel.Views.Cashier
         NativeEntry lblPanNo, lblAdharNo, txt_FirstName, txt_LastName;
         ActivityIndicator LoginPageLoder;
         CashierViewModel vm = new CashierViewModel();
+        public event PopupCloseDelegate PopupClose;
 
         public UploadKYCDocument()
         {
@@ -42,6 +45,7 @@ namespace ZenraVel.Views.Cashier
         {
             if (PopupNavigation.Instance.PopupStack.Contains(this))
                 await PopupNavigation.Instance.RemovePageAsync(this);
+            PopupClose?.Invoke();
         }
 
         async void PickDocument(Image document, bool front)

@@ -515,6 +515,7 @@ namespace ZenraVel.Views.Cashier
                 DependencyService.Get<INetworkOperations>().PlaySound();
                 await Task.Delay(1000);
                 ProgressStop();
+                vm.AvailableCredit = App.objMainUserViewModel.PlayerChip; // the balance the server has sent since
                 if (objResponse != null)
                 {
                     vm.WithdrawMsg = objResponse.STATUS;
