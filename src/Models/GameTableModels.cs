@@ -45,6 +45,7 @@ namespace ZenraVel.Models
         public string PlayerCard7 { get { return playerCard7; } set { SetProperty(ref playerCard7, value); } }
         public string HighLightCard { get; set; }
         public bool IsSelected { get { return isSelected; } set { SetProperty(ref isSelected, value); } } // the bell: my turn at this table
+        public void ClearCards() => PlayerCard1 = PlayerCard2 = PlayerCard3 = PlayerCard4 = PlayerCard5 = PlayerCard6 = PlayerCard7 = null;
     }
 
     // What the player keeps about another player (mute and notes).

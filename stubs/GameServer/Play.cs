@@ -84,13 +84,12 @@ namespace GameServer
             StartHandSoon(t, 1000);
         }
 
-        // STANDUP\t<email>: the seat is freed (a hand in play is folded) and its chips go back to the balance; the player watches on.
+        // STANDUP\t<email>: the seat is freed (a hand in play is folded: FoldLeaving) and its chips go back to the balance; the player watches on.
         void StandUp(Client c, string[] f)
         {
             if (!tableOf.TryGetValue(c, out var t) || SeatOf(t, c.User) is int n && n == 0) return;
             var s = t.Seats[n];
-            if (t.InHand && Live(s) && t.Turn == n) { t.Timer?.Dispose(); Act(t, n, "folds"); }
-            else s.Folded = true;
+            FoldLeaving(t, n);
             t.Pot += s.Bet;
             t.Seats[n] = null;
             Pay(t, c.User, s.Stack + s.Reload);

@@ -86,7 +86,7 @@ namespace ZenraVel.Views.GameTables {
                                         }
                                     }
                                 } else {
-                                    ObjPlayerCards.PlayerCard1 = ObjPlayerCards.PlayerCard2 = ObjPlayerCards.PlayerCard3 = ObjPlayerCards.PlayerCard4 = ObjPlayerCards.PlayerCard5 = ObjPlayerCards.PlayerCard6 = ObjPlayerCards.PlayerCard7 = null;
+                                    ObjPlayerCards.ClearCards();
                                 }
                             } catch (System.Exception g) {
                                 ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  SETDETAILS " + ((object)g.Message).ToString() + g.StackTrace);

@@ -48,7 +48,7 @@ namespace ZenraVel.Views.GameTables
                     ObjPlayerCards.IsSelected = false;
                 }
                 if (IsMySeatEmptied) // my seat is gone (a tournament's end): my cards with it
-                    ObjPlayerCards.PlayerCard1 = ObjPlayerCards.PlayerCard2 = ObjPlayerCards.PlayerCard3 = ObjPlayerCards.PlayerCard4 = ObjPlayerCards.PlayerCard5 = ObjPlayerCards.PlayerCard6 = ObjPlayerCards.PlayerCard7 = null;
+                    ObjPlayerCards.ClearCards();
                 if (e.command != "MOVEPLAYERACTION" || e.playerSeatNo != objGameTablesViewModel.MySeatNo)
                     return Task.CompletedTask;
                 if (ActionControl.ControlPNLType == GameActionPanel.WININGPANEL)
