@@ -112,19 +112,22 @@ namespace ZenraVel.Views.GameTables.SubViews
         }
         private void UpdateTime(object sender, EventArgs e)
         {
-            try
+            Device.BeginInvokeOnMainThread(() =>
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                TimerCount = tint.ToString(@"mm\:ss") + " sec";
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                try
                 {
-                    ClosePopup();
+                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    if (tint.Minutes == 0 && tint.Seconds == 0)
+                    {
+                        ClosePopup();
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString());
-            }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString());
+                }
+            });
         }
         #region EVENTS
         void OnBtnAccept(VisualElement sender, TouchCompletedEventArgs args)
