@@ -132,28 +132,31 @@ namespace ZenraVel.Views.GameTables.SubViews
 
         private void UpdateTime(Object sender, EventArgs e)
         {
-            try
+            Device.BeginInvokeOnMainThread(() =>
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                try
+                {
+                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
 
-                if (ObjTourneyRebuyData.HeaderText == "Rebuy")
-                {
-                    TimerCount = tint.ToString("ss") + " sec";
-                }
-                else
-                {
-                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
-                }
+                    if (ObjTourneyRebuyData.HeaderText == "Rebuy")
+                    {
+                        TimerCount = tint.ToString("ss") + " sec";
+                    }
+                    else
+                    {
+                        TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    }
 
-                if (tint.Minutes == 0 && tint.Seconds == 0)
-                {
-                    ClosePopup();
+                    if (tint.Minutes == 0 && tint.Seconds == 0)
+                    {
+                        ClosePopup();
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error TourneyAddOnRebuyView-UpdateTime " + ex.Message.ToString());
-            }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error TourneyAddOnRebuyView-UpdateTime " + ex.Message.ToString());
+                }
+            });
         }
 
 
