@@ -102,6 +102,18 @@ namespace ZenraVel.Tests
             }
         }
 
+        [Fact]
+        public void AReloadOfAStackAtTheMinimumBuyInIsTaken()
+        {
+            using (var app = AppSession.SignIn("alice@zenravel.test", "alice123").OpenTable("Dune"))
+            {
+                app.TakeSeat(2, "btnMin"); // 40, Dune's minimum
+                app.Tap(app.WaitFor("imgPlayer2"));
+                app.Tap(app.WaitFor("ImgConfirm")); // 40 more
+                app.WaitFor("Label \"80.00\"");
+            }
+        }
+
         [Theory]
         [InlineData("bob@zenravel.test", "bob123", "Elm", "Cannot Buy-In any more chips.")] // 350 of a 400 minimum
         [InlineData("carol@zenravel.test", "carol123", "Birch", "Cannot Buy-In any more chips.")] // a reload at the 500 maximum

@@ -205,7 +205,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
 
                 if (SliderCount <= ObjCreditBox.Credit && ObjCreditBox.Credit > 0)
                 {
-                    if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit && ObjCreditBox.TableCredit > ObjCreditBox.Min_Limit)
+                    if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit && ObjCreditBox.TableCredit >= 0)
                     {
                         PopupCommand?.Invoke(new string[] { "CREDIT", App.objMainUserViewModel.UserEmail, SliderCount.ToString() });
                         PopupClose?.Invoke();
@@ -500,7 +500,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
             {
                 ModCommon.TraceLog("Error TableCreditForm-OnBtnCloseSeatOnTablePopup " + ex.Message.ToString());
             }
-            return false;
+            return true;
         }
 
 
