@@ -133,6 +133,7 @@ namespace ZenraVel.Views.Cashier
             }
             catch (Exception ex)
             {
+                vm.IsEnablePage = true;
                 ModCommon.TraceLog("Error Cashier-SetTabs " + ex.Message.ToString());
             }
         }
