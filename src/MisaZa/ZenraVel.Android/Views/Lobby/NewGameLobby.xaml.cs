@@ -182,7 +182,7 @@ namespace ZenraVel.Views.Lobby
                                     {
                                         if (RootObj.POTClientID == null || RootObj.LocationType == null)
                                         {
-                                            vm.IsBusy = false;
+                                            vm.IsBusy = IsTapped = ModCommon.IsActiveTableCall = false;
                                             await ModCommon.ClosePopupPage();
                                             await (App.Current.MainPage).DisplayToastAsync("Can't join this table.");
                                             return;
