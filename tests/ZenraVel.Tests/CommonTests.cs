@@ -102,6 +102,21 @@ namespace ZenraVel.Tests
         }
 
         [Fact]
+        public void ALobbyOutOfReachAtSignInShowsNoInternetPopupUntilItIsBack()
+        {
+            using (var app = AppSession.Start())
+            {
+                app.Server.SetLobbyDown(true);
+                app.Phone.Type(app.Line("txtEmail"), "bob@zenravel.test");
+                app.Phone.Type(app.Line("txtPassword"), "bob123");
+                app.Tap("btnLogin");
+                app.WaitFor("NoInternetPopup popup");
+                app.Server.SetLobbyDown(false);
+                Assert.True(app.Phone.Until(() => app.Phone.Screen()[0].StartsWith("MainTabPage")));
+            }
+        }
+
+        [Fact]
         public void BackOnTheMainPageAsksBeforeClosingTheApp()
         {
             using (var app = AppSession.SignIn("alice@zenravel.test", "alice123"))

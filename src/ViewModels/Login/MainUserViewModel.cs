@@ -82,6 +82,8 @@ namespace ZenraVel.ViewModels.Login
                 objAsyncSocketClient.OnDisconnected += LobbyDisconnected;
                 objAsyncSocketClient.SendCommand.Execute("LOGIN\t" + UserEmail + "\t" + UserId + "\n");
             }
+            else
+                LobbyDisconnected(null);
         }
 
         // The lobby socket dropped: NoInternetPopup shows while the socket reconnects, and closes once the lobby answers again
