@@ -18,6 +18,7 @@ namespace ZenraVel.Views.GameTableVisualizer
         static readonly int[] Speeds = { 2000, 1000, 500 };
         int SpeedIndex = 1;
         bool IsPlaying;
+        int PlayRun;
 
         View At(View v, double x, double y)
         {
@@ -176,9 +177,10 @@ namespace ZenraVel.Views.GameTableVisualizer
         {
             if (IsPlaying) return;
             IsPlaying = true;
+            int run = ++PlayRun;
             Device.StartTimer(TimeSpan.FromMilliseconds(Speeds[SpeedIndex]), () =>
             {
-                if (!IsPlaying) return false;
+                if (!IsPlaying || run != PlayRun) return false;
                 ShowActions(ActionIndex + 1);
                 IsPlaying = ActionIndex < objTable.Actions.Count;
                 return IsPlaying;
