@@ -11,7 +11,8 @@ namespace ZenraVel.Views.GameTables
 			returnType: typeof(double),
 			declaringType: typeof(CSTImageBountyChip),
 			defaultValue: 0.00,
-			defaultBindingMode: BindingMode.OneWay);
+			defaultBindingMode: BindingMode.OneWay,
+			propertyChanged: (bindable, oldValue, newValue) => ((CSTImageBountyChip)bindable).PlayerChipValue = (double)newValue);
 
 		public static readonly BindableProperty PlayerChipSourceProperty = BindableProperty.Create(
 			propertyName: "PlayerChipSource",
