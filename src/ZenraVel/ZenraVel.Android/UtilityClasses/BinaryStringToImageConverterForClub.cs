@@ -21,9 +21,17 @@ namespace ZenraVel.UtilityClasses
         /// <returns>The Converted Image</returns>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value != null)
+            if (value != null && value.ToString().Length > 0)
             {
-                var imageBytes = System.Convert.FromBase64String(value.ToString());
+                byte[] imageBytes;
+                try
+                {
+                    imageBytes = System.Convert.FromBase64String(value.ToString());
+                }
+                catch (FormatException)
+                {
+                    return "ClubImage.png";
+                }
                 Image source = new Image
                 {
                     Source = ImageSource.FromStream(() => new MemoryStream(imageBytes))
