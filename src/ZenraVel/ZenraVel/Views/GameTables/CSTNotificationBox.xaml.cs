@@ -61,6 +61,7 @@ namespace ZenraVel.Views.GameTables
             }
         }
             double ProgressBGWidthRequest = 155;
+        int showVersion = 0;
         
         public static readonly BindableProperty TableNotificationProperty =
             BindableProperty.Create(nameof(TableNotification), typeof(string), typeof(CSTNotificationBox), "", BindingMode.TwoWay);
@@ -90,8 +91,10 @@ namespace ZenraVel.Views.GameTables
                     ToastProgress.WidthRequest = ToastProgress.WidthRequest > ProgressBGWidthRequest ? ToastProgress.WidthRequest : (ToastProgress.WidthRequest += AddWidth);
                 }, 0, 1);
                 ToastProgress.Animate("PROGRESSANIMATION", animation, 60, Convert.ToUInt32(ShowTime), Easing.SinInOut);
+                int version = ++showVersion;
                 Task.Delay(ShowTime).ContinueWith(t => {
-                    HideNotificationControl();
+                    if (version == showVersion)
+                        HideNotificationControl();
                 });
             }
             catch (Exception e)
