@@ -139,6 +139,7 @@ namespace ZenraVel.Views.GameTables.SubViews
                 ((CSTActionControl)bindable).ControlPNLType == GameActionPanel.POSTMISBBLINDPANEL ||
                 ((CSTActionControl)bindable).ControlPNLType == GameActionPanel.POSTMISSBLINDPANEL)
                 {
+                    if (actionPanelCancel != null) actionPanelCancel.Cancel();
                     actionPanelCancel = new System.Threading.CancellationTokenSource();
                     await Task.Delay(10000, actionPanelCancel.Token);
                     ((CSTActionControl)bindable).ControlPNLType = GameActionPanel.HIDEPANEL;
