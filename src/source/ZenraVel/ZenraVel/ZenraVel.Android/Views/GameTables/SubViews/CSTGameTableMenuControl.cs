@@ -260,6 +260,7 @@ namespace ZenraVel.Views.GameTables.SubViews
                 }
                 if (IsShow)
                 {
+                    grdSliderControl.IsVisible = true;
                     grdSliderControl.Animate("anim", new Animation((d) => grdSliderControl.Scale = d, 0, 1, Easing.CubicIn), 60, 300);
                 }
                 else
