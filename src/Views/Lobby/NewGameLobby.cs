@@ -94,12 +94,12 @@ namespace ZenraVel.Views.Lobby
             vm.IsShowNoDataFoundIcon = ObjLobbyTables.RingGameTables.Count == 0;
         }
 
-        object loadTenTable()
+        object LoadTableItemTemplate()
         {
-            return new gi { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new TableItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
-        private sealed partial class gi
+        private sealed partial class TableItemTemplate
         {
             internal object[] parentValues;
         }

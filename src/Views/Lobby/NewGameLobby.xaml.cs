@@ -317,7 +317,7 @@ namespace ZenraVel.Views.Lobby
             GameTableList.SetValue(ListView.SeparatorColorProperty, Color.Transparent);
             GameTableList.SetValue(ListView.HasUnevenRowsProperty, true);
             GameTableList.SetValue(Grid.MarginProperty, new Thickness(0, 10, 0, 0));
-            var dtLobbyList = new DataTemplate(() => loadTenTable());
+            var dtLobbyList = new DataTemplate(() => LoadTableItemTemplate());
             GameTableList.SetValue(ListView.ItemTemplateProperty, dtLobbyList);
 
             MainGrid.Children.Add(GameTableList, 0, 3);
@@ -331,7 +331,7 @@ namespace ZenraVel.Views.Lobby
             GameTableList2.SetValue(ListView.HasUnevenRowsProperty, true);
             GameTableList2.SetValue(FlowListView.FlowColumnCountProperty, 2);
             GameTableList2.FlowItemTapped += new EventHandler<ItemTappedEventArgs>(Handle_ItemTapped);
-            var c2dt = new DataTemplate(() => loadTenTable()); 
+            var c2dt = new DataTemplate(() => LoadTableItemTemplate()); 
             GameTableList2.SetValue(FlowListView.FlowColumnTemplateProperty, c2dt);
             MainGrid.Children.Add(GameTableList2, 0, 3);
             FrameTest.SetBinding(IsVisibleProperty, "IsBGFrameVisible");

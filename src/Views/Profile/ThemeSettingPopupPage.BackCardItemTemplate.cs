@@ -6,7 +6,7 @@ namespace ZenraVel.Views.Profile {
     
     public partial class ThemeSettingPopupPage : global::Rg.Plugins.Popup.Pages.PopupPage {
         
-        private sealed partial class dq {
+        private sealed partial class BackCardItemTemplate {
             
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.Grid itemGrid = new global::Xamarin.Forms.Grid();

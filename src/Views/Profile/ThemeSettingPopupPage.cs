@@ -2,14 +2,14 @@ using Xamarin.Forms;
 
 namespace ZenraVel.Views.Profile
 {
-    // The theme settings' cells: a table background (CreateTableItemTemplate), a face-card deck, a back card (dq).
+    // The theme settings' cells: a table background (CreateTableItemTemplate), a face-card deck, a back card (BackCardItemTemplate).
     public partial class ThemeSettingPopupPage
     {
         public bool IsPageOpen = false;
 
         object LoadTableItemTemplate() => CreateTableItemTemplate().CreateContent();
 
-        object LoadBackCardItemTemplate() => new dq().LoadDataTemplate();
+        object LoadBackCardItemTemplate() => new BackCardItemTemplate().LoadDataTemplate();
 
         object LoadFaceCardItemTemplate()
         {

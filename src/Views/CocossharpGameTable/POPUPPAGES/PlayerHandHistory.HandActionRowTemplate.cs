@@ -3,9 +3,9 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
 public partial class PlayerHandHistory : global::Rg.Plugins.Popup.Pages.PopupPage, global::System.IDisposable
 {
 
-	private sealed partial class rf
+	private sealed partial class HandActionTemplates
 	{
-		internal sealed partial class rg
+		internal sealed partial class HandActionRowTemplate
 		{
 			internal object LoadDataTemplate()
 			{

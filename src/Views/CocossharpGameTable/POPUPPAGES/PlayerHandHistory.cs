@@ -85,11 +85,11 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
 
         public void Dispose() => Hands.Clear();
 
-        View CreateHandActionCell() => (View)new rf.rg { parentValues = new object[] { this } }.LoadDataTemplate();
+        View CreateHandActionCell() => (View)new HandActionTemplates.HandActionRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
         private sealed partial class HandHistoryItemTemplate { internal object[] parentValues; }
 
-        private sealed partial class rf { internal sealed partial class rg { internal object[] parentValues; } }
+        private sealed partial class HandActionTemplates { internal sealed partial class HandActionRowTemplate { internal object[] parentValues; } }
 
         // The layout's row loaders: a round of the shown hand, a hand of the list.
         sealed class LastHandDetailsTemplate

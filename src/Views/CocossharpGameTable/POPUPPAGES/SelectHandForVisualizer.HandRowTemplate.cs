@@ -7,7 +7,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES {
     
     public partial class SelectHandForVisualizer : global::Rg.Plugins.Popup.Pages.PopupPage {
         
-        private sealed partial class ro
+        private sealed partial class HandRowTemplate
         {
             private const int CardCount = 7;
 

@@ -116,7 +116,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
             }
         }
 
-        sealed class sh
+        sealed class EmojiTemplateLoader
         {
             public object[] parentValues;
             public ShowOtherProfileData root;

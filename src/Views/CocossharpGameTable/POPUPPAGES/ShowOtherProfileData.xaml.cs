@@ -334,7 +334,7 @@ namespace ZenraVel.Views.CocossharpGameTable.POPUPPAGES
             Grid.SetColumnSpan(EmojiItemList, 3);
             EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
             var emojiItemTemplate = new DataTemplate();
-            var emojiTemplateLoader = new sh
+            var emojiTemplateLoader = new EmojiTemplateLoader
             {
                 parentValues = new object[] { emojiItemTemplate, EmojiItemList, contentGrid, outerGrid, mainLayout, scrollView, this },
                 root = this

@@ -6,7 +6,7 @@ namespace ZenraVel.Views.Lobby
 {
 	public partial class NewGameLobby : global::Xamarin.Forms.ContentPage, global::System.IDisposable
 	{
-		private sealed partial class gi
+		private sealed partial class TableItemTemplate
 		{
 			internal object LoadDataTemplate()
 			{
