@@ -36,60 +36,60 @@ namespace ZenraVel.Views.GameTables {
                         _ = Player10.OBJPlayerModel.PlayerName;
                         break;
                     }
-                } catch (System.Exception b) {
-                    ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTableNew -  OnSetToSinglePlayerAction " + ((object)b.Message).ToString() + b.StackTrace);
+                } catch (System.Exception ex) {
+                    ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTableNew -  OnSetToSinglePlayerAction " + ex.Message + ex.StackTrace);
                 }
                 try {
                     switch (e.command) {
                     case "SETDETAILS":
                         if (objGameTablesViewModel.MySeatNo == e.playerSeatNo) {
-                            if ((object)ObjTableCreditForm != null && ObjTableCreditForm.IsPageOpen) {
+                            if (ObjTableCreditForm != null && ObjTableCreditForm.IsPageOpen) {
                                 ObjTableCreditForm.AutoCloseForm();
                             }
                             try {
-                                string[] f = e.objCommandDetails[7].Split(' ', System.StringSplitOptions.None);
-                                if (!f[0].Contains("-1") && !f[0].Contains("-2")) {
-                                    ObjPlayerCards.PlayerCard1 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[0]));
-                                    ObjPlayerCards.PlayerCard2 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[1]));
+                                string[] cards = e.objCommandDetails[7].Split(' ', System.StringSplitOptions.None);
+                                if (!cards[0].Contains("-1") && !cards[0].Contains("-2")) {
+                                    ObjPlayerCards.PlayerCard1 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[0]));
+                                    ObjPlayerCards.PlayerCard2 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[1]));
                                     if (IsOmahaTable || IsOmahaTourney || IsOmahaTable5 || IsOmahaTable6 || IsOmahaTable7) {
-                                        ObjPlayerCards.PlayerCard3 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[2]));
-                                        ObjPlayerCards.PlayerCard4 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[3]));
+                                        ObjPlayerCards.PlayerCard3 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[2]));
+                                        ObjPlayerCards.PlayerCard4 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[3]));
                                         if (IsOmahaTable5) {
-                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[4]));
+                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[4]));
                                         }
                                         if (IsOmahaTable6) {
-                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[4]));
-                                            ObjPlayerCards.PlayerCard6 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[5]));
+                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[4]));
+                                            ObjPlayerCards.PlayerCard6 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[5]));
                                         } else if (IsOmahaTable7) {
-                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[4]));
-                                            ObjPlayerCards.PlayerCard6 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[5]));
-                                            ObjPlayerCards.PlayerCard7 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(f[6]));
+                                            ObjPlayerCards.PlayerCard5 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[4]));
+                                            ObjPlayerCards.PlayerCard6 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[5]));
+                                            ObjPlayerCards.PlayerCard7 = ZenraVel.UtilityClasses.ModCommon.GetMultiTabCard(System.Convert.ToInt32(cards[6]));
                                         }
                                     }
                                     CurrentHandDeatials = new LastHandDetailsList();
                                     CurrentHandDeatials.PlayerName = App.objMainUserViewModel.UserEmail;
-                                    CurrentHandDeatials.MyCard1 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[0]));
-                                    CurrentHandDeatials.MyCard4 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[1]));
+                                    CurrentHandDeatials.MyCard1 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[0]));
+                                    CurrentHandDeatials.MyCard4 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[1]));
                                     if (IsOmahaTable || IsOmahaTourney || IsOmahaTable5 || IsOmahaTable6 || IsOmahaTable7) {
-                                        CurrentHandDeatials.MyCard2 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[2]));
-                                        CurrentHandDeatials.MyCard3 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[3]));
+                                        CurrentHandDeatials.MyCard2 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[2]));
+                                        CurrentHandDeatials.MyCard3 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[3]));
                                         if (IsOmahaTable5) {
-                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[4]));
+                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[4]));
                                         }
                                         if (IsOmahaTable6) {
-                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[4]));
-                                            CurrentHandDeatials.MyCard6 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[5]));
+                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[4]));
+                                            CurrentHandDeatials.MyCard6 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[5]));
                                         } else if (IsOmahaTable7) {
-                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[4]));
-                                            CurrentHandDeatials.MyCard6 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[5]));
-                                            CurrentHandDeatials.MyCard7 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(f[6]));
+                                            CurrentHandDeatials.MyCard5 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[4]));
+                                            CurrentHandDeatials.MyCard6 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[5]));
+                                            CurrentHandDeatials.MyCard7 = ZenraVel.UtilityClasses.ModCommon.GetDeckCard(System.Convert.ToInt32(cards[6]));
                                         }
                                     }
                                 } else {
                                     ObjPlayerCards.ClearCards();
                                 }
-                            } catch (System.Exception g) {
-                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  SETDETAILS " + ((object)g.Message).ToString() + g.StackTrace);
+                            } catch (System.Exception ex) {
+                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  SETDETAILS " + ex.Message + ex.StackTrace);
                             }
                             try {
                                 if (System.Convert.ToBoolean(e.objCommandDetails[8])) {
@@ -98,8 +98,8 @@ namespace ZenraVel.Views.GameTables {
                                     ActionControl.IsPlayerSitout = true;
                                     ActionControl.ControlPNLType = ZenraVel.UtilityClasses.GameActionPanel.IAMBACKPANEL;
                                 }
-                            } catch (System.Exception h) {
-                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable SETDETAILS " + ((object)h.Message).ToString() + h.StackTrace);
+                            } catch (System.Exception ex) {
+                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable SETDETAILS " + ex.Message + ex.StackTrace);
                             }
                         }
                         try {
@@ -107,12 +107,12 @@ namespace ZenraVel.Views.GameTables {
                                 SetDealerChip(System.Convert.ToInt32(e.playerSeatNo));
                             }
                             break;
-                        } catch (System.Exception i) {
-                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable SETDETAILS " + ((object)i.Message).ToString() + i.StackTrace);
+                        } catch (System.Exception ex) {
+                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable SETDETAILS " + ex.Message + ex.StackTrace);
                             break;
                         }
                     case "CALLOUT":
-                        if (objGameTablesViewModel.MySeatNo != e.playerSeatNo || !((Xamarin.Forms.VisualElement)slideUp).IsVisible) {
+                        if (objGameTablesViewModel.MySeatNo != e.playerSeatNo || !slideUp.IsVisible) {
                             break;
                         }
                         ShowBottomMenuAnimation(false);
@@ -130,12 +130,12 @@ namespace ZenraVel.Views.GameTables {
                             if (ObjPlayerCards != null && ObjPlayerCards.HighLightCard != ZenraVel.Models.GameTableCard.HIGHTLIGHT) {
                                 ObjPlayerCards.IsSelected = objGameTablesViewModel.MySeatNo == e.playerSeatNo;
                             }
-                            if (((Xamarin.Forms.VisualElement)slideUp).IsVisible) {
+                            if (slideUp.IsVisible) {
                                 ShowBottomMenuAnimation(false);
                             }
                             break;
-                        } catch (System.Exception k) {
-                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  MOVEPLAYERACTION " + ((object)k.Message).ToString() + k.StackTrace);
+                        } catch (System.Exception ex) {
+                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable -  MOVEPLAYERACTION " + ex.Message + ex.StackTrace);
                             break;
                         }
                     case "HIDECARDSFOLD":
@@ -166,62 +166,56 @@ namespace ZenraVel.Views.GameTables {
                     case "CHAT":
                         try {
                             try {
-                                int r = GetPlayerComponent(e.playerSeatNo).PlayerId;
-                                if (ZenraVel.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote.ContainsKey(r) && ZenraVel.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote[r].IsMutePlayer) {
+                                int playerId = GetPlayerComponent(e.playerSeatNo).PlayerId;
+                                if (ZenraVel.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote.ContainsKey(playerId) && ZenraVel.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote[playerId].IsMutePlayer) {
                                     break;
                                 }
-                            } catch (System.Exception s) {
-                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable case CHAT: " + ((object)s.Message).ToString() + s.StackTrace);
+                            } catch (System.Exception ex) {
+                                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GameTable case CHAT: " + ex.Message + ex.StackTrace);
                             }
-                            string l;
-                            string m;
-                            string[] n;
-                            string o;
-                            string[] p;
-                            l = "";
-                            m = "";
-                            n = e.objCommandDetails[1].Split('>');
-                            if (App.objMainUserViewModel.UserEmail == n[0].Trim()) {
-                                m = n[0].Trim();
-                                l = App.objMainUserViewModel.ProfileImageSource;
+                            string avatar = "";
+                            string senderName = "";
+                            string[] chatParts = e.objCommandDetails[1].Split('>');
+                            if (App.objMainUserViewModel.UserEmail == chatParts[0].Trim()) {
+                                senderName = chatParts[0].Trim();
+                                avatar = App.objMainUserViewModel.ProfileImageSource;
                             } else if (e.playerSeatNo > 0) {
-                                m = GetPlayerComponent(e.playerSeatNo).PlayerDisplayName;
-                                l = GetPlayerComponent(e.playerSeatNo).PlayerImageURL;
+                                senderName = GetPlayerComponent(e.playerSeatNo).PlayerDisplayName;
+                                avatar = GetPlayerComponent(e.playerSeatNo).PlayerImageURL;
                             }
-                            if (string.IsNullOrEmpty(l)) {
-                                l = "Avatar_icon";
+                            if (string.IsNullOrEmpty(avatar)) {
+                                avatar = "Avatar_icon";
                             }
-                            o = n[1].Contains("//n") ? n[1].Replace("//n", "\n") : n[1];
-                            p = new[]{m, o, l};
-                            if ((object)ObjChatBox != null) {
-                                ObjChatBox.ReceiveChat(p);
+                            string chatText = chatParts[1].Contains("//n") ? chatParts[1].Replace("//n", "\n") : chatParts[1];
+                            if (ObjChatBox != null) {
+                                ObjChatBox.ReceiveChat(new[]{senderName, chatText, avatar});
                             }
                             break;
-                        } catch (System.Exception t) {
-                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GAMETABLE CHAT " + ((object)t.Message).ToString());
+                        } catch (System.Exception ex) {
+                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error GAMETABLE CHAT " + ex.Message);
                             break;
                         }
                     case "MESSAGE":
                         try {
                             if (e.objCommandDetails[1] != null) {
-                                if ((object)ObjChatBox != null) {
-                                    ObjChatBox.AddMessagesToChat(((object)e.objCommandDetails[1]).ToString());
+                                if (ObjChatBox != null) {
+                                    ObjChatBox.AddMessagesToChat(e.objCommandDetails[1]);
                                 }
-                                if (((object)e.objCommandDetails[1]).ToString().Contains("Wait for ADDON time to finish")) {
-                                    if ((object)levelChangeTimer != null) {
+                                if (e.objCommandDetails[1].Contains("Wait for ADDON time to finish")) {
+                                    if (levelChangeTimer != null) {
                                         levelChangeTimer.Stop();
                                     }
                                     objGameTablesViewModel.LevelTime = "Wait for ADDON time to finish.";
-                                } else if (((object)e.objCommandDetails[1]).ToString().Contains("Wait for REBUY time to finish")) {
-                                    if ((object)levelChangeTimer != null) {
+                                } else if (e.objCommandDetails[1].Contains("Wait for REBUY time to finish")) {
+                                    if (levelChangeTimer != null) {
                                         levelChangeTimer.Stop();
                                     }
                                     objGameTablesViewModel.LevelTime = "Wait for REBUY time to finish.";
                                 }
                             }
                             break;
-                        } catch (System.Exception v) {
-                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error CMD-MESSAGE " + ((object)v.Message).ToString());
+                        } catch (System.Exception ex) {
+                            ZenraVel.UtilityClasses.ModCommon.TraceLog("Error CMD-MESSAGE " + ex.Message);
                             break;
                         }
                     case "CLEARSTANDUPNSITOUT":
@@ -232,14 +226,14 @@ namespace ZenraVel.Views.GameTables {
                         ShowHideBetBar(false);
                         break;
                     case "SINGLEBOUNTYUPDATE":
-                        ZenraVel.UtilityClasses.ModCommon.TraceLog("COMMAND RECIVIED SINGLEBOUNTYUPDATE = " + ((object)e.objCommandDetails)?.ToString());
+                        ZenraVel.UtilityClasses.ModCommon.TraceLog("COMMAND RECIVIED SINGLEBOUNTYUPDATE = " + e.objCommandDetails?.ToString());
                         break;
                     }
-                } catch (System.Exception w) {
-                    ZenraVel.UtilityClasses.ModCommon.TraceLog(string.Format("Error OnSetToSinglePlayerAction command = {0}, Msg = {1}, Stacktrace = {2} ", (object)e.command, (object)((object)w.Message).ToString(), (object)w.StackTrace));
+                } catch (System.Exception ex) {
+                    ZenraVel.UtilityClasses.ModCommon.TraceLog(string.Format("Error OnSetToSinglePlayerAction command = {0}, Msg = {1}, Stacktrace = {2} ", e.command, ex.Message, ex.StackTrace));
                 }
-            } catch (System.Exception x) {
-                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl" + ((object)x.Message).ToString() + x.StackTrace);
+            } catch (System.Exception ex) {
+                ZenraVel.UtilityClasses.ModCommon.TraceLog("Error ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl" + ex.Message + ex.StackTrace);
             }
             return System.Threading.Tasks.Task.CompletedTask;
         }
