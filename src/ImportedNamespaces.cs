@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import (using lines) although the app uses none of their classes (packages Microcharts and ModernHttpClient included).
+// Namespaces that the app's files import (using lines) although the app uses none of their classes (packages Microcharts and ModernHttpClient included).
 namespace ZenraVel.Views.Cashier.SubPages { }
 namespace ZenraVel.Resources.Strings { }
 namespace ZenraVel.SubPages.ClubPages { }
@@ -24,6 +24,6 @@ namespace ZenraVel.Views.PopupLayout { }
 namespace Plugin.Share { }
 namespace Plugin.Share.Abstractions { }
 namespace TouchTracking { }
-// Classes that first-commit files import with "using static" although none of their members is used.
+// Classes that the app's files import with "using static" although none of their members is used.
 namespace ZenraVel { static class CommonClass { } static class GlobalResource { } }
 namespace TouchEffect.Forms { }

@@ -1,4 +1,4 @@
-// Namespaces the game table's first-commit files name in using-directives; nothing of theirs is used.
+// Namespaces the game table's files name in using-directives; nothing of theirs is used.
 namespace ZenraVel.ExtendedControl.Class { }
 namespace ZenraVel.TableAction { }
 namespace ZenraVel.ViewModels.GameTable { }

@@ -1,4 +1,4 @@
-// Namespaces the profile popups' first-commit files name in using-directives; nothing of theirs is used.
+// Namespaces the profile popups' files name in using-directives; nothing of theirs is used.
 namespace ZenraVel.Controls.Screens { }
 namespace ZenraVel.Models.Tables { }
 namespace ZenraVel.DelegatesPackage { }
