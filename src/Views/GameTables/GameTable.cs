@@ -258,7 +258,7 @@ namespace ZenraVel.Views.GameTables
                     return;
                 ObjTableCreditForm = new CreditForm(TimeToWait) { ObjCreditBox = ObjCreditData, IsSeated = ObjCreditData.SeatNo == objGameTablesViewModel.MySeatNo, IsPageOpen = true };
                 ObjTableCreditForm.IsShowSeatButton(!ObjTableCreditForm.IsSeated);
-                ObjTableCreditForm.PopupCommand += ObjTableCreditForm_PopupCommand;
+                ObjTableCreditForm.PopupCommand += SendTableCommand;
                 PopupNavigation.Instance.PushAsync(ObjTableCreditForm);
             }
             catch (Exception ex)
@@ -268,7 +268,7 @@ namespace ZenraVel.Views.GameTables
         }
 
         // A popup's command goes to the table server as one line of tab-separated fields.
-        void ObjTableCreditForm_PopupCommand(string[] ObjCommand)
+        void SendTableCommand(string[] ObjCommand)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace ZenraVel.Views.GameTables
         // The active list's close ("CloseTableFromActiveList") leaves the table as the exit popup's Exit does.
         public void CloseFromActiveList()
         {
-            ObjTableCreditForm_PopupCommand(new[] { "EXITTABLE" });
+            SendTableCommand(new[] { "EXITTABLE" });
             CloseGameTable();
         }
 

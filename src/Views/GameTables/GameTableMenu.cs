@@ -21,7 +21,7 @@ namespace ZenraVel.Views.GameTables
         void AddTableMenu()
         {
             ObjChatBox = new ChatBox();
-            ObjChatBox.ChatCommand += ObjTableCreditForm_PopupCommand;
+            ObjChatBox.ChatCommand += SendTableCommand;
             MultiTableTabBarView.AddMessaginCenterForTopCards();
             Appearing += (sender, e) => MessagingCenter.Send((App)Application.Current, "UpdateTopCards");
             objGameTablesViewModel.NoInternetConnection += GameTable_NoInternetConnection;
@@ -71,7 +71,7 @@ namespace ZenraVel.Views.GameTables
                 if (ObjTableExitPopup != null && ObjTableExitPopup.IsPageOpen)
                     return;
                 ObjTableExitPopup = new TableExitPopup { IsInGame = objGameTablesViewModel.MySeatNo > 0 && ObjPlayerCards.PlayerCard1 != null, IsPageOpen = true };
-                ObjTableExitPopup.PopupCommand += (ObjCommand) => { ObjTableCreditForm_PopupCommand(ObjCommand); CloseGameTable(); };
+                ObjTableExitPopup.PopupCommand += (ObjCommand) => { SendTableCommand(ObjCommand); CloseGameTable(); };
                 PopupNavigation.Instance.PushAsync(ObjTableExitPopup);
             }
             catch (Exception ex)
@@ -190,7 +190,7 @@ namespace ZenraVel.Views.GameTables
                             ShowTableInfo();
                         break;
                     case "SITOUT":
-                        ObjTableCreditForm_PopupCommand(new[] { ActionControl.IsPlayerSitout ? "BACK" : "SITOUT", App.objMainUserViewModel.UserEmail });
+                        SendTableCommand(new[] { ActionControl.IsPlayerSitout ? "BACK" : "SITOUT", App.objMainUserViewModel.UserEmail });
                         break;
                 }
             }

@@ -60,9 +60,9 @@ namespace ZenraVel.Views.GameTables
                 bool CanCheck = d[1].Contains("K");
                 string CallAmount = d[2].Split(',')[0];
                 if (PrePlay == "CHECKFOLD" || (PrePlay == "CHECKCALL" && CanCheck) || (PrePlay == "CALLANY" && CanCheck))
-                    ObjTableCreditForm_PopupCommand(new[] { CanCheck ? "CHECK" : "FOLD", App.objMainUserViewModel.UserEmail });
+                    SendTableCommand(new[] { CanCheck ? "CHECK" : "FOLD", App.objMainUserViewModel.UserEmail });
                 else if (PrePlay == "CALLANY" || (PrePlay == "CHECKCALL" && Convert.ToDouble(CallAmount, CultureInfo.InvariantCulture) == PlayerPrePlayButton.PrePlayAmount))
-                    ObjTableCreditForm_PopupCommand(new[] { "CALL", App.objMainUserViewModel.UserEmail });
+                    SendTableCommand(new[] { "CALL", App.objMainUserViewModel.UserEmail });
                 else
                 {
                     objBaseGameTableAction.NotifyPlayerControl(e.playerSeatNo, "MOVEPLAYERACTION", d);
@@ -106,7 +106,7 @@ namespace ZenraVel.Views.GameTables
             IsActionTaken = true;
             objBaseGameTableAction.NotifyPlayerControl(0, "HIDECONTROL", new[] { "" });
             ShowHideBetBar(false);
-            ObjTableCreditForm_PopupCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail, ButtonValue.ToString(CultureInfo.InvariantCulture) });
+            SendTableCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail, ButtonValue.ToString(CultureInfo.InvariantCulture) });
         }
 
         // A panel's button (BACK, STANDUP, SITBACK, SHOW, MUCK, SITOUT, ...) goes to the server by its type; the panel closes.
@@ -115,7 +115,7 @@ namespace ZenraVel.Views.GameTables
             try
             {
                 objGameTablesViewModel.isStandup |= ButtonType == "STANDUP";
-                ObjTableCreditForm_PopupCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail });
+                SendTableCommand(new[] { ButtonType, App.objMainUserViewModel.UserEmail });
                 ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
             }
             catch (Exception ex)

@@ -20,7 +20,7 @@ namespace ZenraVel.Views.GameTables
                 if (ObjShowOwnProfileData != null && ObjShowOwnProfileData.IsPageOpen)
                     return;
                 ObjShowOwnProfileData = new ShowOwnProfileData { PlayerName = App.objMainUserViewModel.UserName, PlayerID = App.objMainUserViewModel.UserId, objEmoji = objGameTablesViewModel.MySeatNo, IsPageOpen = true };
-                ObjShowOwnProfileData.PopupCommand += ObjTableCreditForm_PopupCommand;
+                ObjShowOwnProfileData.PopupCommand += SendTableCommand;
                 await PopupNavigation.Instance.PushAsync(ObjShowOwnProfileData);
             }
             catch (Exception ex)
@@ -38,7 +38,7 @@ namespace ZenraVel.Views.GameTables
                 var ObjPlayer = GetPlayerComponent(SeatNo);
                 PopUpCLS.IsPopup = true;
                 ObjShowOtherProfileData = new ShowOtherProfileData { PlayerName = ObjPlayer.PlayerDisplayName, PlayerID = ObjPlayer.PlayerId, PlayerImage = ObjPlayer.PlayerImageURL, PlayerSeat = SeatNo, objEmoji = objGameTablesViewModel.MySeatNo };
-                ObjShowOtherProfileData.PopupCommand += ObjTableCreditForm_PopupCommand;
+                ObjShowOtherProfileData.PopupCommand += SendTableCommand;
                 ObjShowOtherProfileData.Disappearing += (s, e) => PopUpCLS.IsPopup = false;
                 await PopupNavigation.Instance.PushAsync(ObjShowOtherProfileData);
             }

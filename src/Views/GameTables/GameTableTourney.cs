@@ -26,9 +26,9 @@ namespace ZenraVel.Views.GameTables
             ObjTourneyAddOnRebuyView = new TourneyAddOnRebuyView { IsVisible = false };
             ObjTourneyWinnerPanel = new TourneyWinnerPanel { IsVisible = false };
             ObjTournamentWinnerView = new TournamentWinnerView { IsVisible = false };
-            ObjTourneyDealView.PopupCommand += ObjTableCreditForm_PopupCommand;
+            ObjTourneyDealView.PopupCommand += SendTableCommand;
             // Deposit opens the cashier over the table, the offer staying open; every answer goes to the table server.
-            ObjTourneyAddOnRebuyView.PopupCommand += (ObjCommand) => { if (ObjCommand[0] == "DEPOSIT") Navigation.PushModalAsync(new CashierHomePage("DEPOSIT")); ObjTableCreditForm_PopupCommand(ObjCommand); };
+            ObjTourneyAddOnRebuyView.PopupCommand += (ObjCommand) => { if (ObjCommand[0] == "DEPOSIT") Navigation.PushModalAsync(new CashierHomePage("DEPOSIT")); SendTableCommand(ObjCommand); };
             foreach (View ObjView in new View[] { ObjTourneyDealView, ObjTourneyAddOnRebuyView, ObjTourneyWinnerPanel, ObjTournamentWinnerView })
             {
                 Grid.SetRowSpan(ObjView, 2);
