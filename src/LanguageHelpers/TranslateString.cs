@@ -1,5 +1,3 @@
-using Xamarin.Forms.Xaml;
-
 namespace ZenraVel.LanguageHelpers
 {
     public static class TranslateString
@@ -7,7 +5,7 @@ namespace ZenraVel.LanguageHelpers
         // "key".Translate(): the key's text in the app's string table, as {i18n:Translate key} gives it.
         public static string Translate(this string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

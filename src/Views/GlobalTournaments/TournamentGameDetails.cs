@@ -180,7 +180,7 @@ namespace ZenraVel.Views.GlobalTournaments
         {
             try
             {
-                await PopupNavigation.Instance.PushAsync(new BountyTournamentInfo((object)ObjTourneyInfo.Tournamentid) { IsPageOpen = true });
+                await PopupNavigation.Instance.PushAsync(new BountyTournamentInfo(ObjTourneyInfo.Tournamentid) { IsPageOpen = true });
             }
             catch (Exception ex)
             {

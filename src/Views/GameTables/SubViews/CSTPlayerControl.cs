@@ -137,7 +137,7 @@ namespace ZenraVel.Views.GameTables.SubViews
             bool IsLeft = PlayerSeatPosition > 5;
             if (ChatBubble == null)
             {
-                ChatBubble = IsLeft ? new CSTBubbleChatLeft() : (View)new CSTChatBubble();
+                ChatBubble = IsLeft ? new CSTBubbleChatLeft() : new CSTChatBubble();
                 ChatBubble.TranslationY = -70; // above the avatar
                 Children.Add(ChatBubble);
             }
