@@ -216,7 +216,7 @@ namespace Xamarin.Forms
         {
             Path = path; Mode = mode; Converter = converter; ConverterParameter = converterParameter; StringFormat = stringFormat; Source = source;
         }
-        public string Path { get; set; } = ".";
+        public string Path { get; set; } = SelfPath;
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
         public object Source { get; set; }
@@ -241,7 +241,7 @@ namespace Xamarin.Forms
 
         static string[] Parts(string path)
         {
-            if (string.IsNullOrWhiteSpace(path) || path.Trim() == ".") return new string[0];
+            if (string.IsNullOrWhiteSpace(path) || path.Trim() == Binding.SelfPath) return new string[0];
             return path.Replace("[", ".[").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).ToArray();
         }
 

@@ -76,7 +76,7 @@ namespace ZenraVel.ViewModels.Tournament
 
         public void ShowTourneyLobby()
         {
-            Items = new ObservableCollection<TournamentInfo>(AllTourneys.Where(t => (GameType == "AT" || t.GameID == (GameType == "TX" ? 1 : 2))
+            Items = new ObservableCollection<TournamentInfo>(AllTourneys.Where(t => (GameType == "AT" || t.GameID == (int)(GameType == "TX" ? UtilityClasses.GameType.TexasHoldem : UtilityClasses.GameType.Omaha))
                 && (Filter == "Sit & Go" ? t.IsSTT : Filter == "Scheduled" ? !t.IsSTT : Filter == "Freeroll" ? t.IsFreeRoll == "Y" : Filter != "Bounty" || t.IsBounty)));
         }
 
