@@ -633,7 +633,7 @@ namespace ZenraVel.Views.Cashier
         {
             try
             {
-                var obj = (ItemTappedEventArgs)(object)args;
+                var obj = (ItemTappedEventArgs)args;
                 if (obj.Item == null)
                 {
                     return;

@@ -62,7 +62,7 @@ namespace ZenraVel.Views.Profile
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    await PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage((dynamic)TempObj), true);
+                    await PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage(TempObj), true);
                     IsClicked = false;
                 }
             }
