@@ -131,7 +131,7 @@ namespace ZenraVel.Views.Lobby
             vm.IsBusy = IsTapped = ModCommon.IsActiveTableCall = false;
         }
 
-        // FIDO needs the device's biometric sign-in: a device without one fails it.
+        // FIDO needs the device's biometric sign-in: true when it fails, as on a device without one.
         Task<bool> LoginWithFIDO(GameTableData ObjGameData)
         {
             return Task.FromResult(DependencyService.Get<IBiometric>() == null);
