@@ -21,9 +21,9 @@ namespace ZenraVel.Views.IPhone
 
         void OnReloadChipsClick(object sender, EventArgs args)
         {
-            try
+            Device.BeginInvokeOnMainThread(() =>
             {
-                Device.BeginInvokeOnMainThread(() =>
+                try
                 {
                     App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(
                         string.Format("REFILLPLAYMONEY" + "\t" + App.objMainUserViewModel.UserEmail + "\t" +
@@ -34,12 +34,12 @@ namespace ZenraVel.Views.IPhone
 
                     CustomToast.ShortMessage("Chips reload successfully");
                     OnMenuClicked(false);
-                });
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error IPhoneMenuOption OnDashboardClick" + ex.Message.ToString());
-            }
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error IPhoneMenuOption OnDashboardClick" + ex.Message.ToString());
+                }
+            });
         }
 
         void OnLogoutClick(object sender, EventArgs args)
