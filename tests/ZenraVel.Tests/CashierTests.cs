@@ -188,8 +188,15 @@ namespace ZenraVel.Tests
                 app.Tap("\"Privacy Policy\"");
                 app.WaitFor("WebView Browser = http://127.0.0.1:" + app.Server.HttpPort + "/APP/privacy.asp");
                 app.Phone.Back();
-                app.Tap("\"My Account\"");
-                app.WaitFor("/myaccount/setSession2.asp?sid=");
+                string SidStart()
+                {
+                    app.Tap("\"My Account\"");
+                    app.WaitFor("/myaccount/setSession2.asp?sid=");
+                    var url = app.Phone.Screen().First(l => l.Contains("sid="));
+                    app.Phone.Back();
+                    return url.Substring(url.IndexOf("sid=") + 4, 21);
+                }
+                Assert.NotEqual(SidStart(), SidStart()); // the same session values are not encrypted alike
             }
         }
     }
